@@ -1,0 +1,10 @@
+/// <summary>
+/// GetValue is 0, the value whenever no task type is assigned.
+/// </summary>
+public enum TaskType
+{
+    GetValue,
+    SumUp,
+    Trigger,
+    Order
+}
