@@ -23,17 +23,17 @@ public class EndlessModeResourceManager : MonoBehaviour
 		// 计算本局 Bonus 信息
 		foreach (EndlessModeBonusItem bonusItem in EndlessModeManager.SharedInstance.CurrentBonusItemList)
 		{
-			if(bonusItem.ItemType == EndlessModeBonusItemType.RandomReward)
+			if(bonusItem.ItemType == EndlessModeBonusItemType.RandomChest)
 			{
-				HeroSkillManager.SharedInstance.EndlessModeRandomBuff(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.ItemID, EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.BonusValue);
+				HeroSkillManager.SharedInstance.EndlessModeRandomBuff(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.ItemID, (float)EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.BonusValue);
 			}
 			else if(bonusItem.ItemType == EndlessModeBonusItemType.ExtraGold)
 			{
-				HeroSkillManager.SharedInstance.EndlessModeExtraGoldBuff(bonusItem.ItemValue);
+				HeroSkillManager.SharedInstance.EndlessModeExtraGoldBuff((float)bonusItem.ItemValue);
 			}
 			else if(bonusItem.ItemType == EndlessModeBonusItemType.ExtraExp)
 			{
-				HeroSkillManager.SharedInstance.EndlessModeExtraExpBuff(bonusItem.ItemValue);
+				HeroSkillManager.SharedInstance.EndlessModeExtraExpBuff((float)bonusItem.ItemValue);
 			}
 		}
 		

@@ -378,7 +378,7 @@ public class ActivityManager : MonoBehaviour {
     public bool IsSevenDayInHandler()
     {
         bool ishandeler = false;
-        string[] strArray = SuperActivityManager.SharedInstance.ActivityHandler;
+        string[] strArray = SuperActivityManager.SharedInstance.ActivityHandler.ToArray();
         foreach (var item in strArray)
         {
             if (item == "SevendayInfo")

@@ -166,7 +166,7 @@ public class BagEquipDetailUI : MonoBehaviour
                 {
                     return "法师装备";
                 }
-                else if (w.WeaponType == WeaponType.Axe)
+                else if (w.WeaponType == WeaponType.Sword)
                 {
                     return "战士装备";
                 }

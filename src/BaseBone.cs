@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Damaging obstacle with no movement; contact hurts by damagelevel, repeating while she stays
 /// inside.
@@ -122,7 +121,7 @@ public class BaseBone : MonoBehaviour
 
     private void Die()
     {
-        if (GameStateManager.SharedInstance.gameMode == GameMode.DebugModel)
+        if (GameStateManager.SharedInstance.gameMode == GameMode.LevelMode)
         {
             UnityEngine.Object.Destroy(this.gameObject);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 
 /// <summary>
 /// Hurts and plays a hit sound only on entering, with no repeat damage while the heroine stays
@@ -100,7 +99,7 @@ public class BaseBoneAudio : MonoBehaviour {
 	}
 	
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -16,9 +16,9 @@ public class BaseGround : MonoBehaviour {
 
     // Use this for initialization
     private void OnSpawned(SpawnPool pool) {
-        // Outside forest mode there is no pool subscription, so Die must not be reached in that
+        // Outside endless mode there is no pool subscription, so Die must not be reached in that
         // mode.
-        if (GameStateManager.curGameMode != EGameMode.EGM_FOREST) {
+        if (GameStateManager.curGameMode != GameMode.EndlessMode) {
             return;
         }
         // Subscribing on each spawn pairs with the unsubscribe in Die, so a despawned piece never
@@ -33,7 +33,7 @@ public class BaseGround : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        if (GameStateManager.curGameMode != EGameMode.EGM_FOREST) {
+        if (GameStateManager.curGameMode != GameMode.EndlessMode) {
             return;
         }
         if (!isInitialized && GameStateManager.gameStarted) {
@@ -46,7 +46,7 @@ public class BaseGround : MonoBehaviour {
         if (isInitialized) {
             // For example, a heroine at x 120 despawns ground at x 104 and below.
             if (mainHero.transform.position.x - this.transform.position.x > 15) {
-                if (GameStateManager.curGameMode == EGameMode.EGM_FOREST) {
+                if (GameStateManager.curGameMode == GameMode.EndlessMode) {
                     this.Die();
                 } else {
                     Destroy(this.gameObject);

@@ -709,7 +709,7 @@ public class BaseMonster : MonoBehaviour
         bloodBar.transform.parent = body.transform;
 
         // Experience counts only in Level mode; score and kill count count in every mode.
-        if (GameStateManager.curGameMode == GameMode.Level)
+        if (GameStateManager.curGameMode == GameMode.LevelMode)
         {
             GameMenuManager.SharedInstance.AddExp(exp);
         }
@@ -729,7 +729,7 @@ public class BaseMonster : MonoBehaviour
     public void Vanish()
     {
         isVanish = true;
-        if (GameStateManager.SharedInstance.gameMode == GameMode.Endless)
+        if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode)
         {
             // A monster that vanishes without dying gets the same cleanup as Die, but no rewards.
             if (!isDie)

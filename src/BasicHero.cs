@@ -159,7 +159,7 @@ public class BasicHero : MonoBehaviour {
 	Object utraFx1;
 	Object utraFx2;
 	
-	void Awake(){
+	protected void Awake(){
 		WwwDataManager.LinkShader(gameObject);
 		
 		//修改材质
@@ -175,7 +175,7 @@ public class BasicHero : MonoBehaviour {
 	}
 	
 	// Use this for initialization
-	void Start () {
+	protected void Start () {
 	}
 	
 	/// <summary>
@@ -287,14 +287,14 @@ public class BasicHero : MonoBehaviour {
 				_heroInfo = HeroManager.SharedInstance.GetHeroInfoByID(heroID);
 			}
 			//basic info
-			maxHP = _heroInfo.HeroCurrentMaxHP * GameStateManager.heroHPRate;
-			curDamage = _heroInfo.HeroCurrentDamage ;
-			regeRate = _heroInfo.HeroCurrentRege;
+			maxHP = (float)_heroInfo.HeroCurrentMaxHP * GameStateManager.heroHPRate;
+			curDamage = (float)_heroInfo.HeroCurrentDamage ;
+			regeRate = (float)_heroInfo.HeroCurrentRege;
 			attackInterval = ((float)_heroInfo.HeroAtkInterval) * 1f;
 			
 			if(heroID != 0){												//特殊 公主
-				skillMainValue = _heroInfo.HeroNormalSkill.SkillCurrentValue;
-				skillCD = _heroInfo.HeroNormalSkill.SkillCurrentCD;
+				skillMainValue = (float)_heroInfo.HeroNormalSkill.SkillCurrentValue;
+				skillCD = (float)_heroInfo.HeroNormalSkill.SkillCurrentCD;
 				List<int> specialHeroSkillList = new List<int>{5,6,9,10,11,16,20}; 
 				// These heroes store skill values as percentages, so 30 becomes 0.3.
 				if(specialHeroSkillList.Contains(heroID)){
@@ -537,7 +537,7 @@ public class BasicHero : MonoBehaviour {
 	/// <summary>
 	/// Update this instance.
 	/// </summary>
-	void Update () {
+	protected void Update () {
 		//shield control
 		if(!isDie && GameStateManager.gameStarted && !GameStateManager.isPlayingSuperSkill){
 			if(shieldOn){
@@ -662,7 +662,7 @@ public class BasicHero : MonoBehaviour {
 	public void Jump(){
 		Debuger.Log("Hero"+heroID+"Jump Event current state = "+_characterState.ToString());
 		if((_characterState == BasicHero.CharacterState.Jumping || _characterState == BasicHero.CharacterState.Running || _characterState == BasicHero.CharacterState.DoubleJumping )
-			|| ((_characterState == BasicHero.CharacterState.Forming || _characterState == BasicHero.CharacterState.Standing) && Princess._teamState == Princess.TeamState.normal)){
+			|| ((_characterState == BasicHero.CharacterState.Forming || _characterState == BasicHero.CharacterState.Standing) && Princess._teamState == Princess.TeamState.Normal)){
 			Debuger.Log("Hero"+heroID+"jump");
 			jump = true;
 		}
@@ -671,7 +671,7 @@ public class BasicHero : MonoBehaviour {
 	public void DoubleJump(){
 		Debuger.Log("Hero"+heroID+"DoubleJump Event current state = "+_characterState.ToString());
 		if((_characterState == BasicHero.CharacterState.Jumping || _characterState == BasicHero.CharacterState.Running || _characterState == BasicHero.CharacterState.DoubleJumping)
-			|| ((_characterState == BasicHero.CharacterState.Forming || _characterState == BasicHero.CharacterState.Standing) && Princess._teamState == Princess.TeamState.normal)){
+			|| ((_characterState == BasicHero.CharacterState.Forming || _characterState == BasicHero.CharacterState.Standing) && Princess._teamState == Princess.TeamState.Normal)){
 			Debuger.Log("Hero"+heroID+"doublejump");
 			doubleJump = true;
 		}

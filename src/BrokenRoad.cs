@@ -23,7 +23,7 @@ public class BrokenRoad : MonoBehaviour {
     }
 
     void OnSpawned(SpawnPool pool) {
-        if (GameStateManager.curGameMode != EGameMode.EGM_FOREST) {
+        if (GameStateManager.curGameMode != GameMode.EndlessMode) {
             return;
         }
         GameMapManager.SwitchSceneEvent += new System.Action(Die);
@@ -59,7 +59,7 @@ public class BrokenRoad : MonoBehaviour {
 
         if (isInitialized) {
             if (mainHero.transform.position.x - this.transform.position.x > 15) {
-                if (GameStateManager.curGameMode == EGameMode.EGM_FOREST) {
+                if (GameStateManager.curGameMode == GameMode.EndlessMode) {
                     this.Die();
                 } else {
                     Destroy(this.gameObject);

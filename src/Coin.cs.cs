@@ -58,7 +58,7 @@ public class Coin : MonoBehaviour
 				targetT = GameRefrenceManager.SharedInstance.GetRefrence("goldTarget");
 		}
 		
-		if(GameStateManager.curGameMode == GameMode.Storylines && isInitialized)
+		if(GameStateManager.curGameMode == GameMode.EndlessMode && isInitialized)
 		{
 			if(targetT.position.x - transform.position.x >15f)
 				Destroy(this.gameObject);
@@ -175,7 +175,7 @@ public class Coin : MonoBehaviour
 		
 		EndlessModeTaskManager.SharedInstance.GetAGoldCoin();
 		
-		if(GameStateManager.SharedInstance.gameMode == GameMode.Storylines)
+		if(GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode)
 			Destroy(this.gameObject);
 		else
 			Destroy(this.gameObject);

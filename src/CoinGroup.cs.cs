@@ -109,7 +109,7 @@ public class CoinGroup : MonoBehaviour {
 	
 	private void Die(){
 		isDie = true;
-		if(GameStateManager.curGameMode == GameMode.Storylines)
+		if(GameStateManager.curGameMode == GameMode.EndlessMode)
 			Destroy(this.gameObject);
 		else
 			Destroy(this.gameObject);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Qarth;
 
 /// <summary>
 /// One row of the daily task list; it reads its state by index from TaskManager's

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Qarth;
 
 /// <summary>
 /// Daily task page; found through the scene object named "bgdaily", so that name must not change.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
-using UnityEngine.UI;
 
 
 /// <summary>
@@ -176,7 +174,7 @@ public class DowningWall :MonoBehaviour {
 
 
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

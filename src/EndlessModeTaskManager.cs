@@ -66,8 +66,8 @@ public class EndlessModeTaskManager : MonoBehaviour {
 	
 	void Update () 
 	{
-		// Only runs in the game scene in Progressive mode; elsewhere both timers stand still.
-		if(!GameStateManager.isGameScene || GameStateManager.curGameMode!=EGameMode.Progressive)
+		// Only runs in the game scene in endless mode; elsewhere both timers stand still.
+		if(!GameStateManager.isGameScene || GameStateManager.curGameMode!=GameMode.EndlessMode)
 			return;
 		if(!IsTaskOn)
 		{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Slot for one equipment type on a hero: shows the equipped item or an add icon, and a dot when a

@@ -1,5 +1,3 @@
-using Pet;
-
 using UnityEngine;
 
 public class EquipmentGradeColor

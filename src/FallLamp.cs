@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Lamp that begins to fall when it is within 6 units ahead of the heroine, then plays its impact
 /// sound and turns off its hurt collider.
@@ -105,7 +104,7 @@ public class FallLamp : MonoBehaviour {
 	}
 
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Pumpkin that wobbles from 14 units out and falls when the heroine is within 1.3 units.
 /// </summary>
@@ -130,7 +129,7 @@ public class FallPumpkin : MonoBehaviour {
 	}
 	
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -89,7 +89,7 @@ public class FlyMonster : MonoBehaviour
     {
 
         // The pool name must match the PoolManager pool for this scene, or Vanish cannot despawn
-        // in Talent mode.
+        // in endless mode.
         switch (belongedScene)
         {
             case BelongedScene.Common:
@@ -399,7 +399,7 @@ public class FlyMonster : MonoBehaviour
         // The bar is parented back under the body so that it is despawned or destroyed along with
         // the monster.
         bloodBar.transform.parent = body.transform;
-        if (GameStateManager.SharedInstance.gameMode == GameMode.Talent)
+        if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode)
             PathologicalGames.PoolManager.Pools[poolName].Despawn(transform);
         else
             Destroy(gameObject);

@@ -175,7 +175,7 @@ public class GameHeroManager : MonoBehaviour
 		}
 		Instantiate(GameFxManager.SharedInstance.GetGameFx("heroShowFx"), new Vector3(-0.8f, 0, 0), Quaternion.identity);
 		
-		if(GameStateManager.curGameMode == GameMode.Endless && EndlessModeManager.SharedInstance.HasLendHero == true)
+		if(GameStateManager.curGameMode == GameMode.EndlessMode && EndlessModeManager.SharedInstance.HasLendHero == true)
 		{
 			HeroInfo heroInfo = EndlessModeManager.SharedInstance.LendHeroInfo;
 			int heroID = EndlessModeManager.SharedInstance.LendHeroInfo.HeroID;

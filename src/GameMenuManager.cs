@@ -713,9 +713,9 @@ public class GameMenuManager : MonoBehaviour
             // which is charged when the stage is won.
             if (User.Me.CurrentMedal >= endlessAppleNeededNum)
             {
-                User.Me.CostMedal(endlessAppleNeededNum);
+                User.Me.CostMedal(endlessAppleNeededNum, false);
                 this.StopBGM();
-                LoadSceneManager.SharedInstance.StartLoadScene(Application.loadedLevelName, 0, 0.05f, true);
+                LoadSceneManager.SharedInstance.StartLoadScene(Application.loadedLevelName, 0, 0.05f, true, false);
 
             }
             else
@@ -736,7 +736,7 @@ public class GameMenuManager : MonoBehaviour
                 if (User.Me.CurrentMedal >= StageManager.SharedInstance.AllStages[LevelModeResourceManager.levelID].MedalCost)
                 {
                     this.StopBGM();
-                    LoadSceneManager.SharedInstance.StartLoadScene(Application.loadedLevelName, 0, 0.05f, true);
+                    LoadSceneManager.SharedInstance.StartLoadScene(Application.loadedLevelName, 0, 0.05f, true, false);
 
                 }
                 else
@@ -753,7 +753,7 @@ public class GameMenuManager : MonoBehaviour
         Time.timeScale = 1;
         GameStateManager.isGameScene = false;
         GameStateManager.isGamePlaying = false;
-        LoadSceneManager.SharedInstance.StartLoadScene("NewMainMenu", 0, 0.55f, true);
+        LoadSceneManager.SharedInstance.StartLoadScene("NewMainMenu", 0, 0.55f, true, false);
 
         // A quit is logged as a stage failure only when it comes from the pause menu in stage
         // mode.
@@ -781,7 +781,7 @@ public class GameMenuManager : MonoBehaviour
         if (User.Me.CurrentMedal >= this.appleForNextLevel)
         {
             LevelModeResourceManager.levelID += 1;
-            LoadSceneManager.SharedInstance.StartLoadScene("LevelModeScene", 0, 0.05f, true);
+            LoadSceneManager.SharedInstance.StartLoadScene("LevelModeScene", 0, 0.05f, true, false);
 
         }
         else
@@ -959,7 +959,7 @@ public class GameMenuManager : MonoBehaviour
 
             // All rewards are written to the user before the save. The save starts a waiting
             // state, and either callback ends it.
-            User.Me.CostMedal(StageManager.SharedInstance.AllStages[LevelModeResourceManager.levelID].MedalCost);
+            User.Me.CostMedal(StageManager.SharedInstance.AllStages[LevelModeResourceManager.levelID].MedalCost, false);
             StageManager.SharedInstance.AllStages[LevelModeResourceManager.levelID].ConsumePlayTimes(1);
             User.Me.AddGold(this.goldBonus);
             User.Me.AddExp((int)totalExp);

@@ -1,21 +1,4 @@
 using UnityEngine;
-using com.ootii.Messages;
-using AdColony;
-
-public enum GameMode
-{
-    AutoLoop,
-    EndlessTrainning,
-    EndlessArcade,
-    LevelMode
-}
-
-public enum SceneType
-{
-    Forest,
-    Desert,
-    Cyber
-}
 
 public class GameStateManager : MonoBehaviour
 {
@@ -102,7 +85,7 @@ public class GameStateManager : MonoBehaviour
     /// </summary>
     public static bool tutorialPlaying = false;
 
-    public GameMode gameMode = GameMode.AutoLoop;
+    public GameMode gameMode = GameMode.EndlessMode;
 
     public SceneType sceneType;
 

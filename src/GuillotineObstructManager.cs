@@ -104,7 +104,7 @@ public class GuillotineObstructManager : MonoBehaviour {
 	void Die()
 	{
 		// Infinity mode recycles through the pool; other modes destroy the object.
-		if (GameStateManager.SharedInstance.gameMode == Enums.GameMode.InifinityMode) {
+		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			
             PoolManager.Pools[poolName].Despawn(transform);
         } else {

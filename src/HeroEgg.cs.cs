@@ -88,7 +88,7 @@ public class HeroEgg : MonoBehaviour {
 				gameObject.GetComponent<FollowHero>().enabled = true;
             	gameObject.GetComponent<FollowHero>().Born(false);
 			}
-			if(GameStateManager.curGameMode == GameMode.Storylines)
+			if(GameStateManager.curGameMode == GameMode.EndlessMode)
 				Destroy(this.gameObject);
 			else
 				Destroy(this.gameObject);

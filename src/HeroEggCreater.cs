@@ -64,7 +64,7 @@ public class HeroEggCreater : MonoBehaviour {
 			foreach(GameObject g in golds){
 				if(Vector3.Distance(g.transform.position,eggPo.transform.position)<0.5f){
 					num ++;
-                    if (GameStateManager.curGameMode == GameMode.Pool)
+                    if (GameStateManager.curGameMode == GameMode.EndlessMode)
                     {
                         PathologicalGames.PoolManager.Pools["common.gamescene"].Despawn(g.transform);
                     }

@@ -213,7 +213,7 @@ public class HeroInfo :IComparable<HeroInfo>
                 return User.Me.CurrentLevel;
             }
             //主角的等级和主进度相同
-            if(HeroType==HeroType.Hero)
+            if(HeroType==HeroType.Princess)
             {
                 return User.Me.CurrentLevel;
                 
@@ -428,7 +428,7 @@ public class HeroInfo :IComparable<HeroInfo>
     public void RefreshCurrentState()
     {
         //主角默认为最高等级
-        if(HeroType==HeroType.Hero)
+        if(HeroType==HeroType.Princess)
         {
             HeroLevel = User.Me.CurrentLevel;
         }

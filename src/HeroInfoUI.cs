@@ -311,7 +311,7 @@ public class HeroInfoUI : MonoBehaviour
 		UIEventListener.Get (levelUpButton).onClick = this.LevelUp;
 
 		// Support heroes get no soul-stone guide or quick-equip handler.
-		if (ThisHeroInfo.HeroType != HeroInfo.HeroFightType.Support) {
+		if (ThisHeroInfo.HeroType != HeroType.Princess) {
 			UIEventListener.Get(soulStoneGuiderButton).onClick = this.OpenSoulStoneGuiderPage;
 			UIEventListener.Get(quickEquipButton).onClick = this.QuickEquip;	
 		}

@@ -197,13 +197,13 @@ public class HeroInfoUIManager : MonoBehaviour
                     // Shifts the list left so the target head sits at about slot 5; e.g. index 12
                     // gives x = -1400.
                     heroHeadsParentT.localPosition = new Vector3(-(indexID - 5) * 200, 0, 0);
-                    TutorialManager.SharedInstance.ShowNextStep(5);
+                    TutorialManager.SharedInstance.ShowNextStep(5, null);
                 };
                 StartCoroutine(WaitForFrameEnd(AD));
 			}
 			else
 			{
-				TutorialManager.SharedInstance.ShowNextStep(5);
+				TutorialManager.SharedInstance.ShowNextStep(5, null);
 			}
 
 		}
@@ -397,7 +397,7 @@ public class HeroInfoUIManager : MonoBehaviour
 				}
 				else if(TutorialManager.SharedInstance.CurrentTutorial[1].Tag == "Equipment")
 				{
-					TutorialManager.SharedInstance.ShowNextStep(5);
+					TutorialManager.SharedInstance.ShowNextStep(5, null);
 				}
 			}
 		}

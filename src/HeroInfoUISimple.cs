@@ -24,10 +24,10 @@ public class HeroInfoUISimple : MonoBehaviour {
 		// Head sprite names follow "TX-" plus the hero ID.
 		headS.spriteName = "TX-"+heroData.HeroID;
 		Grade grade = heroData.HeroGrade;
-		// Only Bronze sets a frame sprite; other grades keep whatever frame was shown before.
+		// Only grade D sets a frame sprite; other grades keep whatever frame was shown before.
 		switch (grade)
 		{
-		case Grade.Bronze:
+		case Grade.D:
 			headFrameS.spriteName = "xiaokuang_"+1;
 			break;
 		}

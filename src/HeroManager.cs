@@ -254,7 +254,7 @@ public class HeroManager : MonoBehaviour
             if(item.Value.IsUnlocked==true)
             {
                 //主角不参与排序
-                if(item.Value.HeroType!=HeroType.Hero)
+                if(item.Value.HeroType!=HeroType.Princess)
                 {
                     heroList.Add(item.Value);       
                 }

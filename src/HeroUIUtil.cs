@@ -1,5 +1,3 @@
-using Pet;
-
 public class HeroUIUtil
 {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Ball that rolls toward the heroine from 12 units out, with its rolling sound starting at 15
 /// units.
@@ -99,7 +98,7 @@ public class Ironball : MonoBehaviour {
 	}
 	
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Fire that keeps hurting while the heroine stands in it, at most once every 1.5 seconds.
 /// </summary>
@@ -116,7 +115,7 @@ public class JumpFire : MonoBehaviour {
 	}
 	
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Qarth;
 /// <summary>
 /// Main task page; found through the scene object named "mainbg", so that name must not change.
 /// </summary>

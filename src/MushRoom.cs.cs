@@ -44,10 +44,10 @@ public class MushRoom : MonoBehaviour {
 		}
 		if(isInitialized){
 			// After the princess is 15 units past it, the mushroom is despawned to its pool in
-			// Storylines mode and destroyed otherwise.
+			// endless mode and destroyed otherwise.
 			if(mainHero.transform.position.x - transform.position.x > 15f)
 			{
-				if(GameStateManager.curGameMode == GameMode.Storylines)
+				if(GameStateManager.curGameMode == GameMode.EndlessMode)
 					myPool.Despawn(transform);
 				else
 					Destroy(this.gameObject);

@@ -1,5 +1,3 @@
-using Pet;
-
 public static class PetUIUtil
 {
 

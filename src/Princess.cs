@@ -68,7 +68,7 @@ public class Princess : BasicHero {
 		// Base initialization is deferred to the first frame with gameStarted set rather than run
 		// in Awake.
 		base.Awake();
-		BaseBorn();
+		BaseBorn(false);
 		_teamState = TeamState.Normal;
 
 		GameHeroManager.ReorderHeroEvent += ReOrder;

@@ -131,7 +131,7 @@ public class Thronball : MonoBehaviour {
 	}
 	void Die ()
 	{
-		if (GameStateManager.SharedInstance.gameMode == GameMode.Endless) {
+		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			PathologicalGames.PoolManager.Pools [poolName].Despawn (transform);
 		} else {
 			Object.Destroy (gameObject);

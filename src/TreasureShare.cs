@@ -1,5 +1,3 @@
-using Debuger;
-using Pet;
 using UnityEngine;
 
 public class TreasureShare : MonoBehaviour

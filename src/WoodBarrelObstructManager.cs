@@ -73,7 +73,7 @@ public class WoodBarrelObstructManager : MonoBehaviour
 	
 	void Die ()
 	{
-		if (GameStateManager.SharedInstance.gameMode == GameMode.Endless) {
+		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			PathologicalGames.PoolManager.Pools [poolName].Despawn (transform);
 		} else {
 			Object.Destroy (gameObject);

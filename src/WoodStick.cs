@@ -1,6 +1,5 @@
 using UnityEngine;
 using PathologicalGames;
-using StageGameBuilder;
 /// <summary>
 /// Log that starts rolling once the heroine is within 15 units; atk2 is queued to follow atk1.
 /// </summary>
@@ -93,7 +92,7 @@ public class WoodStick : MonoBehaviour {
 		Invoke("Die",_ani["broke"].length + 0.1f);
 	}
 	void Die(){
-		if(GameStateManager.SharedInstance.gameMode == GameMode.DebugModel){
+		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{
 			PoolManager.Pools[poolName].Despawn(this.transform);

@@ -46,6 +46,7 @@ public class WwwLoaderManifestManager : MonoBehaviour {
     public static AssetBundleManifest AssetBundleManifestObject
     {
         get { return m_AssetBundleManifest; }
+        set { m_AssetBundleManifest = value; }
     }
     public static AssetBundleManifest LocalAssetBundleManifestObject
     {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Pet;
-using Debuger;
 
 public class getequipment : MonoBehaviour {
     [SerializeField]

@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine's TextAsset (the Unity engine is not rebuilt here).
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        private readonly byte[] data;
+
+        internal TextAsset(string name, byte[] data)
+        {
+            this.name = name;
+            this.data = data;
+        }
+
+        public byte[] bytes
+        {
+            get { return data; }
+        }
+
+        // UTF-8, without a byte order mark.
+        public string text
+        {
+            get
+            {
+                int start = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(data, start, data.Length - start);
+            }
+        }
+    }
+}
