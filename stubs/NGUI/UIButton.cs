@@ -22,8 +22,8 @@ public class UIButton : MonoBehaviour
             {
                 return false;
             }
-            Collider col = GetComponent<Collider>();
-            return col == null || col.enabled;
+            Collider[] colliders = GetComponents<Collider>();
+            return colliders.Length == 0 || colliders[0].enabled;
         }
     }
 
@@ -33,8 +33,8 @@ public class UIButton : MonoBehaviour
         {
             if (mNormalSprite == null)
             {
-                UISprite sprite = GetComponent<UISprite>();
-                return (sprite != null) ? sprite.spriteName : null;
+                UISprite[] sprites = GetComponents<UISprite>();
+                return (sprites.Length > 0) ? sprites[0].spriteName : null;
             }
             return mNormalSprite;
         }
@@ -42,10 +42,10 @@ public class UIButton : MonoBehaviour
         {
             mNormalSprite = value;
             // Headless there is no hover or press, so the button is always at rest and shows it.
-            UISprite sprite = GetComponent<UISprite>();
-            if (sprite != null)
+            UISprite[] sprites = GetComponents<UISprite>();
+            if (sprites.Length > 0)
             {
-                sprite.spriteName = value;
+                sprites[0].spriteName = value;
             }
         }
     }

@@ -25,8 +25,8 @@ public class UIEventListener : MonoBehaviour
     private void OnClick()
     {
         // A disabled collider takes no taps.
-        Collider col = GetComponent<Collider>();
-        if (col != null && !col.enabled)
+        Collider[] colliders = GetComponents<Collider>();
+        if (colliders.Length > 0 && !colliders[0].enabled)
         {
             return;
         }

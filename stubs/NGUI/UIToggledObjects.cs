@@ -11,12 +11,26 @@ public class UIToggledObjects : MonoBehaviour
     public List<GameObject> activate;
     public List<GameObject> deactivate;
 
+    private bool mHooked = false;
+
     private void Awake()
     {
-        UIToggle toggle = GetComponent<UIToggle>();
-        if (toggle != null)
+        Hook();
+    }
+
+    private void Start()
+    {
+        // The toggle may have been added after this script.
+        Hook();
+    }
+
+    private void Hook()
+    {
+        UIToggle[] toggles = GetComponents<UIToggle>();
+        if (!mHooked && toggles.Length > 0)
         {
-            toggle.onChange.Add(new EventDelegate(Toggle));
+            mHooked = true;
+            toggles[0].onChange.Add(new EventDelegate(Toggle));
         }
     }
 

@@ -35,7 +35,12 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            return other is Color && this == (Color)other;
+            if (!(other is Color))
+            {
+                return false;
+            }
+            Color c = (Color)other;
+            return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
         }
 
         public override int GetHashCode()

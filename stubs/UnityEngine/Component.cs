@@ -73,6 +73,5 @@ namespace UnityEngine
         {
             owner.SendMessage(methodName);
         }
-
     }
 }

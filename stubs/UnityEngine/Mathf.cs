@@ -34,15 +34,11 @@ namespace UnityEngine
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
 
+        // Critically damped spring towards target over this frame (Time.deltaTime): reaches it in about
+        // smoothTime, never faster than maxSpeed, and never overshoots.
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        // Critically damped spring towards target: reaches it in about smoothTime, never faster than maxSpeed,
-        // and never overshoots.
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
+            float deltaTime = Time.deltaTime;
             if (deltaTime <= 0f)
             {
                 return current;

@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo field)
         {
-            return !field.IsStatic && !field.IsInitOnly && !field.IsLiteral && !field.IsNotSerialized
+            return !field.IsStatic && !field.IsInitOnly && !field.IsLiteral && !field.IsDefined(typeof(NonSerializedAttribute), false)
                 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false));
         }
 
