@@ -11,10 +11,18 @@ namespace UnityEngine
 
         private GameObject owner;
 
+        // The type being made for pendingOwner: a component that a script's field initializer makes with new
+        // (before the script's own constructor body runs) does not take the owner.
+        [ThreadStatic]
+        internal static Type pendingType;
+
         public Component()
         {
-            owner = pendingOwner;
-            pendingOwner = null;
+            if (pendingType == null || GetType() == pendingType)
+            {
+                owner = pendingOwner;
+                pendingOwner = null;
+            }
         }
 
         public GameObject gameObject

@@ -182,6 +182,7 @@ namespace UnityEngine
         internal static Component CreateComponent(Type type, GameObject owner)
         {
             Component.pendingOwner = owner;
+            Component.pendingType = type;
             try
             {
                 return (Component)Activator.CreateInstance(type, true);
@@ -199,6 +200,7 @@ namespace UnityEngine
             finally
             {
                 Component.pendingOwner = null;
+                Component.pendingType = null;
             }
         }
 

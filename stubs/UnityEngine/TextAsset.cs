@@ -27,5 +27,11 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, start, data.Length - start);
             }
         }
+
+        // As in Unity, a text asset prints as its text.
+        public override string ToString()
+        {
+            return text;
+        }
     }
 }
