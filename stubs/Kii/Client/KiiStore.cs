@@ -1,6 +1,7 @@
 // Stand-in for the Kii Cloud service itself: users and bucket objects kept in one JSON file on this machine
 // (folder: env KII_STORE_DIR, else ~/.local/share/headless-unity/kii). Loaded lazily, written after each change,
-// read again when the file was changed from outside or KII_STORE_DIR names another folder.
+// read again when the file was changed from outside or KII_STORE_DIR names another folder. Before the file
+// exists, the service holds the operator's data from the file env KII_SEED names, if any.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +49,9 @@ namespace KiiCorp.Cloud.Storage
                         // Another store is another service: nobody is logged in to it yet.
                         KiiUser.CurrentUser = null;
                     }
-                    root = stamp == DateTime.MinValue ? new Nodes.JsonObject() : (Nodes.JsonObject)Nodes.JsonNode.Parse(File.ReadAllText(path));
+                    // A service not used yet starts from the operator's data (env KII_SEED names a file in this format).
+                    string seed = stamp == DateTime.MinValue ? Environment.GetEnvironmentVariable("KII_SEED") : path;
+                    root = string.IsNullOrEmpty(seed) || !File.Exists(seed) ? new Nodes.JsonObject() : (Nodes.JsonObject)Nodes.JsonNode.Parse(File.ReadAllText(seed));
                     loadedPath = path;
                     loadedStamp = stamp;
                 }
