@@ -18,14 +18,16 @@ namespace UnityEngine
             get { return data; }
         }
 
-        // UTF-8, without a byte order mark.
         public string text
         {
-            get
-            {
-                int start = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, start, data.Length - start);
-            }
+            get { return Decode(data); }
+        }
+
+        // UTF-8 text without its byte order mark (WWW.text reads the same way).
+        internal static string Decode(byte[] data)
+        {
+            int start = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+            return Encoding.UTF8.GetString(data, start, data.Length - start);
         }
 
         // As in Unity, a text asset prints as its text.

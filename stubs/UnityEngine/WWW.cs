@@ -63,11 +63,7 @@ namespace UnityEngine
 
         public string text
         {
-            get
-            {
-                int start = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(data, start, data.Length - start);
-            }
+            get { return TextAsset.Decode(data); }
         }
 
         // The bundle the url names (one object per request); null for a file that is not a bundle or on error.
