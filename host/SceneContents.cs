@@ -152,7 +152,17 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("settingPage", At("SettingPage")),
+                    // The settings page (opened by UserInfoButton): profile, option toggles, head icon choice.
+                    P("SettingPage", typeof(SettingUImanager)).Inactive()
+                        .Set("Changeherohead", At("SettingPage/ChangeHead"))
+                        .Set("Sound", At("SettingPage/Sound"))
+                        .Set("ControlModel", At("SettingPage/ControlModel")),
+                    // The toggles flip their own sprites on a tap (the control mode's on a press).
+                    P("SettingPage/Sound", typeof(settingpic)),
+                    P("SettingPage/ControlModel", typeof(settingpic2)),
+                    P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -184,7 +194,21 @@ namespace Host
             { "DialogControl", new[]
                 {
                     // Plays a dialog sequence (DialogManager sends it StartDialog).
-                    P("", typeof(DialogControl)),
+                    P("", typeof(DialogControl))
+                        .Set("inputUI", At("inputUI"))
+                        .Set("dialogUIBottomLeft", At("dialogUIBottomLeft"))
+                        .Set("dialogUIBottomRight", At("dialogUIBottomRight")),
+                    // The two speech boxes it copies for each line; they type through their DialogControl.
+                    P("dialogUIBottomLeft", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
+                    P("dialogUIBottomRight", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
+                    // The name entry it copies: its OK button submits the name, its dice button draws a random one.
+                    P("inputUI", typeof(CommonInputUI)).Inactive(),
+                    P("inputUI/SubmitButton", typeof(UIButton))
+                        .Set("onClick", new Call("inputUI", typeof(CommonInputUI), "OnSubmit")),
+                    P("inputUI/RandomButton", typeof(UIButton))
+                        .Set("onClick", new Call("inputUI", typeof(CommonInputUI), "RandomName")),
                 }
             },
         };

@@ -8,14 +8,23 @@ using UnityEngine;
 /// A callback kept in a list (a tween's onFinished, a button's onClick...): either a delegate, or a
 /// method named on a MonoBehaviour and found by reflection (public or not).
 /// </summary>
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
+    [NonSerialized]
     private Callback mCallback;
+    // A target and method set in the editor are serialized, so a copied prefab calls its own copy's script.
+    [SerializeField]
     private MonoBehaviour mTarget;
+    [SerializeField]
     private string mMethodName;
     private MethodInfo mMethod;
+
+    private EventDelegate()
+    {
+    }
 
     public EventDelegate(Callback call)
     {

@@ -60,6 +60,7 @@ namespace UnityEngine
                 atEndOfFrame = true;
                 ResumeCoroutines(true);
                 RunDestroys();
+                Input.touches = Input.NoTouches;
                 gameObjects.RemoveAll(go => go.destroyed);
                 behaviours.RemoveAll(b => b.destroyed);
             }
@@ -115,11 +116,18 @@ namespace UnityEngine
             Application.ResetScenes();
             Time.Reset();
             PlayerPrefs.ResetCache();
+            Input.touches = Input.NoTouches;
             Errors.Clear();
             SceneLoaded = null;
             Instantiated = null;
             AndroidActivity = null;
             frameTime = 1f / 30f;
+        }
+
+        // A finger put on the screen at a point: the next frame's Input has that touch beginning.
+        public static void TouchScreen(Vector2 position)
+        {
+            Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = position } };
         }
 
         public static bool IsPlaceholder(GameObject gameObject)

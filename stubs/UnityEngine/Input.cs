@@ -1,11 +1,14 @@
 // Stand-in for UnityEngine's Input (the Unity engine is not rebuilt here).
-// A headless device has no keys, mouse or touches.
+// A headless device has no keys or mouse; its screen is touched only by HeadlessEngine.TouchScreen, for one frame.
 using System;
 
 namespace UnityEngine
 {
     public static class Input
     {
+        internal static readonly Touch[] NoTouches = new Touch[0];
+        internal static Touch[] touches = NoTouches;
+
         public static Vector3 mousePosition
         {
             get { return Vector3.zero; }
@@ -13,7 +16,7 @@ namespace UnityEngine
 
         public static int touchCount
         {
-            get { return 0; }
+            get { return touches.Length; }
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -38,7 +41,11 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= touches.Length)
+            {
+                throw new ArgumentException("Index out of bounds.");
+            }
+            return touches[index];
         }
     }
 }

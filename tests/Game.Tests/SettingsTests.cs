@@ -1,0 +1,54 @@
+// Jobs of the settings page: the profile shown, the sound and control-mode toggles kept across starts, and
+// choosing the head icon.
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class SettingsTests
+    {
+        private static void OpenSettings()
+        {
+            GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/UserInfoButton"));
+            GameHost.Step(5);
+        }
+
+        [Fact]
+        public void TogglesAreKeptAcrossStartsAndTheHeadIconIsChosen()
+        {
+            using (new GameRun())
+            {
+                Assert.True(Player.StartToLoginScreen());
+                Assert.True(Player.Register("setter", "secret12"));
+                OpenSettings();
+                Assert.Equal("setter", GameHost.Get("UIRoot/SettingPage/Name").GetComponent<UILabel>().text);
+                Assert.Equal("1", GameHost.Get("UIRoot/SettingPage/Level").GetComponent<UILabel>().text);
+
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Sound"));
+                GameHost.Get("UIRoot/SettingPage/ControlModel").SendMessage("OnPress", true);
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ControlModel"));
+                Assert.True(SettingManager.SharedInstance.Sound);
+                Assert.True(AudioListener.pause);
+                Assert.Equal("UI_m_1_2", GameHost.Get("UIRoot/SettingPage/Sound").GetComponent<UISprite>().spriteName);
+                Assert.Equal("UI_m_2_2", GameHost.Get("UIRoot/SettingPage/ControlModel").GetComponent<UISprite>().spriteName);
+
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ChangeHeroHeadButton"));
+                GameHost.Step(5);
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1"));
+                Assert.Equal(1, User.Me.HeadIconID);
+                Assert.Equal("hero1", GameHost.Get("UIRoot/SettingPage/ChangeHead/Hook").transform.parent.name);
+
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Closebutton"));
+                Assert.True(Player.StartToLoginScreen());
+                Assert.True(Player.LogIn("setter", "secret12"));
+                Assert.True(SettingManager.SharedInstance.Sound);
+                Assert.True(SettingManager.SharedInstance.ControlModel);
+                OpenSettings();
+                Assert.Equal("UI_m_1_2", GameHost.Get("UIRoot/SettingPage/Sound").GetComponent<UISprite>().spriteName);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+    }
+}
