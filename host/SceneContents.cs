@@ -152,7 +152,41 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("storePage", At("StoreUIManager"))
+                        .Set("chestPage", At("TreasureBoxUI")),
+                    // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
+                    // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
+                    P("StoreUIManager", typeof(StoreUIManager)).Inactive()
+                        .Set("equipList", new[] { At("StoreUIManager/Equip1"), At("StoreUIManager/Equip2"), At("StoreUIManager/Equip3"), At("StoreUIManager/Equip4") })
+                        .Set("stoneList", new[] { At("StoreUIManager/Stone1"), At("StoreUIManager/Stone2") })
+                        .Set("equipDetail", At("StoreUIManager/EquipDetail"))
+                        .Set("stoneDetail", At("StoreUIManager/StoneDetail"))
+                        .Set("spendDiamondPage", At("StoreUIManager/SpendDiamondConfirm")),
+                    P("StoreUIManager/Equip1", typeof(StoreEquipItemUI)).Set("ItemID", 1),
+                    P("StoreUIManager/Equip2", typeof(StoreEquipItemUI)).Set("ItemID", 2),
+                    P("StoreUIManager/Equip3", typeof(StoreEquipItemUI)).Set("ItemID", 3),
+                    P("StoreUIManager/Equip4", typeof(StoreEquipItemUI)).Set("ItemID", 4),
+                    P("StoreUIManager/Stone1", typeof(StoreStoneItemUI)).Set("ItemID", 5),
+                    P("StoreUIManager/Stone2", typeof(StoreStoneItemUI)).Set("ItemID", 6),
+                    P("StoreUIManager/EquipDetail", typeof(StoreEquipDetailUI)),
+                    P("StoreUIManager/StoneDetail", typeof(StoreStoneDetailUI)).Inactive(),
+                    P("StoreUIManager/SpendDiamondConfirm", typeof(SpendDiamondConfirm)).Inactive(),
+                    // The wish well: its four pull buttons are named as the chest types TreasureBoxManager reads.
+                    P("TreasureBoxUI", typeof(TreasureBoxUIManager)).Inactive()
+                        .Set("TreasureBoxUI", At("TreasureBoxUI")),
+                    // The pull's result (found by name): the chest's opening, then the rewards; "retry" pulls the
+                    // same chest again.
+                    P("TreasureBoxUI/rewardmanager", typeof(RewardManager))
+                        .Set("RewardResult", At("TreasureBoxUI/rewardmanager/RewardResult"))
+                        .Set("silvereffect", At("TreasureBoxUI/rewardmanager/silvereffect"))
+                        .Set("TryAgainButton", At("TreasureBoxUI/rewardmanager/RewardResult/retry"))
+                        .Set("QuitButton", At("TreasureBoxUI/rewardmanager/RewardResult/QuitButton"))
+                        .Set("heroframe", At("TreasureBoxUI/rewardmanager/heroframe")),
+                    P("TreasureBoxUI/rewardmanager/RewardResult").Inactive(),
+                    P("TreasureBoxUI/rewardmanager/silvereffect", typeof(WishWellSoundControl)).Inactive(),
+                    // A new hero's card.
+                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]

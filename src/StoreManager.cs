@@ -294,7 +294,7 @@ public class StoreManager : MonoBehaviour {
 			// An empty candidate list makes the index 0 and the read throws; the same slot item
 			// can repeat.
 			int randomindex=Random.Range(0,allPossibleEquip.Count);						//随机获取装备
-			CurrentStoreEquip[i]=allPossibleEquip[randomindex];
+			CurrentStoreEquip[i]=allPossibleEquip[randomindex].Copy();
 		}
 		
 		List<SoulStoneInfo> allPossibleSoul=SoulStoneManager.SharedInstance.GetSoulStoneListByGrade(stoneGrades);		//获取魂石列表

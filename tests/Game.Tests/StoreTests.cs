@@ -1,0 +1,116 @@
+// Store, wish well and purchases: a player past the tutorials opens them from the main menu and buys.
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class StoreTests
+    {
+        [Fact]
+        public void StoreSellsEquipmentAndStonesAndRefreshesForDiamonds()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                StoreManager store = StoreManager.SharedInstance;
+                Tap("MainMenuUI/StoreButton");
+                Assert.All(store.CurrentStoreEquip, Assert.NotNull);
+                Assert.All(store.CurrentStoreStone, Assert.NotNull);
+
+                EquipmentInfo equip = store.CurrentStoreEquip[1];
+                Tap("StoreUIManager/Equip2");
+                Assert.Equal(equip.EquipentName, Label("StoreUIManager/EquipDetail/equipName"));
+                User.Me.AddGold(equip.BasePrice);
+                Tap("StoreUIManager/EquipDetail/purchaseButton");
+                Assert.Equal(0d, User.Me.CurrentGold);
+                Assert.Contains(equip, User.Me.AllEquipmentList);
+                Assert.Null(store.CurrentStoreEquip[1]);
+                Assert.True(GameHost.IsShown("StoreUIManager/Equip2/soldOut"));
+
+                SoulStoneInfo stone = store.CurrentStoreStone[0];
+                Tap("StoreUIManager/Stone1");
+                if (stone.IsDiamondPurchase) User.Me.AddDiamond(stone.StorePrice); else User.Me.AddGold(stone.StorePrice);
+                Tap("StoreUIManager/StoneDetail/purchaseButton");
+                Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(stone.SoulStoneID));
+                Assert.Null(store.CurrentStoreStone[0]);
+
+                // The paid refresh: 25 diamonds, refused without them.
+                Tap("StoreUIManager/refreshButton");
+                Assert.Equal("25钻", Label("StoreUIManager/SpendDiamondConfirm/diamond"));
+                Tap("StoreUIManager/SpendDiamondConfirm/confirmButton");
+                Assert.Null(store.CurrentStoreEquip[1]);
+                User.Me.AddDiamond(30);
+                Tap("StoreUIManager/SpendDiamondConfirm/confirmButton");
+                Assert.Equal(5d, User.Me.CurrentDiamond);
+                Assert.All(store.CurrentStoreEquip, Assert.NotNull);
+                Assert.All(store.CurrentStoreStone, Assert.NotNull);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void WishWellGivesAFreePullThenTenForTheirPrice()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                TreasureBoxManager chest = TreasureBoxManager.SharedInstance;
+                Tap("MainMenuUI/ChestButton");
+                Assert.Equal("免费", Label("TreasureBoxUI/silverone"));
+
+                Tap("TreasureBoxUI/SilverOnce");
+                Assert.Single(chest.TheChestRewardList);
+                Assert.Equal(2, chest.SilverFreeTimes);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("TreasureBoxUI/rewardmanager/RewardResult/QuitButton"); }, 300));
+                Tap("TreasureBoxUI/rewardmanager/RewardResult/QuitButton");
+
+                int equipBefore = User.Me.AllEquipmentList.Count;
+                int stonesBefore = User.Me.SoulStoneList.Values.Sum();
+                User.Me.AddGold(chest.SilverTenPrice);
+                Tap("TreasureBoxUI/SilverTence");
+                Assert.Equal(0d, User.Me.CurrentGold);
+                Assert.Equal(10, chest.TheChestRewardList.Count);
+                Assert.All(chest.TheChestRewardList, Assert.NotNull);
+                Assert.Equal(equipBefore + chest.TheChestRewardList.Count(r => r.ThisChestRewardType == ChestRewardType.Equipment),
+                    User.Me.AllEquipmentList.Count);
+                Assert.Equal(stonesBefore + (int)chest.TheChestRewardList.Where(r => r.ThisChestRewardType == ChestRewardType.SoulStone
+                    || r.ThisChestRewardType == ChestRewardType.Hero && r.RewardNum > 1).Sum(r => r.RewardNum),
+                    User.Me.SoulStoneList.Values.Sum());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("TreasureBoxUI/rewardmanager/RewardResult/QuitButton"); }, 3000));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A player past the opening tutorials (and the store's) logs in again and is at the main menu.
+        internal static void LogInAsVeteran()
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.Register("veteran", "secret12"), "main menu");
+            foreach (string tag in new[] { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Store" })
+            {
+                TutorialManager.SharedInstance.FinishedTutorialTags.Add(tag);
+            }
+            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
+            ServerDataManager.SharedInstance.SaveGameData();
+            Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
+            Assert.True(Player.StartToLoginScreen(), "login screen again");
+            Assert.True(Player.LogIn("veteran", "secret12"), "main menu again");
+            // The server's time arrives (and the time-related checks run) on the next frames.
+            Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, 100), "server time");
+        }
+
+        internal static void Tap(string path)
+        {
+            GameHost.Tap(GameHost.Get(path));
+            GameHost.Step(2);
+        }
+
+        internal static string Label(string path)
+        {
+            return GameHost.Get(path).GetComponent<UILabel>().text;
+        }
+    }
+}
