@@ -54,6 +54,14 @@ namespace Host
             {
                 throw new InvalidOperationException(PathOf(widget) + " is not shown");
             }
+            // NGUI's camera reaches only colliders that are on (a page turns a button's off to lock it).
+            foreach (Collider collider in widget.GetComponents<Collider>())
+            {
+                if (!collider.enabled)
+                {
+                    throw new InvalidOperationException(PathOf(widget) + " takes no taps");
+                }
+            }
             widget.SendMessage("OnClick");
         }
 

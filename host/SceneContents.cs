@@ -187,6 +187,18 @@ namespace Host
                     P("TreasureBoxUI/rewardmanager/silvereffect", typeof(WishWellSoundControl)).Inactive(),
                     // A new hero's card.
                     P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive(),
+                    // The purchase buttons (lives, gold, diamonds) and their pages; found by name from the guides.
+                    P("PurchaseUIManager", typeof(PurchaseUIManager))
+                        .Set("medalPage", At("PurchaseLifeUI"))
+                        .Set("goldPage", At("PurchaseGoldUI"))
+                        .Set("diamondPage", At("PurchaseDiamondUI")),
+                    P("PurchaseLifeUI", typeof(PurchaseLifeUIManager)).Inactive()
+                        .Set("PurchaselifeUI", At("PurchaseLifeUI")),
+                    P("PurchaseGoldUI", typeof(PurchaseGoldUIManager)).Inactive()
+                        .Set("PurchaseGoldUI", At("PurchaseGoldUI")),
+                    // The diamond packs, one cell each (made from singleDiamondUI) on Purchasebg.
+                    P("PurchaseDiamondUI", typeof(PurchaseDiamondUIManager)).Inactive()
+                        .Set("DiamondUI", At("PurchaseDiamondUI")),
                 }
             },
             { "LevelModeTutorials", new[]

@@ -84,6 +84,83 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void DiamondPackGivesDiamondsOnlyWhenPaid()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                PurchaseDiamondInfo pack = PurchaseManager.SharedInstance.PurchaseDiamondList[0];
+                Tap("PurchaseUIManager/diamondButton");
+                GameObject cell = GameHost.Get("UIRoot/PurchaseDiamondUI/Purchasebg").GetComponentsInChildren<PurchaseDiamondUI>()
+                    .First(c => c.PurchaseID == 1).gameObject;
+
+                Tap(cell);
+                Assert.Equal(0d, User.Me.CurrentDiamond);
+                // The billing SDK says paid, but the payment service has no such order.
+                UnityPlayerActivity.NextPayResult = true;
+                Tap(cell);
+                Assert.Equal(0d, User.Me.CurrentDiamond);
+
+                UnityPlayerActivity.NextPayResult = true;
+                GameServer.Shop.SetPaidOrder(pack.GetPurchaseString(), null);
+                double first = pack.Targetnum + pack.Rewardnum;
+                Tap(cell);
+                Assert.Equal(first, User.Me.CurrentDiamond);
+                Assert.True(first > pack.Targetnum, "first buy's bonus");
+                Assert.Equal(1, pack.BuyTimes);
+                Assert.False(PurchaseManager.SharedInstance.IsFirstBuy);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void GoldAndLivesAreBoughtWithDiamondsUpToTheDailyLimits()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                PurchaseManager purchase = PurchaseManager.SharedInstance;
+                User.Me.AddDiamond(10000);
+                Tap("PurchaseUIManager/goldButton");
+                double gold = GeneralSettings.ShopBuyGoldInfo[1].y;
+                double price = GeneralSettings.ShopBuyGoldInfo[1].x;
+                Tap("UIRoot/PurchaseGoldUI/Purchasebutton");
+                for (int i = 2; i <= 6; i++)
+                {
+                    gold += GeneralSettings.ShopBuyGoldInfo[i].y;
+                    price += GeneralSettings.ShopBuyGoldInfo[i].x;
+                }
+                Tap("UIRoot/PurchaseGoldUI/Purchase5Button");
+                Assert.Equal(gold, User.Me.CurrentGold);
+                Assert.Equal(10000 - price, User.Me.CurrentDiamond);
+                Assert.Equal("(6/20)", Label("UIRoot/PurchaseGoldUI/Goldtimes"));
+                for (int i = 7; i <= 16; i++)
+                {
+                    Tap("UIRoot/PurchaseGoldUI/Purchasebutton");
+                }
+                // 16 bought: five more no longer fit, four singles do.
+                Assert.Throws<System.InvalidOperationException>(() => Tap("UIRoot/PurchaseGoldUI/Purchase5Button"));
+                for (int i = 17; i <= 20; i++)
+                {
+                    Tap("UIRoot/PurchaseGoldUI/Purchasebutton");
+                }
+                Assert.Throws<System.InvalidOperationException>(() => Tap("UIRoot/PurchaseGoldUI/Purchasebutton"));
+                Assert.Equal(20, purchase.GoldTimes);
+
+                Tap("PurchaseUIManager/medalButton");
+                int lives = User.Me.CurrentMedal;
+                for (int i = 1; i <= 5; i++)
+                {
+                    lives += (int)GeneralSettings.ShopBuyMedalInfo[i].y;
+                    Tap("UIRoot/PurchaseLifeUI/PurchaseLifeButton");
+                }
+                Assert.Equal(lives, User.Me.CurrentMedal);
+                Assert.Throws<System.InvalidOperationException>(() => Tap("UIRoot/PurchaseLifeUI/PurchaseLifeButton"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // A player past the opening tutorials (and the store's) logs in again and is at the main menu.
         internal static void LogInAsVeteran()
         {
@@ -104,7 +181,12 @@ namespace Game.Tests
 
         internal static void Tap(string path)
         {
-            GameHost.Tap(GameHost.Get(path));
+            Tap(GameHost.Get(path));
+        }
+
+        internal static void Tap(GameObject widget)
+        {
+            GameHost.Tap(widget);
             GameHost.Step(2);
         }
 
