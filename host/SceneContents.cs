@@ -154,7 +154,9 @@ namespace Host
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
                         .Set("storePage", At("StoreUIManager"))
-                        .Set("chestPage", At("TreasureBoxUI")),
+                        .Set("chestPage", At("TreasureBoxUI"))
+                        .Set("firstBuyPage", At("FirstBuyUI"))
+                        .Set("activityPage", At("SuperActivityUI")),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
                     // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
                     P("StoreUIManager", typeof(StoreUIManager)).Inactive()
@@ -199,6 +201,34 @@ namespace Host
                     // The diamond packs, one cell each (made from singleDiamondUI) on Purchasebg.
                     P("PurchaseDiamondUI", typeof(PurchaseDiamondUIManager)).Inactive()
                         .Set("DiamondUI", At("PurchaseDiamondUI")),
+                    // The first buy's gift: leads to the diamond packs until a first purchase, then claims it.
+                    P("FirstBuyUI", typeof(FirstBuyUIManager)).Inactive()
+                        .Set("FirstbuyUI", At("FirstBuyUI"))
+                        .Set("PurchaseDiamondUI", At("PurchaseDiamondUI")),
+                    // The activities: a tab per activity the operator has on (NameListManager), each showing its page.
+                    P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("TitleUI", At("SuperActivityUI/TitleUI")),
+                    P("SuperActivityUI/TitleUI", typeof(NameListManager))
+                        .Set("SevenDayTitle", At("SuperActivityUI/TitleUI/SevenDayTitle"))
+                        .Set("FundTitle", At("SuperActivityUI/TitleUI/FundTitle"))
+                        .Set("SumupTitle", At("SuperActivityUI/TitleUI/SumupTitle"))
+                        .Set("LifetoDiamondTitle", At("SuperActivityUI/TitleUI/LifetoDiamondTitle"))
+                        .Set("MonthCard", At("SuperActivityUI/TitleUI/MonthCard")),
+                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/SevenDay"),
+                    Tab("SuperActivityUI/TitleUI/FundTitle", "SuperActivityUI/Fund"),
+                    Tab("SuperActivityUI/TitleUI/SumupTitle", "SuperActivityUI/Sumup"),
+                    Tab("SuperActivityUI/TitleUI/LifetoDiamondTitle", "SuperActivityUI/LifeToDiamond"),
+                    Tab("SuperActivityUI/TitleUI/MonthCard", "SuperActivityUI/MonthCardUI"),
+                    P("SuperActivityUI/SevenDay").Inactive(),
+                    // The growth fund: bought with diamonds, then a reward a day (cells made from FundRewardBG).
+                    P("SuperActivityUI/Fund", typeof(FundUIManager)).Inactive(),
+                    // Total spending: a row per goal (made from SumupRewardBG).
+                    P("SuperActivityUI/Sumup", typeof(PurchaseSumupUIManager)).Inactive()
+                        .Set("SumupRewardBG", At("SuperActivityUI/Sumup/Prefabs/SumupRewardBG")),
+                    // The row's prefab, kept out of sight (a blank made deeper would not fill its reward icons' fields).
+                    P("SuperActivityUI/Sumup/Prefabs").Inactive(),
+                    P("SuperActivityUI/LifeToDiamond", typeof(LifeToDIamondUIManager)).Inactive(),
+                    P("SuperActivityUI/MonthCardUI", typeof(MonthCardUIManager)).Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -298,6 +328,15 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // An activity tab: one of a radio group, it shows its page while on and has its red dots.
+        private static Piece Tab(string path, string page)
+        {
+            return new Piece(path, new[] { typeof(UIToggle), typeof(UIToggledObjects), typeof(SuperActivityTitleReddot) })
+                .Set("group", 1)
+                .Set("activate", new[] { At(page) })
+                .Set("Reddots", new[] { At(path + "/dot") });
         }
 
         private static Ref At(string path)

@@ -161,6 +161,61 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FirstBuyFundSpendingAndLivesRewardsAreClaimedByTheirRules()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                PurchaseManager purchase = PurchaseManager.SharedInstance;
+                // Before any purchase the first-buy page leads to the diamond packs.
+                Tap("MainMenuUI/FirstCharge");
+                Assert.Equal("前往充值", Label("UIRoot/FirstBuyUI/ButtonName"));
+                Tap("UIRoot/FirstBuyUI/GoButton");
+                UnityPlayerActivity.NextPayResult = true;
+                GameServer.Shop.SetPaidOrder(purchase.PurchaseDiamondList[0].GetPurchaseString(), null);
+                Tap(GameHost.Get("UIRoot/PurchaseDiamondUI/Purchasebg").GetComponentsInChildren<PurchaseDiamondUI>().First(c => c.PurchaseID == 1).gameObject);
+                Tap("UIRoot/PurchaseDiamondUI/CloseButton");
+                double diamonds = User.Me.CurrentDiamond;
+                Tap("MainMenuUI/FirstCharge");
+                Assert.Equal("点击领取", Label("UIRoot/FirstBuyUI/ButtonName"));
+                Tap("UIRoot/FirstBuyUI/GoButton");
+                Assert.Equal(diamonds + purchase.firstBuyList[1].RewardNum, User.Me.CurrentDiamond);
+                Assert.Equal(purchase.firstBuyList[0].RewardNum, User.Me.CurrentGold);
+                Assert.Equal(purchase.firstBuyList[2].RewardNum, User.Me.GetSoulStoneNumberByHeroID(purchase.firstBuyList[2].RewardID));
+                Assert.False(GameHost.IsShown("MainMenuUI/FirstCharge"));
+
+                // The growth fund: bought with diamonds, then the first day's reward only.
+                SuperActivityManager activity = SuperActivityManager.SharedInstance;
+                Tap("MainMenuUI/Activity");
+                Assert.False(GameHost.IsShown("UIRoot/SuperActivityUI/TitleUI/MonthCard"), "month card is not in the operator's list");
+                Tap("UIRoot/SuperActivityUI/TitleUI/FundTitle");
+                User.Me.AddDiamond(activity.FundPrice - User.Me.CurrentDiamond);
+                Tap("UIRoot/SuperActivityUI/Fund/PurchaseButton");
+                Transform days = GameHost.Get("UIRoot/SuperActivityUI/Fund/ButtomBG").transform;
+                Tap(days.GetChild(0).gameObject);
+                Tap(days.GetChild(1).gameObject);
+                Assert.Equal(activity.TheFundList[0].RewardList[0].RewardNum, User.Me.CurrentDiamond);
+
+                // Total spending: the 6 paid reach the first goal only.
+                diamonds = User.Me.CurrentDiamond;
+                Tap("UIRoot/SuperActivityUI/TitleUI/SumupTitle");
+                Transform goals = GameHost.Get("UIRoot/SuperActivityUI/Sumup/ButtomBg").transform;
+                Tap(GameHost.PathOf(goals.GetChild(0).gameObject) + "/GetButton");
+                Assert.True(activity.TheSumUpList[0].IsReceived);
+                Assert.True(User.Me.CurrentDiamond > diamonds);
+                Assert.Throws<System.InvalidOperationException>(() => Tap(GameHost.PathOf(goals.GetChild(1).gameObject) + "/GetButton"));
+
+                // Lives for diamonds: one diamond per life spent.
+                diamonds = User.Me.CurrentDiamond;
+                User.Me.CostMedal(12, false);
+                Tap("UIRoot/SuperActivityUI/TitleUI/LifetoDiamondTitle");
+                Tap("UIRoot/SuperActivityUI/LifeToDiamond/GetButton");
+                Assert.Equal(diamonds + 12, User.Me.CurrentDiamond);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // A player past the opening tutorials (and the store's) logs in again and is at the main menu.
         internal static void LogInAsVeteran()
         {
