@@ -52,6 +52,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StoreRefusesWithoutGoldAndRestocksFreeOnlyInANewPeriod()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                StoreManager store = StoreManager.SharedInstance;
+                Tap("MainMenuUI/StoreButton");
+                EquipmentInfo equip = store.CurrentStoreEquip[0];
+                Tap("StoreUIManager/Equip1");
+                Tap("StoreUIManager/EquipDetail/purchaseButton");
+                Assert.Same(equip, store.CurrentStoreEquip[0]);
+                Assert.Empty(User.Me.AllEquipmentList);
+
+                // Back in the game (the server's time is asked again) within the same period: the same stock.
+                ReturnToTheGame();
+                Assert.Same(equip, store.CurrentStoreEquip[0]);
+                // Last restocked two days ago: a free restock.
+                store.SetLastFreeRefreshTime(ServerManager.SharedInstance.CurrentServerTime.AddDays(-2).ToString());
+                ReturnToTheGame();
+                Assert.NotSame(equip, store.CurrentStoreEquip[0]);
+                Assert.Equal(ServerManager.SharedInstance.CurrentServerTime.Date, store.LastFreeRefreshTime.Date);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void WishWellRefusesPullsItCannotChargeAndRetriesTheSameChest()
+        {
+            using (new GameRun())
+            {
+                LogInAsVeteran();
+                TreasureBoxManager chest = TreasureBoxManager.SharedInstance;
+                Tap("MainMenuUI/ChestButton");
+                Tap("TreasureBoxUI/GoldTence");
+                Tap("TreasureBoxUI/SilverTence");
+                Assert.Empty(chest.TheChestRewardList);
+                Assert.False(GameHost.IsShown("TreasureBoxUI/rewardmanager/silvereffect"));
+
+                // The free gold pull, then "again" pays for another gold pull.
+                Tap("TreasureBoxUI/GoldOnce");
+                Assert.False(chest.GoldisFree);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("TreasureBoxUI/rewardmanager/RewardResult/retry"); }, 300));
+                User.Me.AddDiamond(chest.GoldOncePrice);
+                Tap("TreasureBoxUI/rewardmanager/RewardResult/retry");
+                Assert.Equal(0d, User.Me.CurrentDiamond);
+                Assert.Equal("GoldOnce", chest.ThisChestType_s);
+                Assert.Single(chest.TheChestRewardList);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void WishWellGivesAFreePullThenTenForTheirPrice()
         {
             using (new GameRun())
@@ -232,6 +284,14 @@ namespace Game.Tests
             Assert.True(Player.LogIn("veteran", "secret12"), "main menu again");
             // The server's time arrives (and the time-related checks run) on the next frames.
             Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, 100), "server time");
+        }
+
+        // The player leaves the game and comes back: the game asks the server's time again.
+        private static void ReturnToTheGame()
+        {
+            HeadlessEngine.SendApplicationFocus(false);
+            HeadlessEngine.SendApplicationFocus(true);
+            GameHost.Step(3);
         }
 
         internal static void Tap(string path)
