@@ -194,10 +194,8 @@ namespace Host
                         .Set("medalPage", At("PurchaseLifeUI"))
                         .Set("goldPage", At("PurchaseGoldUI"))
                         .Set("diamondPage", At("PurchaseDiamondUI")),
-                    P("PurchaseLifeUI", typeof(PurchaseLifeUIManager)).Inactive()
-                        .Set("PurchaselifeUI", At("PurchaseLifeUI")),
-                    P("PurchaseGoldUI", typeof(PurchaseGoldUIManager)).Inactive()
-                        .Set("PurchaseGoldUI", At("PurchaseGoldUI")),
+                    P("PurchaseLifeUI", typeof(PurchaseLifeUIManager)).Inactive(),
+                    P("PurchaseGoldUI", typeof(PurchaseGoldUIManager)).Inactive(),
                     // The diamond packs, one cell each (made from singleDiamondUI) on Purchasebg.
                     P("PurchaseDiamondUI", typeof(PurchaseDiamondUIManager)).Inactive()
                         .Set("DiamondUI", At("PurchaseDiamondUI")),
