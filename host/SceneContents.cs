@@ -153,7 +153,81 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
-                        .Set("settingPage", At("SettingPage")),
+                        .Set("settingPage", At("SettingPage"))
+                        .Set("storePage", At("StoreUIManager"))
+                        .Set("chestPage", At("TreasureBoxUI"))
+                        .Set("firstBuyPage", At("FirstBuyUI"))
+                        .Set("activityPage", At("SuperActivityUI")),
+                    // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
+                    // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
+                    P("StoreUIManager", typeof(StoreUIManager)).Inactive()
+                        .Set("equipList", new[] { At("StoreUIManager/Equip1"), At("StoreUIManager/Equip2"), At("StoreUIManager/Equip3"), At("StoreUIManager/Equip4") })
+                        .Set("stoneList", new[] { At("StoreUIManager/Stone1"), At("StoreUIManager/Stone2") })
+                        .Set("equipDetail", At("StoreUIManager/EquipDetail"))
+                        .Set("stoneDetail", At("StoreUIManager/StoneDetail"))
+                        .Set("spendDiamondPage", At("StoreUIManager/SpendDiamondConfirm")),
+                    P("StoreUIManager/Equip1", typeof(StoreEquipItemUI)).Set("ItemID", 1),
+                    P("StoreUIManager/Equip2", typeof(StoreEquipItemUI)).Set("ItemID", 2),
+                    P("StoreUIManager/Equip3", typeof(StoreEquipItemUI)).Set("ItemID", 3),
+                    P("StoreUIManager/Equip4", typeof(StoreEquipItemUI)).Set("ItemID", 4),
+                    P("StoreUIManager/Stone1", typeof(StoreStoneItemUI)).Set("ItemID", 5),
+                    P("StoreUIManager/Stone2", typeof(StoreStoneItemUI)).Set("ItemID", 6),
+                    P("StoreUIManager/EquipDetail", typeof(StoreEquipDetailUI)),
+                    P("StoreUIManager/StoneDetail", typeof(StoreStoneDetailUI)).Inactive(),
+                    P("StoreUIManager/SpendDiamondConfirm", typeof(SpendDiamondConfirm)).Inactive(),
+                    // The wish well: its four pull buttons are named as the chest types TreasureBoxManager reads.
+                    P("TreasureBoxUI", typeof(TreasureBoxUIManager)).Inactive()
+                        .Set("TreasureBoxUI", At("TreasureBoxUI")),
+                    // The pull's result (found by name): the chest's opening, then the rewards; "retry" pulls the
+                    // same chest again.
+                    P("TreasureBoxUI/rewardmanager", typeof(RewardManager))
+                        .Set("RewardResult", At("TreasureBoxUI/rewardmanager/RewardResult"))
+                        .Set("silvereffect", At("TreasureBoxUI/rewardmanager/silvereffect"))
+                        .Set("TryAgainButton", At("TreasureBoxUI/rewardmanager/RewardResult/retry"))
+                        .Set("QuitButton", At("TreasureBoxUI/rewardmanager/RewardResult/QuitButton"))
+                        .Set("heroframe", At("TreasureBoxUI/rewardmanager/heroframe")),
+                    P("TreasureBoxUI/rewardmanager/RewardResult").Inactive(),
+                    P("TreasureBoxUI/rewardmanager/silvereffect", typeof(WishWellSoundControl)).Inactive(),
+                    // A new hero's card.
+                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive(),
+                    // The purchase buttons (lives, gold, diamonds) and their pages; found by name from the guides.
+                    P("PurchaseUIManager", typeof(PurchaseUIManager))
+                        .Set("medalPage", At("PurchaseLifeUI"))
+                        .Set("goldPage", At("PurchaseGoldUI"))
+                        .Set("diamondPage", At("PurchaseDiamondUI")),
+                    P("PurchaseLifeUI", typeof(PurchaseLifeUIManager)).Inactive(),
+                    P("PurchaseGoldUI", typeof(PurchaseGoldUIManager)).Inactive(),
+                    // The diamond packs, one cell each (made from singleDiamondUI) on Purchasebg.
+                    P("PurchaseDiamondUI", typeof(PurchaseDiamondUIManager)).Inactive()
+                        .Set("DiamondUI", At("PurchaseDiamondUI")),
+                    // The first buy's gift: leads to the diamond packs until a first purchase, then claims it.
+                    P("FirstBuyUI", typeof(FirstBuyUIManager)).Inactive()
+                        .Set("FirstbuyUI", At("FirstBuyUI"))
+                        .Set("PurchaseDiamondUI", At("PurchaseDiamondUI")),
+                    // The activities: a tab per activity the operator has on (NameListManager), each showing its page.
+                    P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("TitleUI", At("SuperActivityUI/TitleUI")),
+                    P("SuperActivityUI/TitleUI", typeof(NameListManager))
+                        .Set("SevenDayTitle", At("SuperActivityUI/TitleUI/SevenDayTitle"))
+                        .Set("FundTitle", At("SuperActivityUI/TitleUI/FundTitle"))
+                        .Set("SumupTitle", At("SuperActivityUI/TitleUI/SumupTitle"))
+                        .Set("LifetoDiamondTitle", At("SuperActivityUI/TitleUI/LifetoDiamondTitle"))
+                        .Set("MonthCard", At("SuperActivityUI/TitleUI/MonthCard")),
+                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/SevenDay"),
+                    Tab("SuperActivityUI/TitleUI/FundTitle", "SuperActivityUI/Fund"),
+                    Tab("SuperActivityUI/TitleUI/SumupTitle", "SuperActivityUI/Sumup"),
+                    Tab("SuperActivityUI/TitleUI/LifetoDiamondTitle", "SuperActivityUI/LifeToDiamond"),
+                    Tab("SuperActivityUI/TitleUI/MonthCard", "SuperActivityUI/MonthCardUI"),
+                    P("SuperActivityUI/SevenDay").Inactive(),
+                    // The growth fund: bought with diamonds, then a reward a day (cells made from FundRewardBG).
+                    P("SuperActivityUI/Fund", typeof(FundUIManager)).Inactive(),
+                    // Total spending: a row per goal (made from SumupRewardBG).
+                    P("SuperActivityUI/Sumup", typeof(PurchaseSumupUIManager)).Inactive()
+                        .Set("SumupRewardBG", At("SuperActivityUI/Sumup/Prefabs/SumupRewardBG")),
+                    // The row's prefab, kept out of sight (a blank made deeper would not fill its reward icons' fields).
+                    P("SuperActivityUI/Sumup/Prefabs").Inactive(),
+                    P("SuperActivityUI/LifeToDiamond", typeof(LifeToDIamondUIManager)).Inactive(),
+                    P("SuperActivityUI/MonthCardUI", typeof(MonthCardUIManager)).Inactive(),
                     // The settings page (opened by UserInfoButton): profile, option toggles, head icon choice.
                     P("SettingPage", typeof(SettingUImanager)).Inactive()
                         .Set("Changeherohead", At("SettingPage/ChangeHead"))
@@ -276,6 +350,15 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // An activity tab: one of a radio group, it shows its page while on and has its red dots.
+        private static Piece Tab(string path, string page)
+        {
+            return new Piece(path, new[] { typeof(UIToggle), typeof(UIToggledObjects), typeof(SuperActivityTitleReddot) })
+                .Set("group", 1)
+                .Set("activate", new[] { At(page) })
+                .Set("Reddots", new[] { At(path + "/dot") });
         }
 
         private static Ref At(string path)
