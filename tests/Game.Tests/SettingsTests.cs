@@ -20,10 +20,9 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                Assert.True(Player.StartToLoginScreen());
-                Assert.True(Player.Register("setter", "secret12"));
+                StoreTests.LogInAsVeteran();
                 OpenSettings();
-                Assert.Equal("setter", GameHost.Get("UIRoot/SettingPage/Name").GetComponent<UILabel>().text);
+                Assert.Equal("veteran", GameHost.Get("UIRoot/SettingPage/Name").GetComponent<UILabel>().text);
                 Assert.Equal("1", GameHost.Get("UIRoot/SettingPage/Level").GetComponent<UILabel>().text);
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Sound"));
@@ -42,7 +41,7 @@ namespace Game.Tests
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Closebutton"));
                 Assert.True(Player.StartToLoginScreen());
-                Assert.True(Player.LogIn("setter", "secret12"));
+                Assert.True(Player.LogIn("veteran", "secret12"));
                 Assert.True(SettingManager.SharedInstance.Sound);
                 Assert.True(SettingManager.SharedInstance.ControlModel);
                 OpenSettings();
