@@ -152,7 +152,18 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("dailyLoginRewardPage", At("DailyRegisterUI")),
+                    // The sign-in calendar (the Daily button opens it): a cell per day of the table, copied from
+                    // the cell template; its button claims today's cell.
+                    P("DailyRegisterUI", typeof(DailyRegesterUIManager)).Inactive()
+                        .Set("DailyRegisterUI", At("DailyRegisterUI/Templates/Day"))
+                        .Set("DailyRewardBg", At("DailyRegisterUI/Days"))
+                        .Set("LoginButton", At("DailyRegisterUI/LoginButton"))
+                        .Set("RegisterDCloseButton", At("DailyRegisterUI/CloseButton")),
+                    // Templates stay hidden; their copies are shown where the code puts them.
+                    P("DailyRegisterUI/Templates").Inactive(),
+                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
                 }
             },
             { "LevelModeTutorials", new[]

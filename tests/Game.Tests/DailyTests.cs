@@ -1,0 +1,60 @@
+// Daily sign-in, activities and tasks: a player past the opening taps the main menu's pages and claims rewards.
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class DailyTests
+    {
+        private const string Name = "tester";
+        private const string Password = "secret12";
+
+        [Fact]
+        public void TodaysSignInRewardIsClaimedOnce()
+        {
+            using (new GameRun())
+            {
+                StartPastOpening();
+                Tap("UIRoot/MainMenuUI/Daily");
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                Assert.Equal(1000d, User.Me.CurrentGold);
+                Assert.Equal("1", GameHost.Get("UIRoot/DailyRegisterUI/RegisterDay").GetComponent<UILabel>().text);
+
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                Assert.Equal(1000d, User.Me.CurrentGold);
+
+                // The same server day after a new start: still claimed.
+                Assert.True(Player.StartToLoginScreen(), "login screen");
+                Assert.True(Player.LogIn(Name, Password), "main menu");
+                Tap("UIRoot/MainMenuUI/Daily");
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                Assert.Equal(1000d, User.Me.CurrentGold);
+                Assert.Equal(1, DailyRegesterManager.SharedInstance.GetRewardDay);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A player who has played through the opening (a new account starts it at once, hiding the main menu):
+        // registered, the opening's sequence tutorials finished and saved, then a new start and a login.
+        private static void StartPastOpening()
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.Register(Name, Password), "main menu");
+            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
+            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle");
+            ServerDataManager.SharedInstance.SaveGameData();
+            GameHost.Step(5);
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.LogIn(Name, Password), "main menu");
+            GameHost.Step(5);
+        }
+
+        private static void Tap(string path)
+        {
+            GameHost.Tap(GameHost.Get(path));
+            GameHost.Step(10);
+        }
+    }
+}
