@@ -92,7 +92,9 @@ namespace Host
                         // The login screen goes when the main menu starts loading.
                         .Set("LoginSceneObjects", new[] { At("") }),
                     P("UpdatePage").Inactive(),
-                    P("Bulletin").Inactive(),
+                    // The announcement (bulletin bucket), shown beside the enter-game button of an SDK login.
+                    P("Bulletin", typeof(BulletinUIManager)).Inactive()
+                        .Set("Bulletin", At("Bulletin/Text")),
                     // Shown once the update check is done.
                     P("LoginButtons").Inactive(),
                     // Shown only after an SDK login.
@@ -153,7 +155,8 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
-                        .Set("dailyLoginRewardPage", At("DailyRegisterUI")),
+                        .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
+                        .Set("activityPage", At("SuperActivityUI")),
                     // The sign-in calendar (the Daily button opens it): a cell per day of the table, copied from
                     // the cell template; its button claims today's cell.
                     P("DailyRegisterUI", typeof(DailyRegesterUIManager)).Inactive()
@@ -164,6 +167,46 @@ namespace Host
                     // Templates stay hidden; their copies are shown where the code puts them.
                     P("DailyRegisterUI/Templates").Inactive(),
                     P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
+                    // The event banner shown on entering the main menu (found by the name "Activity"; made before the
+                    // menu's Activity button, so it is the one found): Go opens the event's page, Quit the calendar.
+                    P("Activity", typeof(ActivityUIManager))
+                        .Set("ActivityBG", At("Activity/ActivityBG"))
+                        .Set("QuitButton", At("Activity/ActivityBG/QuitButton"))
+                        .Set("GoButton", At("Activity/ActivityBG/GoButton"))
+                        .Set("MainTexture", At("Activity/ActivityBG/MainTexture"))
+                        .Set("DailyLoginUI", At("DailyRegisterUI"))
+                        .Set("SuperActivityUI", At("SuperActivityUI")),
+                    P("Activity/ActivityBG").Inactive(),
+                    P("Activity/ActivityBG/MainTexture", typeof(UITexture)),
+                    // The events page: a tab per running event; a tab shows its page while it is on.
+                    P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("TitleUI", At("SuperActivityUI/Titles")),
+                    P("SuperActivityUI/Titles", typeof(NameListManager))
+                        .Set("SevenDayTitle", At("SuperActivityUI/Titles/SevenDay"))
+                        .Set("FundTitle", At("SuperActivityUI/Titles/Fund"))
+                        .Set("SumupTitle", At("SuperActivityUI/Titles/Sumup"))
+                        .Set("LifetoDiamondTitle", At("SuperActivityUI/Titles/LifeToDiamond"))
+                        .Set("MonthCard", At("SuperActivityUI/Titles/MonthCard")),
+                    Tab("SuperActivityUI/Titles/SevenDay", "SuperActivityUI/Sevenday"),
+                    Tab("SuperActivityUI/Titles/Fund", "SuperActivityUI/Fund"),
+                    Tab("SuperActivityUI/Titles/Sumup", "SuperActivityUI/Sumup"),
+                    Tab("SuperActivityUI/Titles/LifeToDiamond", "SuperActivityUI/LifeToDiamond"),
+                    Tab("SuperActivityUI/Titles/MonthCard", "SuperActivityUI/MonthCardPage"),
+                    P("SuperActivityUI/Fund").Inactive(),
+                    P("SuperActivityUI/Sumup").Inactive(),
+                    P("SuperActivityUI/LifeToDiamond").Inactive(),
+                    P("SuperActivityUI/MonthCardPage").Inactive(),
+                    // The seven-day page: the event's description and dates, a row per day copied from the template.
+                    P("SuperActivityUI/Sevenday", typeof(SevendayUIManager)).Inactive()
+                        .Set("Buttonbg", At("SuperActivityUI/Sevenday/List"))
+                        .Set("ActivityRewardbg", At("SuperActivityUI/Templates/Day")),
+                    P("SuperActivityUI/Sevenday/List", typeof(UIScrollView)),
+                    P("SuperActivityUI/Templates").Inactive(),
+                    P("SuperActivityUI/Templates/Day", typeof(SingleActivityUI))
+                        .Set("GetButton", At("SuperActivityUI/Templates/Day/GetButton"))
+                        .Set("ReceiveButton", At("SuperActivityUI/Templates/Day/Received")),
+                    // Shown once the day is claimed.
+                    P("SuperActivityUI/Templates/Day/Received").Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -263,6 +306,14 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // An events page tab: a toggle that shows its page, with a red dot.
+        private static Piece Tab(string path, string page)
+        {
+            return P(path, typeof(UIToggle), typeof(UIToggledObjects), typeof(SuperActivityTitleReddot))
+                .Set("activate", new[] { At(page) })
+                .Set("Reddots", new[] { At(path + "/dot") });
         }
 
         private static Ref At(string path)

@@ -36,6 +36,27 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void EventBannerOpensTheSevenDayPageWhereDayOneIsClaimed()
+        {
+            using (new GameRun())
+            {
+                StartPastOpening();
+                Assert.True(GameHost.IsShown("UIRoot/Activity/ActivityBG"), "event banner");
+                Tap("UIRoot/Activity/ActivityBG/GoButton");
+                Assert.Equal("活动期间累计登录即可领取丰厚奖励", GameHost.Get("UIRoot/SuperActivityUI/Sevenday/Describe").GetComponent<UILabel>().text);
+
+                const string dayOne = "UIRoot/SuperActivityUI/Sevenday/List/Day(Clone)/";
+                Assert.Equal("第1天", GameHost.Get(dayOne + "Title").GetComponent<UILabel>().text);
+                Tap(dayOne + "GetButton");
+                Assert.Equal(5000d, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal + 5, User.Me.CurrentMedal);
+                Assert.False(GameHost.IsShown(dayOne + "GetButton"));
+                Assert.True(GameHost.IsShown(dayOne + "Received"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // A player who has played through the opening (a new account starts it at once, hiding the main menu):
         // registered, the opening's sequence tutorials finished and saved, then a new start and a login.
         private static void StartPastOpening()
