@@ -156,7 +156,8 @@ namespace Host
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
                         .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
-                        .Set("activityPage", At("SuperActivityUI")),
+                        .Set("activityPage", At("SuperActivityUI"))
+                        .Set("taskPage", At("TaskUI")),
                     // The sign-in calendar (the Daily button opens it): a cell per day of the table, copied from
                     // the cell template; its button claims today's cell.
                     P("DailyRegisterUI", typeof(DailyRegesterUIManager)).Inactive()
@@ -207,6 +208,42 @@ namespace Host
                         .Set("ReceiveButton", At("SuperActivityUI/Templates/Day/Received")),
                     // Shown once the day is claimed.
                     P("SuperActivityUI/Templates/Day/Received").Inactive(),
+                    // The task page: a main-task tab (found as "mainbg") and a daily-task tab (found as "bgdaily"),
+                    // each a list of rows copied from its template.
+                    P("TaskUI", typeof(TaskUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("closeButton", At("TaskUI/CloseButton"))
+                        .Set("DailyToggleButton", At("TaskUI/DailyTab"))
+                        .Set("MainRedDot", At("TaskUI/MainTab/dot"))
+                        .Set("DailyRedDot", At("TaskUI/DailyTab/dot")),
+                    P("TaskUI/MainTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1).Set("mValue", true)
+                        .Set("activate", new[] { At("TaskUI/mainbg") }),
+                    P("TaskUI/DailyTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1)
+                        .Set("activate", new[] { At("TaskUI/bgdaily") }),
+                    P("TaskUI/mainbg", typeof(MainTaskUIManager))
+                        .Set("taskui", At("TaskUI/Templates/Task"))
+                        .Set("tasklist2", At("TaskUI/mainbg/List"))
+                        .Set("reddot", new[] { At("TaskUI/MainTab/dot"), At("TaskUI/mainbg/dot") })
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("Togglebutton", At("TaskUI/MainTab")),
+                    P("TaskUI/bgdaily", typeof(DailyTaskUIManager)).Inactive()
+                        .Set("Dailytaskui", At("TaskUI/Templates/DailyTask"))
+                        .Set("DailyTaskList", At("TaskUI/bgdaily/List"))
+                        .Set("reddot", new[] { At("TaskUI/DailyTab/dot"), At("TaskUI/bgdaily/dot") })
+                        .Set("CloseButton", At("TaskUI/CloseButton"))
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("ToggleButton", At("TaskUI/DailyTab")),
+                    P("TaskUI/Templates").Inactive(),
+                    P("TaskUI/Templates/Task", typeof(TaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/Task/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/Task/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/Task/Finished")),
+                    P("TaskUI/Templates/Task/GetButton", typeof(UISprite), typeof(UIButton), typeof(BoxCollider)),
+                    P("TaskUI/Templates/DailyTask", typeof(DailyTaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/DailyTask/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/DailyTask/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/DailyTask/Finished")),
                 }
             },
             { "LevelModeTutorials", new[]

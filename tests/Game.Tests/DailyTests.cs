@@ -57,19 +57,62 @@ namespace Game.Tests
             }
         }
 
-        // A player who has played through the opening (a new account starts it at once, hiding the main menu):
-        // registered, the opening's sequence tutorials finished and saved, then a new start and a login.
+        [Fact]
+        public void TasksShowProgressFromPlayAndPayTheirRewards()
+        {
+            using (new GameRun())
+            {
+                StartPastOpening();
+                Tap("UIRoot/MainMenuUI/Daily");
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                Tap("UIRoot/DailyRegisterUI/CloseButton");
+                Tap("UIRoot/MainMenuUI/TaskButton");
+
+                // Main tasks: sign-in days counted; a new player's pet completes "unlock a pet", whose claim pays
+                // 20 diamonds and moves the task on to its next level.
+                const string main = "UIRoot/TaskUI/mainbg/List/";
+                Assert.Equal("任务进度(1/7)", Label(main + "task12/GetLabel"));
+                Assert.Equal("任务进度(1/1)", Label(main + "task9/GetLabel"));
+                Tap(main + "task9/GetButton");
+                Assert.Equal(20d, User.Me.CurrentDiamond);
+                Assert.Equal("任务进度(1/2)", Label(main + "task9/GetLabel"));
+
+                // Daily tasks: five drawn; the third is played to its target (as the game reports each play),
+                // shows first, is claimed, and goes to the end of the list as finished.
+                DailyTaskInfo task = TaskManager.SharedInstance.thisDailyTaskInfo[2];
+                for (int i = 0; i < task.TargetValue; i++)
+                {
+                    TaskManager.SharedInstance.SetDailyTaskValue(task.TaskID);
+                }
+                Tap("UIRoot/TaskUI/DailyTab");
+                const string daily = "UIRoot/TaskUI/bgdaily/List/";
+                double exp = User.Me.TotalExp;
+                Tap(daily + "task0/GetButton");
+                Assert.Equal(exp + task.RewardNum, User.Me.TotalExp);
+                Assert.True(GameHost.IsShown(daily + "task4/Finished"), "finished row last");
+                Assert.Equal("*" + task.TaskDescribe, Label(daily + "task4/taskDescribeLabel"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A player who has played through the opening (a new account starts it at once, hiding the main menu) and
+        // seen the task tutorial: registered, those tutorials finished and saved, then a new start and a login.
         private static void StartPastOpening()
         {
             Assert.True(Player.StartToLoginScreen(), "login screen");
             Assert.True(Player.Register(Name, Password), "main menu");
             TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle");
+            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,Task");
             ServerDataManager.SharedInstance.SaveGameData();
             GameHost.Step(5);
             Assert.True(Player.StartToLoginScreen(), "login screen");
             Assert.True(Player.LogIn(Name, Password), "main menu");
             GameHost.Step(5);
+        }
+
+        private static string Label(string path)
+        {
+            return GameHost.Get(path).GetComponent<UILabel>().text;
         }
 
         private static void Tap(string path)
