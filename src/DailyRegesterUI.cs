@@ -116,9 +116,7 @@ public class DailyRegesterUI : MonoBehaviour {
         artifactbg1.transform.parent = Rewardbg.transform;
         artifactbg1.transform.localPosition = new Vector3(0, 0, 0);
         artifactbg1.transform.localScale = new Vector3(1, 1, 1);
-        // Artifacts are looked up here at rewardID-1, while GiveArtifact in the manager uses
-        // rewardID.
-        ArtifactInfo artifactinfo = ArtifactManager.SharedInstance.ArtifactList[thedailyregisterinfo.rewardID-1];
+        ArtifactInfo artifactinfo = ArtifactManager.SharedInstance.ArtifactList[thedailyregisterinfo.rewardID];
         artifactbg1.GetComponent<GetArtifact>().getartifact(artifactinfo);
         artifactbg1.GetComponent<GetArtifact>().UsedforRegister();
     }

@@ -1,5 +1,7 @@
 // Daily sign-in, activities and tasks: a player past the opening taps the main menu's pages and claims rewards.
+using System;
 using Host;
+using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
 
@@ -93,6 +95,66 @@ namespace Game.Tests
                 Assert.Equal("*" + task.TaskDescribe, Label(daily + "task4/taskDescribeLabel"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
+        }
+
+        [Fact]
+        public void CalendarIconsShowTheRewardsTheDaysGive()
+        {
+            using (new GameRun())
+            {
+                StartPastOpening();
+                Tap("UIRoot/MainMenuUI/Daily");
+                DailyRegesterUIManager calendar = GameHost.Get("UIRoot/DailyRegisterUI").GetComponent<DailyRegesterUIManager>();
+
+                // Day 7: hero 2's soul stones (GetSoulstone, sprites 1-based); day 21: artifact row 1 (GetArtifact),
+                // the one GiveArtifact adds pieces to.
+                Transform stone = calendar.RegisterUIList[6].transform.Find("Rewardbg/soulstonebg(Clone)");
+                Assert.Equal("Hero_3", stone.Find("SoulStoneIcon").GetComponent<UISprite>().spriteName);
+                Assert.False(stone.Find("SoulStoneName").gameObject.activeSelf);
+                Transform artifact = calendar.RegisterUIList[20].transform.Find("Rewardbg/artifactbg(Clone)");
+                Assert.Equal(ArtifactManager.SharedInstance.ArtifactList[1].ArtifactID + "_3", artifact.Find("ArtifactIcon").GetComponent<UISprite>().spriteName);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void ANewServerDayOpensTheNextSignInDayAndRedrawsDailyTasks()
+        {
+            using (new GameRun())
+            {
+                StartPastOpening();
+                Tap("UIRoot/MainMenuUI/Daily");
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                TaskManager.SharedInstance.SetDailyTaskValue(TaskManager.SharedInstance.thisDailyTaskInfo[0].TaskID);
+                ServerDataManager.SharedInstance.SaveGameData();
+                GameHost.Step(5);
+
+                LastLoginWasYesterday();
+                Assert.True(Player.StartToLoginScreen(), "login screen");
+                Assert.True(Player.LogIn(Name, Password), "main menu");
+                Tap("UIRoot/MainMenuUI/Daily");
+                Tap("UIRoot/DailyRegisterUI/LoginButton");
+                Assert.Equal(2000d, User.Me.CurrentGold);
+                Assert.Equal("2", Label("UIRoot/DailyRegisterUI/RegisterDay"));
+                Assert.All(TaskManager.SharedInstance.thisDailyTaskInfo, delegate (DailyTaskInfo task) { Assert.Equal(0d, task.CurrentValue); });
+                Assert.Equal(2, ActivityManager.SharedInstance.DailyloginDay);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // The server's record of the player's last login moved back a day (as when the player comes back the next
+        // day); the game reads it at the next login.
+        private static void LastLoginWasYesterday()
+        {
+            bool saved = false;
+            KiiObject data = KiiUser.CurrentUser.Bucket("MyUserData").NewKiiObject("UserGameData");
+            data.Refresh(delegate (KiiObject stored, Exception e)
+            {
+                Assert.Null(e);
+                stored["LastLoginTime"] = TimeHelper.GetTimeStamp(User.Me.LastLoginTime.AddDays(-1)).ToString();
+                stored.SaveAllFields(true, delegate (KiiObject done, Exception e2) { saved = e2 == null; });
+            });
+            Assert.True(GameHost.RunUntil(delegate { return saved; }, 30), "saved");
         }
 
         // A player who has played through the opening (a new account starts it at once, hiding the main menu) and
