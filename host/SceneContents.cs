@@ -181,7 +181,9 @@ namespace Host
                     P("Activity/ActivityBG/MainTexture", typeof(UITexture)),
                     // The events page: a tab per running event; a tab shows its page while it is on.
                     P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
-                        .Set("TitleUI", At("SuperActivityUI/Titles")),
+                        .Set("TitleUI", At("SuperActivityUI/Titles"))
+                        // Its code button opens the gift code window.
+                        .Set("CodeUI", At("ChangeCode")),
                     P("SuperActivityUI/Titles", typeof(NameListManager))
                         .Set("SevenDayTitle", At("SuperActivityUI/Titles/SevenDay"))
                         .Set("FundTitle", At("SuperActivityUI/Titles/Fund"))

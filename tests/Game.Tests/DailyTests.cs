@@ -60,6 +60,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SdkLoginScreenShowsTheBulletinsAnnouncement()
+        {
+            using (new GameRun())
+            {
+                Assert.True(Player.StartToLoginScreen(), "login screen");
+                GameHost.Step(5);
+                // As the SDK build's login screen does once the update check is done.
+                LoginUIManager.SharedInstance.MiLogin();
+                GameHost.Step(5);
+                Assert.StartsWith("欢迎来到游戏！", Label("UIRoot/Bulletin/Text"));
+                Tap("UIRoot/Bulletin/CloseButton");
+                Assert.False(GameHost.IsShown("UIRoot/Bulletin"));
+                Assert.True(GameHost.IsShown("UIRoot/LoginButtons/AndroidLoginButton"), "enter-game button");
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void TasksShowProgressFromPlayAndPayTheirRewards()
         {
             using (new GameRun())
