@@ -92,7 +92,9 @@ namespace Host
                         // The login screen goes when the main menu starts loading.
                         .Set("LoginSceneObjects", new[] { At("") }),
                     P("UpdatePage").Inactive(),
-                    P("Bulletin").Inactive(),
+                    // The announcement (bulletin bucket), shown beside the enter-game button of an SDK login.
+                    P("Bulletin", typeof(BulletinUIManager)).Inactive()
+                        .Set("Bulletin", At("Bulletin/Text")),
                     // Shown once the update check is done.
                     P("LoginButtons").Inactive(),
                     // Shown only after an SDK login.
@@ -156,7 +158,9 @@ namespace Host
                         .Set("storePage", At("StoreUIManager"))
                         .Set("chestPage", At("TreasureBoxUI"))
                         .Set("firstBuyPage", At("FirstBuyUI"))
-                        .Set("activityPage", At("SuperActivityUI")),
+                        .Set("activityPage", At("SuperActivityUI"))
+                        .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
+                        .Set("taskPage", At("TaskUI")),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
                     // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
                     P("StoreUIManager", typeof(StoreUIManager)).Inactive()
@@ -205,19 +209,31 @@ namespace Host
                         .Set("PurchaseDiamondUI", At("PurchaseDiamondUI")),
                     // The activities: a tab per activity the operator has on (NameListManager), each showing its page.
                     P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
-                        .Set("TitleUI", At("SuperActivityUI/TitleUI")),
+                        .Set("TitleUI", At("SuperActivityUI/TitleUI"))
+                        // Its code button opens the gift code window.
+                        .Set("CodeUI", At("ChangeCode")),
                     P("SuperActivityUI/TitleUI", typeof(NameListManager))
                         .Set("SevenDayTitle", At("SuperActivityUI/TitleUI/SevenDayTitle"))
                         .Set("FundTitle", At("SuperActivityUI/TitleUI/FundTitle"))
                         .Set("SumupTitle", At("SuperActivityUI/TitleUI/SumupTitle"))
                         .Set("LifetoDiamondTitle", At("SuperActivityUI/TitleUI/LifetoDiamondTitle"))
                         .Set("MonthCard", At("SuperActivityUI/TitleUI/MonthCard")),
-                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/SevenDay"),
+                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/Sevenday"),
                     Tab("SuperActivityUI/TitleUI/FundTitle", "SuperActivityUI/Fund"),
                     Tab("SuperActivityUI/TitleUI/SumupTitle", "SuperActivityUI/Sumup"),
                     Tab("SuperActivityUI/TitleUI/LifetoDiamondTitle", "SuperActivityUI/LifeToDiamond"),
                     Tab("SuperActivityUI/TitleUI/MonthCard", "SuperActivityUI/MonthCardUI"),
-                    P("SuperActivityUI/SevenDay").Inactive(),
+                    // The seven-day page: the event's description and dates, a row per day copied from the template.
+                    P("SuperActivityUI/Sevenday", typeof(SevendayUIManager)).Inactive()
+                        .Set("Buttonbg", At("SuperActivityUI/Sevenday/List"))
+                        .Set("ActivityRewardbg", At("SuperActivityUI/Templates/Day")),
+                    P("SuperActivityUI/Sevenday/List", typeof(UIScrollView)),
+                    P("SuperActivityUI/Templates").Inactive(),
+                    P("SuperActivityUI/Templates/Day", typeof(SingleActivityUI))
+                        .Set("GetButton", At("SuperActivityUI/Templates/Day/GetButton"))
+                        .Set("ReceiveButton", At("SuperActivityUI/Templates/Day/Received")),
+                    // Shown once the day is claimed.
+                    P("SuperActivityUI/Templates/Day/Received").Inactive(),
                     // The growth fund: bought with diamonds, then a reward a day (cells made from FundRewardBG).
                     P("SuperActivityUI/Fund", typeof(FundUIManager)).Inactive(),
                     // Total spending: a row per goal (made from SumupRewardBG).
@@ -227,6 +243,63 @@ namespace Host
                     P("SuperActivityUI/Sumup/Prefabs").Inactive(),
                     P("SuperActivityUI/LifeToDiamond", typeof(LifeToDIamondUIManager)).Inactive(),
                     P("SuperActivityUI/MonthCardUI", typeof(MonthCardUIManager)).Inactive(),
+                    // The sign-in calendar (the Daily button opens it): a cell per day of the table, copied from
+                    // the cell template; its button claims today's cell.
+                    P("DailyRegisterUI", typeof(DailyRegesterUIManager)).Inactive()
+                        .Set("DailyRegisterUI", At("DailyRegisterUI/Templates/Day"))
+                        .Set("DailyRewardBg", At("DailyRegisterUI/Days"))
+                        .Set("LoginButton", At("DailyRegisterUI/LoginButton"))
+                        .Set("RegisterDCloseButton", At("DailyRegisterUI/CloseButton")),
+                    // Templates stay hidden; their copies are shown where the code puts them.
+                    P("DailyRegisterUI/Templates").Inactive(),
+                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
+                    // The event banner shown on entering the main menu (found by the name "Activity"; made before the
+                    // menu's Activity button, so it is the one found): Go opens the event's page, Quit the calendar.
+                    P("Activity", typeof(ActivityUIManager))
+                        .Set("ActivityBG", At("Activity/ActivityBG"))
+                        .Set("QuitButton", At("Activity/ActivityBG/QuitButton"))
+                        .Set("GoButton", At("Activity/ActivityBG/GoButton"))
+                        .Set("MainTexture", At("Activity/ActivityBG/MainTexture"))
+                        .Set("DailyLoginUI", At("DailyRegisterUI"))
+                        .Set("SuperActivityUI", At("SuperActivityUI")),
+                    P("Activity/ActivityBG").Inactive(),
+                    P("Activity/ActivityBG/MainTexture", typeof(UITexture)),
+                    // The task page: a main-task tab (found as "mainbg") and a daily-task tab (found as "bgdaily"),
+                    // each a list of rows copied from its template.
+                    P("TaskUI", typeof(TaskUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("closeButton", At("TaskUI/CloseButton"))
+                        .Set("DailyToggleButton", At("TaskUI/DailyTab"))
+                        .Set("MainRedDot", At("TaskUI/MainTab/dot"))
+                        .Set("DailyRedDot", At("TaskUI/DailyTab/dot")),
+                    P("TaskUI/MainTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1).Set("mValue", true)
+                        .Set("activate", new[] { At("TaskUI/mainbg") }),
+                    P("TaskUI/DailyTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1)
+                        .Set("activate", new[] { At("TaskUI/bgdaily") }),
+                    P("TaskUI/mainbg", typeof(MainTaskUIManager))
+                        .Set("taskui", At("TaskUI/Templates/Task"))
+                        .Set("tasklist2", At("TaskUI/mainbg/List"))
+                        .Set("reddot", new[] { At("TaskUI/MainTab/dot"), At("TaskUI/mainbg/dot") })
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("Togglebutton", At("TaskUI/MainTab")),
+                    P("TaskUI/bgdaily", typeof(DailyTaskUIManager)).Inactive()
+                        .Set("Dailytaskui", At("TaskUI/Templates/DailyTask"))
+                        .Set("DailyTaskList", At("TaskUI/bgdaily/List"))
+                        .Set("reddot", new[] { At("TaskUI/DailyTab/dot"), At("TaskUI/bgdaily/dot") })
+                        .Set("CloseButton", At("TaskUI/CloseButton"))
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("ToggleButton", At("TaskUI/DailyTab")),
+                    P("TaskUI/Templates").Inactive(),
+                    P("TaskUI/Templates/Task", typeof(TaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/Task/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/Task/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/Task/Finished")),
+                    P("TaskUI/Templates/Task/GetButton", typeof(UISprite), typeof(UIButton), typeof(BoxCollider)),
+                    P("TaskUI/Templates/DailyTask", typeof(DailyTaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/DailyTask/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/DailyTask/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/DailyTask/Finished")),
                 }
             },
             { "LevelModeTutorials", new[]
