@@ -184,7 +184,14 @@ namespace Host
             { "DialogControl", new[]
                 {
                     // Plays a dialog sequence (DialogManager sends it StartDialog).
-                    P("", typeof(DialogControl)),
+                    P("", typeof(DialogControl))
+                        .Set("dialogUIBottomLeft", At("DialogUIBottomLeft"))
+                        .Set("dialogUIBottomRight", At("DialogUIBottomRight")),
+                    // A speaker's panel: its typing sound is the dialog's (NPCDialog calls back PlayTypeSound).
+                    P("DialogUIBottomLeft", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
+                    P("DialogUIBottomRight", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
                 }
             },
         };
