@@ -124,6 +124,11 @@ namespace Host
                     P("RegisterPage/Password", typeof(UIInput)),
                     P("RegisterPage/ConfirmPassword", typeof(UIInput)),
                     P("RegisterPage/WarningLabel", typeof(UILabel)).Inactive(),
+                    // Shows the offline page while the network is away; its retry button hides it once it is back.
+                    P("NetworkDetection", typeof(NetworkDetection))
+                        .Set("retryButton", At("OffLinePage/RetryButton"))
+                        .Set("OffLinePage", At("OffLinePage")),
+                    P("OffLinePage").Inactive(),
                     P("UpdateConfirmPage", typeof(UpdateConfirmUI)).Inactive()
                         .Set("downloadUI", At("DownloadUI")),
                     P("DownloadUI", typeof(DownloadUI)).Inactive(),
@@ -152,7 +157,17 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("settingPage", At("SettingPage")),
+                    // The player's page (UserInfoButton): profile, options, and the paid rename's window.
+                    P("SettingPage", typeof(SettingUImanager)).Inactive()
+                        .Set("ChangeName", At("SettingPage/ChangeNameButton"))
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg")),
+                    P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
+                        .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))
+                        .Set("NewNameInput", At("SettingPage/ChangeNameBg/NewNameInput")),
+                    P("SettingPage/ChangeNameBg/NewNameInput", typeof(UIInput)),
                 }
             },
             { "LevelModeTutorials", new[]

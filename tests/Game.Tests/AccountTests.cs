@@ -82,6 +82,122 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void WhatThePlayerHasIsSavedAndSeenByTheNextStart()
+        {
+            using (new GameRun())
+            {
+                Veteran("alice", 60);
+
+                Assert.True(Player.StartToLoginScreen(), "second start");
+                Tap("UIRoot/LoginButtons/NormalLoginButton");
+                Assert.Equal("alice", Label("UIRoot/NormalLoginPage/LastLogin/LastLoginButton/Label"));
+                Tap("UIRoot/NormalLoginPage/LastLogin/LastLoginButton");
+                Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, Player.FrameBudget), "main menu");
+                Assert.Equal(60d, User.Me.CurrentDiamond);
+                Assert.Equal("currentDiamond: 60", Line("UIRoot/UserInfo", "currentDiamond"));
+                Assert.Contains("Name", TutorialManager.SharedInstance.FinishedTutorialTags);
+                Assert.True(GameHost.IsShown("UIRoot/MainMenuUI/UserInfoButton"), "no opening again");
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void NameEntryRefusesAForbiddenNameTakesARandomOneAndARenameCostsDiamonds()
+        {
+            using (new GameRun())
+            {
+                Player.StartToLoginScreen();
+                Player.Register("alice", "secret12");
+                Assert.True(ToNameEntry(), "name entry");
+                GameObject entry = GameHost.Get(NameInput);
+                GameHost.Type(GameHost.Get(NameInput + "/inputField"), "GM大人");
+                entry.SendMessage("OnSubmit");
+                GameHost.Step(10);
+                Assert.Equal("您输入的名字包含非法或敏感字符", Label("UIRoot/ShortMessage(Clone)/content"));
+                Assert.True(GameHost.IsShown(NameInput));
+
+                entry.SendMessage("RandomName");
+                string name = GameHost.Get(NameInput + "/inputField").GetComponent<UIInput>().value;
+                Assert.NotEmpty(name);
+                entry.SendMessage("OnSubmit");
+                Assert.True(GameHost.RunUntil(delegate { return !GameHost.IsShown(NameInput); }, 100), "name taken");
+                Assert.Equal(name, User.Me.UserName);
+
+                Veteran("bob", 60);
+                Player.StartToLoginScreen();
+                Player.LogIn("bob", "secret12");
+                Tap("UIRoot/MainMenuUI/UserInfoButton");
+                Tap("UIRoot/SettingPage/ChangeNameButton");
+                GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), "Alicia");
+                Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
+                Assert.Equal("Alicia", User.Me.UserName);
+                Assert.Equal(60d - SettingManager.SharedInstance.ChangeNameCost, User.Me.CurrentDiamond);
+                Assert.Equal("Alicia", KiiUser.CurrentUser.Displayname);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void FocusRefreshesServerTimeAndAnAwayNetworkShowsTheOfflinePageAndTheReloadMessage()
+        {
+            using (new GameRun())
+            {
+                Player.StartToLoginScreen();
+                Player.Register("alice", "secret12");
+                Player.StartToLoginScreen();
+                Tap("UIRoot/LoginButtons/NormalLoginButton");
+                GameHost.Type(GameHost.Get("UIRoot/NormalLoginPage/UserName"), "alice");
+                GameHost.Type(GameHost.Get("UIRoot/NormalLoginPage/Password"), "secret12");
+                GameHost.Tap(GameHost.Get("UIRoot/NormalLoginPage/SubmitButton"));
+                try
+                {
+                    // The network goes away while the login's answer is on its way.
+                    Environment.SetEnvironmentVariable("UNITY_OFFLINE", "1");
+                    GameHost.Step(10);
+                    Assert.True(GameHost.IsShown("UIRoot/OffLinePage"), "offline page");
+                    Assert.Equal("获取服务器数据失败，请重试！", Label("UIRoot/ReloadMessage(Clone)/content"));
+                    Tap("UIRoot/OffLinePage/RetryButton");
+                    Assert.True(GameHost.IsShown("UIRoot/OffLinePage"), "still offline");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("UNITY_OFFLINE", null);
+                }
+                Tap("UIRoot/OffLinePage/RetryButton");
+                Assert.False(GameHost.IsShown("UIRoot/OffLinePage"));
+                Tap("UIRoot/ReloadMessage(Clone)/reloadButton");
+                Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, Player.FrameBudget), "main menu");
+                Assert.Equal("alice", User.Me.UserName);
+
+                // Game time runs ahead of the clock headless; regaining focus takes the server's time again.
+                GameHost.Step(3000);
+                Assert.True(ServerManager.SharedInstance.CurrentServerTime > ServerNow().AddSeconds(30));
+                HeadlessEngine.SendApplicationFocus(false);
+                HeadlessEngine.SendApplicationFocus(true);
+                GameHost.Step(2);
+                Assert.True((ServerManager.SharedInstance.CurrentServerTime - ServerNow()).Duration() < TimeSpan.FromSeconds(5));
+            }
+        }
+
+        // A new account (password secret12) that has played the opening (its tutorials done) and has the given
+        // diamonds, saved by the game.
+        private static void Veteran(string userName, double diamonds)
+        {
+            Player.StartToLoginScreen();
+            Player.Register(userName, "secret12");
+            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle");
+            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
+            User.Me.AddDiamond(diamonds - User.Me.CurrentDiamond);
+            ServerDataManager.SharedInstance.SaveGameData();
+            GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100);
+        }
+
+        private static DateTime ServerNow()
+        {
+            return TimeHelper.GetDateTime(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
+        }
+
         // Taps through the opening's dialogs (a tap reaches DialogControl.ClickEvent) until the name entry shows.
         private static bool ToNameEntry()
         {
@@ -100,6 +216,19 @@ namespace Game.Tests
         {
             GameHost.Tap(GameHost.Get(path));
             GameHost.Step(10);
+        }
+
+        // The line of a screen's description that starts with the widget's name.
+        private static string Line(string screen, string widget)
+        {
+            foreach (string line in GameHost.Describe(GameHost.Get(screen)).Split('\n'))
+            {
+                if (line.Trim().StartsWith(widget + ":"))
+                {
+                    return line.Trim();
+                }
+            }
+            return null;
         }
 
         private static string Label(string path)

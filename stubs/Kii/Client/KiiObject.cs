@@ -81,6 +81,10 @@ namespace KiiCorp.Cloud.Storage
         // overwrite false: refused (ConflictException) when the stored object changed since this one last read or wrote it.
         public void SaveAllFields(bool overwrite, KiiObjectCallback callback)
         {
+            if (Offline(callback))
+            {
+                return;
+            }
             Exception error = null;
             lock (KiiStore.Gate)
             {
@@ -100,6 +104,10 @@ namespace KiiCorp.Cloud.Storage
 
         public void Refresh(KiiObjectCallback callback)
         {
+            if (Offline(callback))
+            {
+                return;
+            }
             Exception error = null;
             lock (KiiStore.Gate)
             {
@@ -174,6 +182,17 @@ namespace KiiCorp.Cloud.Storage
                 throw new ArgumentException("Field " + key + " is not in " + Uri + ".");
             }
             return node;
+        }
+
+        // Without the network a save or a read fails (the callback gets the error), as with the real client.
+        private bool Offline(KiiObjectCallback callback)
+        {
+            if (UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable)
+            {
+                return false;
+            }
+            Answer(callback, new CloudException(0, "network unreachable: " + Uri));
+            return true;
         }
 
         private void Answer(KiiObjectCallback callback, Exception error)
