@@ -180,6 +180,42 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void RegisterStopsAtTheFirstFailedCheckAndTheServerRefusesATakenName()
+        {
+            using (new GameRun())
+            {
+                Player.StartToLoginScreen();
+                Player.Register("alice", "secret12");
+                Player.StartToLoginScreen();
+                Tap("UIRoot/LoginButtons/NormalLoginButton");
+                Tap("UIRoot/NormalLoginPage/RegisterButton");
+                string[][] cases =
+                {
+                    new[] { "", "short", "other", "请输入用户名" },
+                    new[] { "bob", "short", "other", "密码必须大于6位" },
+                    new[] { "bob", "secret12", "secret13", "两次输入的密码不一致！" },
+                };
+                foreach (string[] c in cases)
+                {
+                    GameHost.Type(GameHost.Get("UIRoot/RegisterPage/UserName"), c[0]);
+                    GameHost.Type(GameHost.Get("UIRoot/RegisterPage/Password"), c[1]);
+                    GameHost.Type(GameHost.Get("UIRoot/RegisterPage/ConfirmPassword"), c[2]);
+                    Tap("UIRoot/RegisterPage/SubmitButton");
+                    Assert.Equal(c[3], Label("UIRoot/RegisterPage/WarningLabel"));
+                }
+                Assert.Equal(0, User.Me.UserID);
+
+                GameHost.Type(GameHost.Get("UIRoot/RegisterPage/UserName"), "alice");
+                GameHost.Type(GameHost.Get("UIRoot/RegisterPage/Password"), "secret99");
+                GameHost.Type(GameHost.Get("UIRoot/RegisterPage/ConfirmPassword"), "secret99");
+                Tap("UIRoot/RegisterPage/SubmitButton");
+                Assert.Equal("该用户名已被注册", Label("UIRoot/NormalMessage(Clone)/content"));
+                Assert.Equal(0, User.Me.UserID);
+                Assert.False(UserManager.SharedInstance.hasLogin);
+            }
+        }
+
         // A new account (password secret12) that has played the opening (its tutorials done) and has the given
         // diamonds, saved by the game.
         private static void Veteran(string userName, double diamonds)
