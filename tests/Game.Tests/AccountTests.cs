@@ -216,6 +216,36 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void RenameRefusesEachBadNameAndTooFewDiamondsWithoutCharging()
+        {
+            using (new GameRun())
+            {
+                Veteran("bob", SettingManager.SharedInstance.ChangeNameCost - 1);
+                Player.StartToLoginScreen();
+                Player.LogIn("bob", "secret12");
+                Tap("UIRoot/MainMenuUI/UserInfoButton");
+                Tap("UIRoot/SettingPage/ChangeNameButton");
+                string[][] cases =
+                {
+                    new[] { "", "请输入你的名字！" },
+                    new[] { "GM大人", "您输入的名字包含敏感或非法字符" },
+                    new[] { "bo b", "您输入的名字包含敏感或非法字符" },
+                    new[] { "abcdefghijk", "超过长度限制" },
+                    new[] { "Bobby", "钻石不足" },
+                };
+                foreach (string[] c in cases)
+                {
+                    GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), c[0]);
+                    Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
+                    Assert.Equal(c[1], Label("UIRoot/ShortMessage(Clone)/content"));
+                    Assert.False(GameHost.IsShown("UIRoot/WaitingResponce(Clone)"), "waiting after " + c[1]);
+                }
+                Assert.Equal("bob", User.Me.UserName);
+                Assert.Equal(SettingManager.SharedInstance.ChangeNameCost - 1d, User.Me.CurrentDiamond);
+            }
+        }
+
         // A new account (password secret12) that has played the opening (its tutorials done) and has the given
         // diamonds, saved by the game.
         private static void Veteran(string userName, double diamonds)
