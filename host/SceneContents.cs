@@ -126,6 +126,11 @@ namespace Host
                     P("RegisterPage/Password", typeof(UIInput)),
                     P("RegisterPage/ConfirmPassword", typeof(UIInput)),
                     P("RegisterPage/WarningLabel", typeof(UILabel)).Inactive(),
+                    // Shows the offline page while the network is away; its retry button hides it once it is back.
+                    P("NetworkDetection", typeof(NetworkDetection))
+                        .Set("retryButton", At("OffLinePage/RetryButton"))
+                        .Set("OffLinePage", At("OffLinePage")),
+                    P("OffLinePage").Inactive(),
                     P("UpdateConfirmPage", typeof(UpdateConfirmUI)).Inactive()
                         .Set("downloadUI", At("DownloadUI")),
                     P("DownloadUI", typeof(DownloadUI)).Inactive(),
@@ -160,7 +165,8 @@ namespace Host
                         .Set("firstBuyPage", At("FirstBuyUI"))
                         .Set("activityPage", At("SuperActivityUI"))
                         .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
-                        .Set("taskPage", At("TaskUI")),
+                        .Set("taskPage", At("TaskUI"))
+                        .Set("settingPage", At("SettingPage")),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
                     // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
                     P("StoreUIManager", typeof(StoreUIManager)).Inactive()
@@ -300,6 +306,15 @@ namespace Host
                         .Set("getbutton", At("TaskUI/Templates/DailyTask/GetButton"))
                         .Set("gobutton", At("TaskUI/Templates/DailyTask/GoButton"))
                         .Set("finishbutton", At("TaskUI/Templates/DailyTask/Finished")),
+                    // The player's page (UserInfoButton): profile, options, and the paid rename's window.
+                    P("SettingPage", typeof(SettingUImanager)).Inactive()
+                        .Set("ChangeName", At("SettingPage/ChangeNameButton"))
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg")),
+                    P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
+                        .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))
+                        .Set("NewNameInput", At("SettingPage/ChangeNameBg/NewNameInput")),
+                    P("SettingPage/ChangeNameBg/NewNameInput", typeof(UIInput)),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -331,7 +346,14 @@ namespace Host
             { "DialogControl", new[]
                 {
                     // Plays a dialog sequence (DialogManager sends it StartDialog).
-                    P("", typeof(DialogControl)),
+                    P("", typeof(DialogControl))
+                        .Set("dialogUIBottomLeft", At("DialogUIBottomLeft"))
+                        .Set("dialogUIBottomRight", At("DialogUIBottomRight")),
+                    // A speaker's panel: its typing sound is the dialog's (NPCDialog calls back PlayTypeSound).
+                    P("DialogUIBottomLeft", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
+                    P("DialogUIBottomRight", typeof(NPCDialog)).Inactive()
+                        .Set("_dialogControl", At("")),
                 }
             },
         };
