@@ -152,7 +152,34 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("heroesPage", At("HeroInfoUIManager")),
+                    // The heroes page: hero heads, and the hero panel with its equipment slots.
+                    P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
+                        .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
+                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI")),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive()
+                        .Set("weapon", At("HeroInfoUIManager/HeroInfoUI/Weapon"))
+                        .Set("armour", At("HeroInfoUIManager/HeroInfoUI/Armour"))
+                        .Set("ring", At("HeroInfoUIManager/HeroInfoUI/Ring")),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Weapon", EquipmentType.Weapon),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Armour", EquipmentType.Armour),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Ring", EquipmentType.Ring),
+                    // Opens the equipment pages of a hero's slot; applies equip, unequip, upgrade and sell.
+                    P("EquipmentUIManager", typeof(EquipmentUIManager))
+                        .Set("SelectPage", At("EquipmentUIManager/SelectPage"))
+                        .Set("UpgradePage", At("EquipmentUIManager/UpgradePage"))
+                        .Set("EquipmentStuffPage", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/SelectPage", typeof(EquipmentSelectUI)).Inactive()
+                        .Set("currentEquipment", At("EquipmentUIManager/SelectPage/Current"))
+                        .Set("availableEquipment", At("EquipmentUIManager/SelectPage/Available")),
+                    P("EquipmentUIManager/SelectPage/Current", typeof(EquipmentCurrentSelectUI)),
+                    P("EquipmentUIManager/SelectPage/Available", typeof(AvailableEquipmentUI))
+                        .Set("equipmentItemList", At("EquipmentUIManager/SelectPage/Available/List"))
+                        .Set("equipmentItemPrefab", At("EquipmentUIManager/SelectPage/Available/List/Prefab")),
+                    // The row template the list copies.
+                    P("EquipmentUIManager/SelectPage/Available/List/Prefab", typeof(AvailableEquipmentItemUI)),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -252,6 +279,12 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // A hero's equipment slot (its level label sits in a frame the slot hides when empty).
+        private static Piece Slot(string path, EquipmentType type)
+        {
+            return P(path, typeof(EquipmentItem)).Set("EquipType", type).Set("levelLabel", At(path + "/Level/Label"));
         }
 
         private static Ref At(string path)
