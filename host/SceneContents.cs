@@ -180,6 +180,15 @@ namespace Host
                         .Set("equipmentItemPrefab", At("EquipmentUIManager/SelectPage/Available/List/Prefab")),
                     // The row template the list copies.
                     P("EquipmentUIManager/SelectPage/Available/List/Prefab", typeof(AvailableEquipmentItemUI)),
+                    P("EquipmentUIManager/UpgradePage", typeof(EquipmentUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("EquipmentUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/UpgradePage/Current", typeof(EquipmentCurrentUpgradeUI)),
+                    P("EquipmentUIManager/UpgradePage/Stuff", typeof(EquipmentStuffUI))
+                        .Set("stuffList", At("EquipmentUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    // The cell template of the items that can be fed.
+                    P("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem", typeof(EquipmentStuffItemUI)),
                 }
             },
             { "LevelModeTutorials", new[]

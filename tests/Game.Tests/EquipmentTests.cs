@@ -10,6 +10,7 @@ namespace Game.Tests
     {
         private const string Slots = "UIRoot/HeroInfoUIManager/HeroInfoUI/";
         private const string Select = "UIRoot/EquipmentUIManager/SelectPage/";
+        private const string Upgrade = "UIRoot/EquipmentUIManager/UpgradePage/";
 
         [Fact]
         public void EquipAndUnequipAHeroSlot()
@@ -40,6 +41,65 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void UpgradeByFeedingOtherItems()
+        {
+            using (new GameRun())
+            {
+                // Past stage 18, where upgrading opens; a grade D wand on the mage and four grade D items in the bag.
+                StartAsPlayer(19, 4, 1, 2, 3, 5);
+                EquipmentInfo wand = User.Me.AllEquipmentList[0];
+                HeroManager.SharedInstance.GetHeroInfoByID(1).LoadNewEquipment(wand);
+                Tap("UIRoot/MainMenuUI/HeroesButton");
+                Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
+                Tap(Slots + "Weapon");
+                Tap(Select + "Current/upgradeButton");
+
+                // Grade D: a new item has 40 exp (level 1) and offers 10 when fed; levels cost 40, 20, 20; max level 3.
+                GameObject[] stuff = Shown(Upgrade + "Stuff/List", "StuffItem(Clone)");
+                Assert.Equal(4, stuff.Length);
+                Tap(stuff[0]);
+                Tap(stuff[1]);
+                Tap(stuff[2]);
+                Tap(Upgrade + "Current/upgradeButton");
+                Assert.Equal(70d, wand.TotalExp);
+                Assert.Equal(2, wand.CurrentLevel);
+                Assert.Equal("10/20", GameHost.Get(Upgrade + "Current/processLabel").GetComponent<UILabel>().text);
+                Assert.False(wand.ReachMaxLevel);
+                Assert.Equal(new[] { stuff[3] }, Shown(Upgrade + "Stuff/List", "StuffItem(Clone)"));
+                Assert.Single(User.Me.AllEquipmentList);
+
+                Tap(stuff[3]);
+                Tap(Upgrade + "Current/upgradeButton");
+                Assert.Equal(3, wand.CurrentLevel);
+                Assert.True(wand.ReachMaxLevel);
+                Assert.Equal("Max", GameHost.Get(Upgrade + "Current/processLabel").GetComponent<UILabel>().text);
+                Assert.Empty(User.Me.AllEquipmentList);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void SellEquipmentForHalfItsPrice()
+        {
+            using (new GameRun())
+            {
+                StartAsPlayer(1, 4, 10);
+                Tap("UIRoot/MainMenuUI/HeroesButton");
+                Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
+                Tap(Slots + "Weapon");
+                // The list puts the higher grade first: the grade C wand, price 1500.
+                Tap(Shown(Select + "Available/List", "Prefab(Clone)")[0]);
+                Tap(Select + "Available/sellButton");
+                Tap("UIRoot/EquipmentUIManager/SelectPage/sellConfirmPrefab(Clone)/confirmButton");
+                Assert.Equal(750d, User.Me.CurrentGold);
+                Assert.Single(User.Me.AllEquipmentList);
+                Assert.Equal(4, User.Me.AllEquipmentList[0].EquipmentID);
+                Assert.Single(Shown(Select + "Available/List", "Prefab(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // Every tutorial of the game, in its order (TutorialInfo's tags).
         private const string AllTutorials = "Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,"
             + "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact,StageFailed,BackToMenu";
@@ -65,8 +125,29 @@ namespace Game.Tests
 
         private static void Tap(string path)
         {
-            GameHost.Tap(GameHost.Get(path));
+            Tap(GameHost.Get(path));
+        }
+
+        private static void Tap(GameObject widget)
+        {
+            GameHost.Tap(widget);
             GameHost.Step(10);
+        }
+
+        // The shown objects of that name right below a list.
+        private static GameObject[] Shown(string listPath, string name)
+        {
+            Transform list = GameHost.Get(listPath).transform;
+            System.Collections.Generic.List<GameObject> shown = new System.Collections.Generic.List<GameObject>();
+            for (int i = 0; i < list.childCount; i++)
+            {
+                GameObject child = list.GetChild(i).gameObject;
+                if (child.name == name && child.activeInHierarchy)
+                {
+                    shown.Add(child);
+                }
+            }
+            return shown.ToArray();
         }
     }
 }
