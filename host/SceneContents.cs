@@ -153,7 +153,8 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
-                        .Set("heroesPage", At("HeroInfoUIManager")),
+                        .Set("heroesPage", At("HeroInfoUIManager"))
+                        .Set("bagPage", At("BagUIManager")),
                     // The heroes page: hero heads, and the hero panel with its equipment slots.
                     P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
                         .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
@@ -189,6 +190,40 @@ namespace Host
                         .Set("stuffPrefab", At("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem")),
                     // The cell template of the items that can be fed.
                     P("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem", typeof(EquipmentStuffItemUI)),
+                    // The bag: equipment by category and soul stones, each with its detail panel; it links to the
+                    // heroes page.
+                    P("BagUIManager", typeof(BagUIManager)).Inactive()
+                        .Set("upgradeStuffList", At("BagUIManager/UpgradePage/Stuff"))
+                        .Set("bagItemList", At("BagUIManager/ItemList"))
+                        .Set("heroPage", At("HeroInfoUIManager")),
+                    // The tab buttons are told apart by their names.
+                    P("BagUIManager/ItemList", typeof(BagItemList))
+                        .Set("itemList", At("BagUIManager/ItemList/List"))
+                        .Set("bagItemPrefab", At("BagUIManager/ItemList/List/BagEquipmentItem"))
+                        .Set("soulStoneItemList", At("BagUIManager/ItemList/SoulStoneList"))
+                        .Set("soulStonePrefab", At("BagUIManager/ItemList/SoulStoneList/SoulStoneItem"))
+                        .Set("equipDetail", At("BagUIManager/EquipDetail"))
+                        .Set("soulStoneDetail", At("BagUIManager/SoulStoneDetail"))
+                        .Set("weaponButton", At("BagUIManager/ItemList/WeaponButton"))
+                        .Set("armourButton", At("BagUIManager/ItemList/ArmourButton"))
+                        .Set("ringButton", At("BagUIManager/ItemList/RingButton"))
+                        .Set("soulStoneButton", At("BagUIManager/ItemList/SoulStoneButton")),
+                    // The cell templates the lists copy (kept by these names when a list is cleared).
+                    P("BagUIManager/ItemList/List/BagEquipmentItem", typeof(BagEquipmentItem)),
+                    P("BagUIManager/ItemList/SoulStoneList/SoulStoneItem", typeof(BagSoulStoneItemUI)),
+                    P("BagUIManager/EquipDetail", typeof(BagEquipDetailUI))
+                        .Set("upgradePage", At("BagUIManager/UpgradePage")),
+                    P("BagUIManager/UpgradePage", typeof(BagUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("BagUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("BagUIManager/UpgradePage/Stuff")),
+                    P("BagUIManager/UpgradePage/Current", typeof(BagUpgradeSelectUI)),
+                    P("BagUIManager/UpgradePage/Stuff", typeof(BagUpgradeStuffUI))
+                        .Set("stuffList", At("BagUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("BagUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    P("BagUIManager/UpgradePage/Stuff/List/StuffItem", typeof(BagUpgradeStuffItemUI)),
+                    P("BagUIManager/SoulStoneDetail", typeof(BagSoulStoneDetailUI))
+                        .Set("sellSoulStonePage", At("BagUIManager/SoulStoneSell")),
+                    P("BagUIManager/SoulStoneSell", typeof(SoulStoneSellUI)).Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]

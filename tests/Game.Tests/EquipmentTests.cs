@@ -11,6 +11,7 @@ namespace Game.Tests
         private const string Slots = "UIRoot/HeroInfoUIManager/HeroInfoUI/";
         private const string Select = "UIRoot/EquipmentUIManager/SelectPage/";
         private const string Upgrade = "UIRoot/EquipmentUIManager/UpgradePage/";
+        private const string Bag = "UIRoot/BagUIManager/";
 
         [Fact]
         public void EquipAndUnequipAHeroSlot()
@@ -64,7 +65,7 @@ namespace Game.Tests
                 Tap(Upgrade + "Current/upgradeButton");
                 Assert.Equal(70d, wand.TotalExp);
                 Assert.Equal(2, wand.CurrentLevel);
-                Assert.Equal("10/20", GameHost.Get(Upgrade + "Current/processLabel").GetComponent<UILabel>().text);
+                Assert.Equal("10/20", Text(Upgrade + "Current/processLabel"));
                 Assert.False(wand.ReachMaxLevel);
                 Assert.Equal(new[] { stuff[3] }, Shown(Upgrade + "Stuff/List", "StuffItem(Clone)"));
                 Assert.Single(User.Me.AllEquipmentList);
@@ -73,7 +74,7 @@ namespace Game.Tests
                 Tap(Upgrade + "Current/upgradeButton");
                 Assert.Equal(3, wand.CurrentLevel);
                 Assert.True(wand.ReachMaxLevel);
-                Assert.Equal("Max", GameHost.Get(Upgrade + "Current/processLabel").GetComponent<UILabel>().text);
+                Assert.Equal("Max", Text(Upgrade + "Current/processLabel"));
                 Assert.Empty(User.Me.AllEquipmentList);
                 Assert.Empty(HeadlessEngine.Errors);
             }
@@ -96,6 +97,80 @@ namespace Game.Tests
                 Assert.Single(User.Me.AllEquipmentList);
                 Assert.Equal(4, User.Me.AllEquipmentList[0].EquipmentID);
                 Assert.Single(Shown(Select + "Available/List", "Prefab(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void BagBrowseUpgradeAndSell()
+        {
+            using (new GameRun())
+            {
+                // A grade D sword (price 500), armour and ring, and a grade C sword.
+                StartAsPlayer(1, 1, 5, 6, 7);
+                Tap("UIRoot/MainMenuUI/BagButton");
+                Assert.Equal(2, Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)").Length);
+                Tap(Bag + "ItemList/ArmourButton");
+                Assert.Single(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
+                Assert.Equal("布甲", Text(Bag + "EquipDetail/equipName"));
+
+                // Weapons again, higher grade first; the wooden sword is the second cell.
+                Tap(Bag + "ItemList/WeaponButton");
+                Tap(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)")[1]);
+                Assert.Equal("木剑", Text(Bag + "EquipDetail/equipName"));
+                EquipmentInfo sword = User.Me.AllEquipmentList[0];
+                // Grade D: a new item has 40 exp (level 1), the next level costs 20, and it offers 10 when fed.
+                Tap(Bag + "EquipDetail/upgradeButton");
+                GameObject[] stuff = Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)");
+                Assert.Equal(3, stuff.Length);
+                Tap(System.Array.Find(stuff, c => c.transform.Find("Equipicon").GetComponent<UISprite>().spriteName == "5"));
+                Tap(Bag + "UpgradePage/Current/upgradeButton");
+                Assert.Equal(50d, sword.TotalExp);
+                Assert.Equal("10/20", Text(Bag + "EquipDetail/expLabel"));
+                Assert.Equal(2, Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)").Length);
+                Assert.DoesNotContain(User.Me.AllEquipmentList, e => e.EquipmentID == 5);
+
+                Tap(Bag + "UpgradePage/closeButton");
+                Tap(Bag + "EquipDetail/sellButton");
+                Tap("UIRoot/sellConfirmPrefab(Clone)/confirmButton");
+                Assert.Equal(250d, User.Me.CurrentGold);
+                Assert.DoesNotContain(sword, User.Me.AllEquipmentList);
+                Assert.Single(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void SellSoulStonesAndGoToTheirHero()
+        {
+            using (new GameRun())
+            {
+                StartAsPlayer(1);
+                // Three soul stones of hero 2 (grade C: 2000, sold for half).
+                User.Me.AddSoulStone(2, 3);
+                Tap("UIRoot/MainMenuUI/BagButton");
+                Tap(Bag + "ItemList/SoulStoneButton");
+                Assert.Single(Shown(Bag + "ItemList/SoulStoneList", "SoulStoneItem(Clone)"));
+                Assert.Equal("3/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(Bag + "SoulStoneDetail/expLabel"));
+
+                Tap(Bag + "SoulStoneDetail/sellButton");
+                Tap(Bag + "SoulStoneSell/minusButton");
+                Assert.Equal("1", Text(Bag + "SoulStoneSell/sellNumber"));
+                for (int i = 0; i < 3; i++)
+                {
+                    Tap(Bag + "SoulStoneSell/addButton");
+                }
+                Assert.Equal("3", Text(Bag + "SoulStoneSell/sellNumber"));
+                Tap(Bag + "SoulStoneSell/minusButton");
+                Tap(Bag + "SoulStoneSell/confirmButton");
+                Assert.Equal(2000d, User.Me.CurrentGold);
+                Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(2));
+                Assert.Equal("1/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(Bag + "SoulStoneDetail/expLabel"));
+
+                Tap(Bag + "SoulStoneDetail/heroButton");
+                Assert.False(GameHost.IsShown("UIRoot/BagUIManager"));
+                Assert.True(GameHost.IsShown(Slots));
+                Assert.Equal(2, GameHost.Get(Slots).GetComponent<HeroInfoUI>().ThisHeroInfo.HeroID);
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
@@ -132,6 +207,11 @@ namespace Game.Tests
         {
             GameHost.Tap(widget);
             GameHost.Step(10);
+        }
+
+        private static string Text(string path)
+        {
+            return GameHost.Get(path).GetComponent<UILabel>().text;
         }
 
         // The shown objects of that name right below a list.
