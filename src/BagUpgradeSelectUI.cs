@@ -58,13 +58,13 @@ public class BagUpgradeSelectUI : MonoBehaviour
     {
         BagUIManager.SharedInstance.StuffEquipmentSelectEvent += () =>
         {
-            RefreshSelectExp();
             RefreshEquipUI();
+            RefreshSelectExp();
         };
         BagUIManager.SharedInstance.StuffEquipmentCancelSelectEvent += () =>
         {
-            RefreshSelectExp();
             RefreshEquipUI();
+            RefreshSelectExp();
         };
         BagUIManager.SharedInstance.UpgradeEquipmentEvent += (EquipmentInfo equip) =>
         {
@@ -129,8 +129,6 @@ public class BagUpgradeSelectUI : MonoBehaviour
         {
             processLabel.text = "Max";
             currentProcess.fillAmount = 1f;
-            // RefreshEquipUI also writes ReachMax; it runs after RefreshSelectExp in every
-            // handler, so its value is the one that stays.
             BagUpgradeStuffUI.ReachMax = true;
         }
         else

@@ -56,12 +56,12 @@ public class EquipmentCurrentUpgradeUI : MonoBehaviour {
 		// These handlers are added in Start and never removed, so each re-creation of this
 		// component adds another subscription on the shared manager.
 		EquipmentUIManager.SharedInstance.StuffEquipmentSelectEvent += delegate() {
-			RefreshSelectExp();
 			RefreshEquipUI();
+			RefreshSelectExp();
 		};
 		EquipmentUIManager.SharedInstance.StuffEquipmentCancelSelectEvent += delegate() {
-			RefreshSelectExp();
 			RefreshEquipUI();
+			RefreshSelectExp();
 		};
 		EquipmentUIManager.SharedInstance.UpgradeEquipmentEvent +=delegate(EquipmentInfo equip) {
 			// After an upgrade the consumed items are gone, so the selected total is reset before

@@ -175,6 +175,57 @@ namespace Game.Tests
             }
         }
 
+        // Items chosen to feed are refused once their exp would take the item to its max level (so none is wasted).
+        [Fact]
+        public void FeedingStopsAtTheMaxLevel()
+        {
+            using (new GameRun())
+            {
+                // Grade D: a new item has 40 exp, max level 3 at 80; each fresh grade D item offers 10.
+                StartAsPlayer(19, 1, 2, 3, 4, 5, 6);
+                HeroInfo mage = HeroManager.SharedInstance.GetHeroInfoByID(1);
+                EquipmentInfo wand = User.Me.AllEquipmentList[3];
+                mage.LoadNewEquipment(wand);
+                Tap("UIRoot/MainMenuUI/HeroesButton");
+                Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
+                Tap(Slots + "Weapon");
+                Tap(Select + "Current/upgradeButton");
+                GameObject[] stuff = Shown(Upgrade + "Stuff/List", "StuffItem(Clone)");
+                foreach (GameObject cell in stuff)
+                {
+                    Tap(cell);
+                }
+                Assert.Equal(40d, EquipmentStuffUI.SelectExp);
+                Assert.False(stuff[4].GetComponent<EquipmentStuffItemUI>().IsSelect);
+                Tap(Upgrade + "Current/upgradeButton");
+                Assert.True(wand.ReachMaxLevel);
+                Assert.Equal(new[] { stuff[4] }, Shown(Upgrade + "Stuff/List", "StuffItem(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void FeedingInTheBagStopsAtTheMaxLevel()
+        {
+            using (new GameRun())
+            {
+                StartAsPlayer(1, 1, 2, 3, 4, 5, 6);
+                Tap("UIRoot/MainMenuUI/BagButton");
+                Tap(Bag + "EquipDetail/upgradeButton");
+                GameObject[] stuff = Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)");
+                foreach (GameObject cell in stuff)
+                {
+                    Tap(cell);
+                }
+                Assert.Equal(40d, BagUpgradeStuffUI.SelectExp);
+                Assert.False(stuff[4].GetComponent<BagUpgradeStuffItemUI>().IsSelect);
+                Tap(Bag + "UpgradePage/Current/upgradeButton");
+                Assert.True(GameHost.Get(Bag + "EquipDetail").GetComponent<BagEquipDetailUI>().SelectEquipment.ReachMaxLevel);
+                Assert.Equal(2, User.Me.AllEquipmentList.Count);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // Every tutorial of the game, in its order (TutorialInfo's tags).
         private const string AllTutorials = "Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,"
             + "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact,StageFailed,BackToMenu";
