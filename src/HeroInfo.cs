@@ -625,7 +625,7 @@ public class HeroInfo :IComparable<HeroInfo>
         //存读武器
         string[] weaponData = data[4].Split('_');
         int weaponID = FileHelper.ParseInt(weaponData[0]);
-        int weaponExp = FileHelper.ParseInt(weaponData[1]);
+        double weaponExp = FileHelper.ParseDouble(weaponData[1]);
         if(weaponID!=0)
         {
             // A copy is made so the stored exp does not change the shared catalogue entry; an
@@ -637,7 +637,7 @@ public class HeroInfo :IComparable<HeroInfo>
         }
         string[] armourData = data[5].Split('_');
         int armourID = FileHelper.ParseInt(armourData[0]);
-        int armourExp = FileHelper.ParseInt(armourData[1]);
+        double armourExp = FileHelper.ParseDouble(armourData[1]);
         if(armourID!=0)
         {
             ArmourInfo armour = (ArmourInfo)EquipmentManager.SharedInstance.AllEquipmentInfo[armourID].Copy();
@@ -647,7 +647,7 @@ public class HeroInfo :IComparable<HeroInfo>
         }
         string[] ringData = data[6].Split('_');
         int ringID = FileHelper.ParseInt(ringData[0]);
-        int ringExp = FileHelper.ParseInt(ringData[1]);
+        double ringExp = FileHelper.ParseDouble(ringData[1]);
         if(ringID!=0)
         {
             RingInfo ring = (RingInfo)EquipmentManager.SharedInstance.AllEquipmentInfo[ringID].Copy();

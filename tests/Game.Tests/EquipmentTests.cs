@@ -226,13 +226,34 @@ namespace Game.Tests
             }
         }
 
+        // A worn item's exp is kept as saved, halves too (an item fed to another offers half the exp it was fed).
+        [Fact]
+        public void WornItemKeepsItsExpWithHalves()
+        {
+            using (new GameRun())
+            {
+                NewPlayer(1, 4);
+                HeroInfo mage = HeroManager.SharedInstance.GetHeroInfoByID(1);
+                mage.LoadNewEquipment(User.Me.AllEquipmentList[0]);
+                mage.CurrentWeapon.Upgrade(17.5);
+                SaveAndLogInAgain();
+                Assert.Equal(57.5, HeroManager.SharedInstance.GetHeroInfoByID(1).CurrentWeapon.TotalExp);
+            }
+        }
+
         // Every tutorial of the game, in its order (TutorialInfo's tags).
         private const string AllTutorials = "Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,"
             + "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact,StageFailed,BackToMenu";
 
-        // A player past the tutorials (at the given stage) who owns the given equipment, back at the main menu: a
-        // new account is given that progress and saves it, and the game is started again and logged in.
+        // A player past the tutorials (at the given stage) who owns the given equipment, back at the main menu.
         private static void StartAsPlayer(int stage, params int[] equipmentIds)
+        {
+            NewPlayer(stage, equipmentIds);
+            SaveAndLogInAgain();
+        }
+
+        // A new account given that progress and equipment (as rewards give it), still in its first start.
+        private static void NewPlayer(int stage, params int[] equipmentIds)
         {
             Assert.True(Player.StartToLoginScreen(), "login screen");
             Assert.True(Player.Register("tester", "secret12"), "main menu");
@@ -243,6 +264,11 @@ namespace Game.Tests
             {
                 User.Me.AddNewEquipment(EquipmentManager.SharedInstance.GetEquipmentInfoByID(id));
             }
+        }
+
+        // The game saves, is started again and the player logs in.
+        private static void SaveAndLogInAgain()
+        {
             ServerDataManager.SharedInstance.SaveGameData();
             Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget), "saved");
             Assert.True(Player.StartToLoginScreen(), "login screen again");
