@@ -1,4 +1,4 @@
-// Equipment, bag and soul stones: a new player's items worn, fed, sold and browsed through the game's pages.
+// Equipment, bag and soul stones: a player's items worn, fed, sold and browsed through the game's pages.
 using Host;
 using UnityEngine;
 using Xunit;
@@ -18,6 +18,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
+                // A grade D wand, the mage's (hero 1) weapon type.
                 StartAsPlayer(1, 4);
                 EquipmentInfo wand = User.Me.AllEquipmentList[0];
                 HeroInfo mage = HeroManager.SharedInstance.GetHeroInfoByID(1);
