@@ -179,7 +179,10 @@ namespace Host
                     P("EquipmentUIManager/SelectPage", typeof(EquipmentSelectUI)).Inactive()
                         .Set("currentEquipment", At("EquipmentUIManager/SelectPage/Current"))
                         .Set("availableEquipment", At("EquipmentUIManager/SelectPage/Available")),
-                    P("EquipmentUIManager/SelectPage/Current", typeof(EquipmentCurrentSelectUI)),
+                    // Its buttons act on the worn item, so they are shown with it.
+                    P("EquipmentUIManager/SelectPage/Current", typeof(EquipmentCurrentSelectUI))
+                        .Set("unloadButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/unloadButton"))
+                        .Set("upgradeButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/upgradeButton")),
                     P("EquipmentUIManager/SelectPage/Available", typeof(AvailableEquipmentUI))
                         .Set("equipmentItemList", At("EquipmentUIManager/SelectPage/Available/List"))
                         .Set("equipmentItemPrefab", At("EquipmentUIManager/SelectPage/Available/List/Prefab")),
@@ -206,8 +209,10 @@ namespace Host
                         .Set("bagItemPrefab", At("BagUIManager/ItemList/List/BagEquipmentItem"))
                         .Set("soulStoneItemList", At("BagUIManager/ItemList/SoulStoneList"))
                         .Set("soulStonePrefab", At("BagUIManager/ItemList/SoulStoneList/SoulStoneItem"))
-                        .Set("equipDetail", At("BagUIManager/EquipDetail"))
-                        .Set("soulStoneDetail", At("BagUIManager/SoulStoneDetail"))
+                        .Set("haveEquipment", At("BagUIManager/HaveEquipment"))
+                        .Set("haveSoulStone", At("BagUIManager/HaveSoulStone"))
+                        .Set("equipDetail", At("BagUIManager/HaveEquipment/EquipDetail"))
+                        .Set("soulStoneDetail", At("BagUIManager/HaveSoulStone/SoulStoneDetail"))
                         .Set("weaponButton", At("BagUIManager/ItemList/WeaponButton"))
                         .Set("armourButton", At("BagUIManager/ItemList/ArmourButton"))
                         .Set("ringButton", At("BagUIManager/ItemList/RingButton"))
@@ -215,7 +220,8 @@ namespace Host
                     // The cell templates the lists copy (kept by these names when a list is cleared).
                     P("BagUIManager/ItemList/List/BagEquipmentItem", typeof(BagEquipmentItem)),
                     P("BagUIManager/ItemList/SoulStoneList/SoulStoneItem", typeof(BagSoulStoneItemUI)),
-                    P("BagUIManager/EquipDetail", typeof(BagEquipDetailUI))
+                    // The detail panels are shown while their category has items (they act on the selected one).
+                    P("BagUIManager/HaveEquipment/EquipDetail", typeof(BagEquipDetailUI))
                         .Set("upgradePage", At("BagUIManager/UpgradePage")),
                     P("BagUIManager/UpgradePage", typeof(BagUpgradeUI)).Inactive()
                         .Set("currentUpgradeEquipment", At("BagUIManager/UpgradePage/Current"))
@@ -225,7 +231,7 @@ namespace Host
                         .Set("stuffList", At("BagUIManager/UpgradePage/Stuff/List"))
                         .Set("stuffPrefab", At("BagUIManager/UpgradePage/Stuff/List/StuffItem")),
                     P("BagUIManager/UpgradePage/Stuff/List/StuffItem", typeof(BagUpgradeStuffItemUI)),
-                    P("BagUIManager/SoulStoneDetail", typeof(BagSoulStoneDetailUI))
+                    P("BagUIManager/HaveSoulStone/SoulStoneDetail", typeof(BagSoulStoneDetailUI))
                         .Set("sellSoulStonePage", At("BagUIManager/SoulStoneSell")),
                     P("BagUIManager/SoulStoneSell", typeof(SoulStoneSellUI)).Inactive(),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,

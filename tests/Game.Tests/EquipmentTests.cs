@@ -12,6 +12,8 @@ namespace Game.Tests
         private const string Select = "UIRoot/EquipmentUIManager/SelectPage/";
         private const string Upgrade = "UIRoot/EquipmentUIManager/UpgradePage/";
         private const string Bag = "UIRoot/BagUIManager/";
+        private const string Detail = Bag + "HaveEquipment/EquipDetail/";
+        private const string StoneDetail = Bag + "HaveSoulStone/SoulStoneDetail/";
 
         [Fact]
         public void EquipAndUnequipAHeroSlot()
@@ -35,9 +37,10 @@ namespace Game.Tests
                 Assert.False(GameHost.IsShown(Slots + "Weapon/dot"));
 
                 Tap(Slots + "Weapon");
-                Tap(Select + "Current/unloadButton");
+                Tap(Select + "Current/HaveEquipment/unloadButton");
                 Assert.Null(mage.CurrentWeapon);
                 Assert.Contains(wand, User.Me.AllEquipmentList);
+                Assert.False(GameHost.IsShown(Select + "Current/HaveEquipment/unloadButton"));
                 Assert.True(GameHost.IsShown(Slots + "Weapon/dot"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
@@ -55,7 +58,7 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/HeroesButton");
                 Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
                 Tap(Slots + "Weapon");
-                Tap(Select + "Current/upgradeButton");
+                Tap(Select + "Current/HaveEquipment/upgradeButton");
 
                 // Grade D: a new item has 40 exp (level 1) and offers 10 when fed; levels cost 40, 20, 20; max level 3.
                 GameObject[] stuff = Shown(Upgrade + "Stuff/List", "StuffItem(Clone)");
@@ -113,30 +116,34 @@ namespace Game.Tests
                 Assert.Equal(2, Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)").Length);
                 Tap(Bag + "ItemList/ArmourButton");
                 Assert.Single(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
-                Assert.Equal("布甲", Text(Bag + "EquipDetail/equipName"));
+                Assert.Equal("布甲", Text(Detail + "equipName"));
 
                 // Weapons again, higher grade first; the wooden sword is the second cell.
                 Tap(Bag + "ItemList/WeaponButton");
                 Tap(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)")[1]);
-                Assert.Equal("木剑", Text(Bag + "EquipDetail/equipName"));
+                Assert.Equal("木剑", Text(Detail + "equipName"));
                 EquipmentInfo sword = User.Me.AllEquipmentList[0];
                 // Grade D: a new item has 40 exp (level 1), the next level costs 20, and it offers 10 when fed.
-                Tap(Bag + "EquipDetail/upgradeButton");
+                Tap(Detail + "upgradeButton");
                 GameObject[] stuff = Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)");
                 Assert.Equal(3, stuff.Length);
                 Tap(System.Array.Find(stuff, c => c.transform.Find("Equipicon").GetComponent<UISprite>().spriteName == "5"));
                 Tap(Bag + "UpgradePage/Current/upgradeButton");
                 Assert.Equal(50d, sword.TotalExp);
-                Assert.Equal("10/20", Text(Bag + "EquipDetail/expLabel"));
+                Assert.Equal("10/20", Text(Detail + "expLabel"));
                 Assert.Equal(2, Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)").Length);
                 Assert.DoesNotContain(User.Me.AllEquipmentList, e => e.EquipmentID == 5);
 
                 Tap(Bag + "UpgradePage/closeButton");
-                Tap(Bag + "EquipDetail/sellButton");
-                Tap("UIRoot/sellConfirmPrefab(Clone)/confirmButton");
+                Tap(Detail + "sellButton");
+                Tap(Bag + "sellConfirmPrefab(Clone)/confirmButton");
                 Assert.Equal(250d, User.Me.CurrentGold);
                 Assert.DoesNotContain(sword, User.Me.AllEquipmentList);
                 Assert.Single(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
+                // The armour was fed: its category is empty, with no detail to sell from.
+                Tap(Bag + "ItemList/ArmourButton");
+                Assert.Empty(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
+                Assert.False(GameHost.IsShown(Detail + "sellButton"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
@@ -152,9 +159,9 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/BagButton");
                 Tap(Bag + "ItemList/SoulStoneButton");
                 Assert.Single(Shown(Bag + "ItemList/SoulStoneList", "SoulStoneItem(Clone)"));
-                Assert.Equal("3/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(Bag + "SoulStoneDetail/expLabel"));
+                Assert.Equal("3/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(StoneDetail + "expLabel"));
 
-                Tap(Bag + "SoulStoneDetail/sellButton");
+                Tap(StoneDetail + "sellButton");
                 Tap(Bag + "SoulStoneSell/minusButton");
                 Assert.Equal("1", Text(Bag + "SoulStoneSell/sellNumber"));
                 for (int i = 0; i < 3; i++)
@@ -166,9 +173,9 @@ namespace Game.Tests
                 Tap(Bag + "SoulStoneSell/confirmButton");
                 Assert.Equal(2000d, User.Me.CurrentGold);
                 Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(2));
-                Assert.Equal("1/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(Bag + "SoulStoneDetail/expLabel"));
+                Assert.Equal("1/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(StoneDetail + "expLabel"));
 
-                Tap(Bag + "SoulStoneDetail/heroButton");
+                Tap(StoneDetail + "heroButton");
                 Assert.False(GameHost.IsShown("UIRoot/BagUIManager"));
                 Assert.True(GameHost.IsShown(Slots));
                 Assert.Equal(2, GameHost.Get(Slots).GetComponent<HeroInfoUI>().ThisHeroInfo.HeroID);
@@ -190,7 +197,7 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/HeroesButton");
                 Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
                 Tap(Slots + "Weapon");
-                Tap(Select + "Current/upgradeButton");
+                Tap(Select + "Current/HaveEquipment/upgradeButton");
                 GameObject[] stuff = Shown(Upgrade + "Stuff/List", "StuffItem(Clone)");
                 foreach (GameObject cell in stuff)
                 {
@@ -212,7 +219,7 @@ namespace Game.Tests
             {
                 StartAsPlayer(1, 1, 2, 3, 4, 5, 6);
                 Tap("UIRoot/MainMenuUI/BagButton");
-                Tap(Bag + "EquipDetail/upgradeButton");
+                Tap(Detail + "upgradeButton");
                 GameObject[] stuff = Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)");
                 foreach (GameObject cell in stuff)
                 {
@@ -221,7 +228,7 @@ namespace Game.Tests
                 Assert.Equal(40d, BagUpgradeStuffUI.SelectExp);
                 Assert.False(stuff[4].GetComponent<BagUpgradeStuffItemUI>().IsSelect);
                 Tap(Bag + "UpgradePage/Current/upgradeButton");
-                Assert.True(GameHost.Get(Bag + "EquipDetail").GetComponent<BagEquipDetailUI>().SelectEquipment.ReachMaxLevel);
+                Assert.True(GameHost.Get(Detail).GetComponent<BagEquipDetailUI>().SelectEquipment.ReachMaxLevel);
                 Assert.Equal(2, User.Me.AllEquipmentList.Count);
                 Assert.Empty(HeadlessEngine.Errors);
             }
