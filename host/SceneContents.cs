@@ -160,6 +160,8 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("heroesPage", At("HeroInfoUIManager"))
+                        .Set("bagPage", At("BagUIManager"))
                         .Set("storePage", At("StoreUIManager"))
                         .Set("chestPage", At("TreasureBoxUI"))
                         .Set("firstBuyPage", At("FirstBuyUI"))
@@ -167,6 +169,82 @@ namespace Host
                         .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
                         .Set("taskPage", At("TaskUI"))
                         .Set("settingPage", At("SettingPage")),
+
+                    // The heroes page: hero heads, and the hero panel with its equipment slots.
+                    P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
+                        .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
+                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI")),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive()
+                        .Set("weapon", At("HeroInfoUIManager/HeroInfoUI/Weapon"))
+                        .Set("armour", At("HeroInfoUIManager/HeroInfoUI/Armour"))
+                        .Set("ring", At("HeroInfoUIManager/HeroInfoUI/Ring")),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Weapon", EquipmentType.Weapon),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Armour", EquipmentType.Armour),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Ring", EquipmentType.Ring),
+                    // Opens the equipment pages of a hero's slot; applies equip, unequip, upgrade and sell.
+                    P("EquipmentUIManager", typeof(EquipmentUIManager))
+                        .Set("SelectPage", At("EquipmentUIManager/SelectPage"))
+                        .Set("UpgradePage", At("EquipmentUIManager/UpgradePage"))
+                        .Set("EquipmentStuffPage", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/SelectPage", typeof(EquipmentSelectUI)).Inactive()
+                        .Set("currentEquipment", At("EquipmentUIManager/SelectPage/Current"))
+                        .Set("availableEquipment", At("EquipmentUIManager/SelectPage/Available")),
+                    // Its buttons act on the worn item, so they are shown with it.
+                    P("EquipmentUIManager/SelectPage/Current", typeof(EquipmentCurrentSelectUI))
+                        .Set("unloadButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/unloadButton"))
+                        .Set("upgradeButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/upgradeButton")),
+                    P("EquipmentUIManager/SelectPage/Available", typeof(AvailableEquipmentUI))
+                        .Set("equipmentItemList", At("EquipmentUIManager/SelectPage/Available/List"))
+                        .Set("equipmentItemPrefab", At("EquipmentUIManager/SelectPage/Available/List/Prefab")),
+                    // The row template the list copies.
+                    P("EquipmentUIManager/SelectPage/Available/List/Prefab", typeof(AvailableEquipmentItemUI)),
+                    P("EquipmentUIManager/UpgradePage", typeof(EquipmentUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("EquipmentUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/UpgradePage/Current", typeof(EquipmentCurrentUpgradeUI)),
+                    P("EquipmentUIManager/UpgradePage/Stuff", typeof(EquipmentStuffUI))
+                        .Set("stuffList", At("EquipmentUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    // The cell template of the items that can be fed.
+                    P("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem", typeof(EquipmentStuffItemUI)),
+                    // The bag: equipment by category and soul stones, each with its detail panel; it links to the
+                    // heroes page.
+                    P("BagUIManager", typeof(BagUIManager)).Inactive()
+                        .Set("upgradeStuffList", At("BagUIManager/UpgradePage/Stuff"))
+                        .Set("bagItemList", At("BagUIManager/ItemList"))
+                        .Set("heroPage", At("HeroInfoUIManager")),
+                    // The tab buttons are told apart by their names.
+                    P("BagUIManager/ItemList", typeof(BagItemList))
+                        .Set("itemList", At("BagUIManager/ItemList/List"))
+                        .Set("bagItemPrefab", At("BagUIManager/ItemList/List/BagEquipmentItem"))
+                        .Set("soulStoneItemList", At("BagUIManager/ItemList/SoulStoneList"))
+                        .Set("soulStonePrefab", At("BagUIManager/ItemList/SoulStoneList/SoulStoneItem"))
+                        .Set("haveEquipment", At("BagUIManager/HaveEquipment"))
+                        .Set("haveSoulStone", At("BagUIManager/HaveSoulStone"))
+                        .Set("equipDetail", At("BagUIManager/HaveEquipment/EquipDetail"))
+                        .Set("soulStoneDetail", At("BagUIManager/HaveSoulStone/SoulStoneDetail"))
+                        .Set("weaponButton", At("BagUIManager/ItemList/WeaponButton"))
+                        .Set("armourButton", At("BagUIManager/ItemList/ArmourButton"))
+                        .Set("ringButton", At("BagUIManager/ItemList/RingButton"))
+                        .Set("soulStoneButton", At("BagUIManager/ItemList/SoulStoneButton")),
+                    // The cell templates the lists copy (kept by these names when a list is cleared).
+                    P("BagUIManager/ItemList/List/BagEquipmentItem", typeof(BagEquipmentItem)),
+                    P("BagUIManager/ItemList/SoulStoneList/SoulStoneItem", typeof(BagSoulStoneItemUI)),
+                    // The detail panels are shown while their category has items (they act on the selected one).
+                    P("BagUIManager/HaveEquipment/EquipDetail", typeof(BagEquipDetailUI))
+                        .Set("upgradePage", At("BagUIManager/UpgradePage")),
+                    P("BagUIManager/UpgradePage", typeof(BagUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("BagUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("BagUIManager/UpgradePage/Stuff")),
+                    P("BagUIManager/UpgradePage/Current", typeof(BagUpgradeSelectUI)),
+                    P("BagUIManager/UpgradePage/Stuff", typeof(BagUpgradeStuffUI))
+                        .Set("stuffList", At("BagUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("BagUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    P("BagUIManager/UpgradePage/Stuff/List/StuffItem", typeof(BagUpgradeStuffItemUI)),
+                    P("BagUIManager/HaveSoulStone/SoulStoneDetail", typeof(BagSoulStoneDetailUI))
+                        .Set("sellSoulStonePage", At("BagUIManager/SoulStoneSell")),
+                    P("BagUIManager/SoulStoneSell", typeof(SoulStoneSellUI)).Inactive(),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
                     // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
                     P("StoreUIManager", typeof(StoreUIManager)).Inactive()
@@ -421,6 +499,12 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // A hero's equipment slot (its level label sits in a frame the slot hides when empty).
+        private static Piece Slot(string path, EquipmentType type)
+        {
+            return P(path, typeof(EquipmentItem)).Set("EquipType", type).Set("levelLabel", At(path + "/Level/Label"));
         }
 
         // An activity tab: one of a radio group, it shows its page while on and has its red dots.
