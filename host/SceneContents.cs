@@ -152,7 +152,15 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("endlessModeStartPage", At("EndlessModeStartPage")),
+                    // The endless mode's start page: bonus items, heroes to borrow, the start button.
+                    P("EndlessModeStartPage", typeof(EndlessModeStartUI)).Inactive()
+                        .Set("startButton", At("EndlessModeStartPage/StartButton"))
+                        .Set("randomChest", At("EndlessModeStartPage/RandomChest"))
+                        .Set("extraExp", At("EndlessModeStartPage/ExtraExp"))
+                        .Set("extraGold", At("EndlessModeStartPage/ExtraGold"))
+                        .Set("FriendHeroList", At("EndlessModeStartPage/FriendHeroList")),
                 }
             },
             { "LevelModeTutorials", new[]
