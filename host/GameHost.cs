@@ -96,6 +96,21 @@ namespace Host
             return null;
         }
 
+        // Every live object at a path (or with a name), active or not.
+        public static List<GameObject> FindAll(string path)
+        {
+            List<GameObject> found = new List<GameObject>();
+            roots.RemoveAll(delegate (GameObject root) { return root == null; });
+            foreach (GameObject root in roots.ToArray())
+            {
+                if (root.transform.parent == null)
+                {
+                    FindAllBelow(root.transform, path.Trim('/').Split('/'), found);
+                }
+            }
+            return found;
+        }
+
         // Find, or an exception naming the path.
         public static GameObject Get(string path)
         {
@@ -179,6 +194,18 @@ namespace Host
                 }
             }
             return null;
+        }
+
+        private static void FindAllBelow(Transform t, string[] parts, List<GameObject> found)
+        {
+            if (t.gameObject.name == parts[parts.Length - 1] && EndsWith(t, parts))
+            {
+                found.Add(t.gameObject);
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                FindAllBelow(t.GetChild(i), parts, found);
+            }
         }
 
         private static bool EndsWith(Transform t, string[] parts)

@@ -175,9 +175,34 @@ namespace Host
                     P("GameMenuManager", typeof(GameMenuManager)),
                 }
             },
+            { "endlessRoadPart", new[]
+                {
+                    // A piece of the endless road: lays out its road file's objects (GameMapManager sends it SetRoad).
+                    P("", typeof(EndlessRoadPart)),
+                }
+            },
+            { "CoinGroup", new[]
+                {
+                    // Lays out its coins from its coingroup.data file (the road sends it SetCoinGroup).
+                    P("", typeof(CoinGroup)),
+                }
+            },
+            { "SilverCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.SilverCoin) } },
+            { "GoldenCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.GoldenCoin) } },
             { "EndlessModeUIRoot", new[]
                 {
-                    P("GameMenuManager", typeof(GameMenuManager)),
+                    P("GameMenuManager", typeof(GameMenuManager))
+                        .Set("rebornM", At("RebornM"))
+                        .Set("endM", At("EndM"))
+                        .Set("rankupM", At("RankupM"))
+                        .Set("addFriendM", At("AddFriendM")),
+                    // The end of a run: the revive offer, the results, the rank change, the offer to befriend the lender.
+                    P("RebornM").Inactive(),
+                    P("EndM").Inactive(),
+                    P("RankupM", typeof(EndlessModeRankupM)).Inactive(),
+                    P("AddFriendM", typeof(EndlessAddFriendM)).Inactive()
+                        .Set("_fHead", At("AddFriendM/FriendHead")),
+                    P("AddFriendM/FriendHead", typeof(FriendHeroHead)),
                 }
             },
             { "TutorialSceneUIRoot", new[]
@@ -196,6 +221,51 @@ namespace Host
                 }
             },
         };
+
+        // The hero and pet models (heros.common): their run scripts, disabled until the game enables them, with the
+        // hero's id and the materials BasicHero.Awake reads (the second one's shader), and the pet's id; the roads.
+        static SceneContents()
+        {
+            for (int id = 0; id <= 12; id++)
+            {
+                Prefabs["Hero_" + id] = HeroModel(id);
+            }
+            foreach (int id in new[] { 0, 1, 5 })
+            {
+                Prefabs["SuperHero_" + id] = HeroModel(id);
+            }
+            // The road pieces of the scenes' bundles (120 long): ground, with the points along them where the pet
+            // puts a fallen team back.
+            foreach (string scene in new[] { "Forest", "Castle", "Desert", "SeaSide" })
+            {
+                for (int id = 1; id <= 3; id++)
+                {
+                    List<Piece> road = new List<Piece> { P("").Tagged("ground") };
+                    for (int x = 0; x < 120; x += 20)
+                    {
+                        road.Add(P("RescuePoint" + x).Tagged("rescuePo").LocalPosition(x, 1, 0));
+                    }
+                    Prefabs[scene + "_Road_" + id] = road.ToArray();
+                }
+            }
+            for (int id = 1; id <= 3; id++)
+            {
+                Prefabs["Pet_" + id] = new[] { P("", typeof(FlyPet)).Disabled().Set("PetID", id) };
+            }
+        }
+
+        private static Piece[] HeroModel(int id)
+        {
+            Piece hero = P("", id == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled()
+                .Set("heroID", id)
+                .Set("myMaterials", new[] { new Material(), new Material() });
+            if (id != 0)
+            {
+                return new[] { hero };
+            }
+            // The princess's coin collector: coins take a contact from layer 21 as a pickup.
+            return new[] { hero, P("CoinCollector", typeof(SphereCollider)).OnLayer(21) };
+        }
 
         private static bool making;
 

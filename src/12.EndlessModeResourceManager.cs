@@ -91,6 +91,11 @@ public class EndlessModeResourceManager : MonoBehaviour
 		{
 			loaderPaths.Add(new WwwLoaderPath("coingroup.data"));
 		}
+		// EndlessBonusInfo reads its tables from text.data, which the main menu has unloaded.
+		if(WwwDataManager.instance.ExistsData("text.data") == false)
+		{
+			loaderPaths.Add(new WwwLoaderPath("text.data"));
+		}
 		
 		loaderPaths.Add(new WwwLoaderPath("other.gamescene"));
 		loaderPaths.Add(new WwwLoaderPath("common.gamescene"));
@@ -312,9 +317,9 @@ public class EndlessModeResourceManager : MonoBehaviour
 		
 		LoadSceneManager.SharedInstance.DestroyLoadingUI();
 		
-		// All bundle data is released only after every pool and the UI have been instantiated from
-		// it. resourceReady is what lets GameHeroManager spawn the followers.
-		WwwDataManager.instance.RemoveAllData();
+		// The bundles stay loaded: each road part and coin group reads its layout from
+		// endlesspart.data and coingroup.data during the run. resourceReady is what lets
+		// GameHeroManager spawn the followers.
 		GameStateManager.resourceReady = true;
 	}
 }

@@ -1,5 +1,7 @@
 // Endless mode: the start page (bonus items, the random chest, a borrowed hero), a run, and the endless tasks.
+using System;
 using Host;
+using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
 
@@ -9,19 +11,32 @@ namespace Game.Tests
     public class EndlessTests
     {
         // Another player ("lender", whose hero can be borrowed) and then "tester", who has passed stage 10 with
-        // its tutorials, has gold and comes back to the main menu.
-        private static void ReturningPlayerPastStage10(double gold)
+        // its tutorials, has gold and comes back to the main menu (more of its past: before).
+        private static void ReturningPlayerPastStage10(double gold, Action before = null)
         {
             Assert.True(Player.StartToLoginScreen() && Player.Register("lender", "secret12"), "lender");
             Assert.True(Player.StartToLoginScreen() && Player.Register("tester", "secret12"), "tester");
             TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,Hero,Equipment,EndlessMode,Rank");
             StageManager.SharedInstance.SetCurrentStage(11);
             User.Me.AddGold(gold);
+            if (before != null)
+            {
+                before();
+            }
             bool saved = false;
             ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
             Assert.True(GameHost.RunUntil(delegate { return saved; }, 300), "saved");
             Assert.True(Player.StartToLoginScreen() && Player.LogIn("tester", "secret12"), "main menu");
             Assert.True(GameHost.RunUntil(delegate { return FriendsManager.SharedInstance.IsRecommendFriendDataLoaded; }, 300), "recommended players");
+        }
+
+        // The endless page, with the lender's hero picked.
+        private static void PickTheLendersHero()
+        {
+            Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+            FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
+            Assert.Equal("lender", heroes.CurrentRecommendList[0].GetComponent<FriendHeroUI>().ThisFriendHero.Owner.UserName);
+            Tap(heroes.CurrentRecommendList[0]);
         }
 
         private static void Tap(GameObject widget)
@@ -37,7 +52,6 @@ namespace Game.Tests
             {
                 ReturningPlayerPastStage10(5000);
                 Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
-
                 Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
                 Tap(GameHost.Get("EndlessModeStartPage/RandomChest/purchaseButton"));
                 Assert.Equal(5000d - 800 - 500, User.Me.CurrentGold);
@@ -45,10 +59,7 @@ namespace Game.Tests
                 Assert.Equal(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.Description,
                     GameHost.Get("EndlessModeStartPage/RandomChest/randomRewardDes").GetComponent<UILabel>().text);
 
-                FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
-                GameObject lenderRow = heroes.CurrentRecommendList[0];
-                Assert.Equal("lender", lenderRow.GetComponent<FriendHeroUI>().ThisFriendHero.Owner.UserName);
-                Tap(lenderRow);
+                PickTheLendersHero();
                 Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
 
                 // A stranger's hero costs twice the first lend price of the day (500).
@@ -57,6 +68,55 @@ namespace Game.Tests
                 Assert.Equal(1, User.Me.LendHeroTimeToday);
                 Assert.Equal(2, EndlessModeManager.SharedInstance.CurrentBonusItemList.Count);
                 Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "EndlessModeScene"; }, 300));
+            }
+        }
+
+        [Fact]
+        public void ARunScoresAndEndsWithTheRankUpAndTheOfferToBefriendTheLender()
+        {
+            using (new GameRun())
+            {
+                // The player's score (0) is on the rank list, one place under a robot's.
+                ReturningPlayerPastStage10(5000, delegate
+                {
+                    RankManager.SharedInstance.RobotUploadNewHighScore(1, "robot", 1, 100, KiiUser.CurrentUser.GetString("areaName"), 0, "robot1", 0, delegate { });
+                    RankManager.SharedInstance.UploadNewHighScore(null);
+                });
+                PickTheLendersHero();
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                double gold = User.Me.CurrentGold;
+
+                // The party runs (and, with no ground here, falls until it is down); the princess's collector
+                // takes the coins it touches.
+                GameObject collector = GameHost.Get("Hero_0(Clone)/CoinCollector");
+                for (int frame = 0; frame < 1500 && !GameHost.IsShown("UIRoot/RankupM"); frame++)
+                {
+                    GameHost.Step(1);
+                    foreach (GameObject coin in GameHost.FindAll("SilverCoin(Clone)"))
+                    {
+                        if (coin.activeInHierarchy && Vector3.Distance(coin.transform.position, collector.transform.position) < 1.5f)
+                        {
+                            coin.SendMessage("OnTriggerEnter", collector.GetComponent<Collider>());
+                        }
+                    }
+                }
+                int score = (int)(float)GameMenuManager.SharedInstance.score;
+                Assert.True(score > 1, "score " + score);
+                Assert.True(User.Me.CurrentGold > gold, "gold");
+                Assert.Equal(score, User.Me.EndlessModeHighScore);
+                Assert.Equal(1, User.Me.EndlessModeHighRank);
+                Assert.Equal("2", GameHost.Get("UIRoot/RankupM/oldRankL").GetComponent<UILabel>().text);
+                Assert.Equal("1", GameHost.Get("UIRoot/RankupM/newRankL").GetComponent<UILabel>().text);
+                Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), GameHost.Get("UIRoot/RankupM/rewardL").GetComponent<UILabel>().text);
+
+                GameHost.Get("UIRoot/RankupM").SendMessage("Close");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/AddFriendM"); }, 60), "befriend offer");
+                Assert.Equal("lender", GameHost.Get("UIRoot/AddFriendM/friendName").GetComponent<UILabel>().text);
+                GameHost.Get("UIRoot/AddFriendM").SendMessage("AddFriend");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Describe(GameHost.Get("UIRoot")).Contains("发送好友申请成功!"); }, 60), "request sent");
+                Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
+                Assert.Empty(HeadlessEngine.Errors);
             }
         }
     }
