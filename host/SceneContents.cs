@@ -203,6 +203,8 @@ namespace Host
                     P("AddFriendM", typeof(EndlessAddFriendM)).Inactive()
                         .Set("_fHead", At("AddFriendM/FriendHead")),
                     P("AddFriendM/FriendHead", typeof(FriendHeroHead)),
+                    // The run's task panel (EndlessModeTaskManager shows its tasks there).
+                    P("EndlessTaskUIManager", typeof(EndlessTaskUIManager)),
                 }
             },
             { "TutorialSceneUIRoot", new[]

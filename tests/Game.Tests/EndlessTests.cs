@@ -119,5 +119,48 @@ namespace Game.Tests
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
+
+        [Fact]
+        public void ARunsTaskStartsAndFailsWhenTheTeamIsDownAndARetryResetsIt()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayerPastStage10(0, delegate { User.Me.AddDiamond(30); });
+                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+
+                // The player takes the revive offers (diamonds) until the run's first task (after 20 s) is over.
+                EndlessModeTaskManager tasks = EndlessModeTaskManager.SharedInstance;
+                bool taskShown = false;
+                for (int frame = 0; frame < 3000 && !(taskShown && !tasks.IsTaskOn); frame++)
+                {
+                    GameHost.Step(1);
+                    if (GameHost.IsShown("UIRoot/RebornM"))
+                    {
+                        GameMenuManager.SharedInstance.Reborn(null);
+                    }
+                    if (tasks.IsTaskOn && !taskShown)
+                    {
+                        taskShown = true;
+                        Assert.Equal("新任务:" + tasks.CurrentEndlessModeTask.TaskTitle, GameHost.Get("EndlessTaskUIManager/TaskName").GetComponent<UILabel>().text);
+                    }
+                }
+                // With no ground here the team keeps falling (hurt, dropped, soon down): the task ends failed, no buff.
+                Assert.True(taskShown, "task");
+                Assert.True(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(0, tasks.CurrentBuffNum);
+                Assert.Equal("UI_battle_4_4_2", GameHost.Get("EndlessTaskUIManager/Complete").GetComponent<UISprite>().spriteName);
+
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
+                int medals = User.Me.CurrentMedal;
+                GameMenuManager.SharedInstance.ReloadLevel(null);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "second run started");
+                Assert.Equal(medals - 1, User.Me.CurrentMedal);
+                Assert.False(tasks.IsTaskOn);
+                Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
+            }
+        }
     }
 }
