@@ -195,10 +195,13 @@ namespace Host
                         .Set("rebornM", At("RebornM"))
                         .Set("endM", At("EndM"))
                         .Set("rankupM", At("RankupM"))
-                        .Set("addFriendM", At("AddFriendM")),
-                    // The end of a run: the revive offer, the results, the rank change, the offer to befriend the lender.
+                        .Set("addFriendM", At("AddFriendM"))
+                        .Set("bestS", At("EndM/BestS")),
+                    // The end of a run: the revive offer, the results (a new best marked), the rank change, the offer
+                    // to befriend the lender.
                     P("RebornM").Inactive(),
                     P("EndM").Inactive(),
+                    P("EndM/BestS").Inactive(),
                     P("RankupM", typeof(EndlessModeRankupM)).Inactive(),
                     P("AddFriendM", typeof(EndlessAddFriendM)).Inactive()
                         .Set("_fHead", At("AddFriendM/FriendHead")),

@@ -1293,8 +1293,10 @@ public class GameMenuManager : MonoBehaviour
             User.Me.AddMonsterKillNumber(this.killCount);
             Debuger.Log("Add Endless Exp " + this.totalExp);
             User.Me.AddExp((int)totalExp);
-            // The high score is set before the check below. If the setter keeps the larger value,
-            // the "best" check can never pass.
+            if ((int)(float)score > User.Me.EndlessModeHighScore)
+            {
+                NGUITools.SetActive(this.bestS, true);
+            }
             User.Me.SetEndlessModeHighScore((int)(float)score);
             // The save and the rank-up or add-friend popup wait until the high-score upload has
             // answered.
@@ -1315,11 +1317,6 @@ public class GameMenuManager : MonoBehaviour
                     }
                 };
             RankManager.SharedInstance.UploadNewHighScore(callBack);
-
-            if ((int)(float)score > User.Me.EndlessModeHighScore)
-            {
-                NGUITools.SetActive(this.bestS, true);
-            }
 
             DataAnalysisManager.SharedInstance.OnReward(totalGolds, "无尽模式金币奖励");
         }

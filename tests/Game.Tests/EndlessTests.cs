@@ -105,6 +105,7 @@ namespace Game.Tests
                 Assert.True(score > 1, "score " + score);
                 Assert.True(User.Me.CurrentGold > gold, "gold");
                 Assert.Equal(score, User.Me.EndlessModeHighScore);
+                Assert.True(GameHost.IsShown("UIRoot/EndM/BestS"), "new best");
                 Assert.Equal(1, User.Me.EndlessModeHighRank);
                 Assert.Equal("2", GameHost.Get("UIRoot/RankupM/oldRankL").GetComponent<UILabel>().text);
                 Assert.Equal("1", GameHost.Get("UIRoot/RankupM/newRankL").GetComponent<UILabel>().text);
