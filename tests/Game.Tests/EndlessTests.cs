@@ -31,12 +31,13 @@ namespace Game.Tests
         }
 
         // The endless page, with the lender's hero picked.
-        private static void PickTheLendersHero()
+        private static HeroInfo PickTheLendersHero()
         {
             Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
             FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
             Assert.Equal("lender", heroes.CurrentRecommendList[0].GetComponent<FriendHeroUI>().ThisFriendHero.Owner.UserName);
             Tap(heroes.CurrentRecommendList[0]);
+            return EndlessModeManager.SharedInstance.LendHeroInfo;
         }
 
         private static void Tap(GameObject widget)
@@ -51,7 +52,7 @@ namespace Game.Tests
             using (new GameRun())
             {
                 ReturningPlayerPastStage10(5000);
-                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                string lentHero = PickTheLendersHero().HeroName;
                 Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
                 Tap(GameHost.Get("EndlessModeStartPage/RandomChest/purchaseButton"));
                 Assert.Equal(5000d - 800 - 500, User.Me.CurrentGold);
@@ -59,7 +60,6 @@ namespace Game.Tests
                 Assert.Equal(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.Description,
                     GameHost.Get("EndlessModeStartPage/RandomChest/randomRewardDes").GetComponent<UILabel>().text);
 
-                PickTheLendersHero();
                 Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
 
                 // A stranger's hero costs twice the first lend price of the day (500).
@@ -67,7 +67,19 @@ namespace Game.Tests
                 Assert.Equal(GeneralSettings.IniMedal - 1, User.Me.CurrentMedal);
                 Assert.Equal(1, User.Me.LendHeroTimeToday);
                 Assert.Equal(2, EndlessModeManager.SharedInstance.CurrentBonusItemList.Count);
-                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "EndlessModeScene"; }, 300));
+                // The run takes the gold bonus (+20%) on its coins.
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                Assert.Equal(1.2f, GameStateManager.goldRate, 3);
+
+                // The lender finds the borrow in its inbox.
+                Assert.True(Player.StartToLoginScreen() && Player.LogIn("lender", "secret12"), "lender");
+                Assert.True(GameHost.RunUntil(delegate
+                {
+                    return InBoxManager.SharedInstance.FriendsMessages.Exists(delegate (KiiObject message)
+                    {
+                        return message.GetString("Type") == "HeroLend" && message.GetString("Description").Contains(lentHero);
+                    });
+                }, 300), "lend message");
             }
         }
 
