@@ -92,7 +92,9 @@ namespace Host
                         // The login screen goes when the main menu starts loading.
                         .Set("LoginSceneObjects", new[] { At("") }),
                     P("UpdatePage").Inactive(),
-                    P("Bulletin").Inactive(),
+                    // The announcement (bulletin bucket), shown beside the enter-game button of an SDK login.
+                    P("Bulletin", typeof(BulletinUIManager)).Inactive()
+                        .Set("Bulletin", At("Bulletin/Text")),
                     // Shown once the update check is done.
                     P("LoginButtons").Inactive(),
                     // Shown only after an SDK login.
@@ -124,6 +126,11 @@ namespace Host
                     P("RegisterPage/Password", typeof(UIInput)),
                     P("RegisterPage/ConfirmPassword", typeof(UIInput)),
                     P("RegisterPage/WarningLabel", typeof(UILabel)).Inactive(),
+                    // Shows the offline page while the network is away; its retry button hides it once it is back.
+                    P("NetworkDetection", typeof(NetworkDetection))
+                        .Set("retryButton", At("OffLinePage/RetryButton"))
+                        .Set("OffLinePage", At("OffLinePage")),
+                    P("OffLinePage").Inactive(),
                     P("UpdateConfirmPage", typeof(UpdateConfirmUI)).Inactive()
                         .Set("downloadUI", At("DownloadUI")),
                     P("DownloadUI", typeof(DownloadUI)).Inactive(),
@@ -153,11 +160,92 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
-                        .Set("settingPage", At("SettingPage"))
+                        .Set("heroesPage", At("HeroInfoUIManager"))
+                        .Set("bagPage", At("BagUIManager"))
                         .Set("storePage", At("StoreUIManager"))
                         .Set("chestPage", At("TreasureBoxUI"))
                         .Set("firstBuyPage", At("FirstBuyUI"))
-                        .Set("activityPage", At("SuperActivityUI")),
+                        .Set("activityPage", At("SuperActivityUI"))
+                        .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
+                        .Set("taskPage", At("TaskUI"))
+                        .Set("settingPage", At("SettingPage"))
+                        .Set("endlessModeStartPage", At("EndlessModeStartPage")),
+
+                    // The heroes page: hero heads, and the hero panel with its equipment slots.
+                    P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
+                        .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
+                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI")),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive()
+                        .Set("weapon", At("HeroInfoUIManager/HeroInfoUI/Weapon"))
+                        .Set("armour", At("HeroInfoUIManager/HeroInfoUI/Armour"))
+                        .Set("ring", At("HeroInfoUIManager/HeroInfoUI/Ring")),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Weapon", EquipmentType.Weapon),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Armour", EquipmentType.Armour),
+                    Slot("HeroInfoUIManager/HeroInfoUI/Ring", EquipmentType.Ring),
+                    // Opens the equipment pages of a hero's slot; applies equip, unequip, upgrade and sell.
+                    P("EquipmentUIManager", typeof(EquipmentUIManager))
+                        .Set("SelectPage", At("EquipmentUIManager/SelectPage"))
+                        .Set("UpgradePage", At("EquipmentUIManager/UpgradePage"))
+                        .Set("EquipmentStuffPage", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/SelectPage", typeof(EquipmentSelectUI)).Inactive()
+                        .Set("currentEquipment", At("EquipmentUIManager/SelectPage/Current"))
+                        .Set("availableEquipment", At("EquipmentUIManager/SelectPage/Available")),
+                    // Its buttons act on the worn item, so they are shown with it.
+                    P("EquipmentUIManager/SelectPage/Current", typeof(EquipmentCurrentSelectUI))
+                        .Set("unloadButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/unloadButton"))
+                        .Set("upgradeButton", At("EquipmentUIManager/SelectPage/Current/HaveEquipment/upgradeButton")),
+                    P("EquipmentUIManager/SelectPage/Available", typeof(AvailableEquipmentUI))
+                        .Set("equipmentItemList", At("EquipmentUIManager/SelectPage/Available/List"))
+                        .Set("equipmentItemPrefab", At("EquipmentUIManager/SelectPage/Available/List/Prefab")),
+                    // The row template the list copies.
+                    P("EquipmentUIManager/SelectPage/Available/List/Prefab", typeof(AvailableEquipmentItemUI)),
+                    P("EquipmentUIManager/UpgradePage", typeof(EquipmentUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("EquipmentUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("EquipmentUIManager/UpgradePage/Stuff")),
+                    P("EquipmentUIManager/UpgradePage/Current", typeof(EquipmentCurrentUpgradeUI)),
+                    P("EquipmentUIManager/UpgradePage/Stuff", typeof(EquipmentStuffUI))
+                        .Set("stuffList", At("EquipmentUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    // The cell template of the items that can be fed.
+                    P("EquipmentUIManager/UpgradePage/Stuff/List/StuffItem", typeof(EquipmentStuffItemUI)),
+                    // The bag: equipment by category and soul stones, each with its detail panel; it links to the
+                    // heroes page.
+                    P("BagUIManager", typeof(BagUIManager)).Inactive()
+                        .Set("upgradeStuffList", At("BagUIManager/UpgradePage/Stuff"))
+                        .Set("bagItemList", At("BagUIManager/ItemList"))
+                        .Set("heroPage", At("HeroInfoUIManager")),
+                    // The tab buttons are told apart by their names.
+                    P("BagUIManager/ItemList", typeof(BagItemList))
+                        .Set("itemList", At("BagUIManager/ItemList/List"))
+                        .Set("bagItemPrefab", At("BagUIManager/ItemList/List/BagEquipmentItem"))
+                        .Set("soulStoneItemList", At("BagUIManager/ItemList/SoulStoneList"))
+                        .Set("soulStonePrefab", At("BagUIManager/ItemList/SoulStoneList/SoulStoneItem"))
+                        .Set("haveEquipment", At("BagUIManager/HaveEquipment"))
+                        .Set("haveSoulStone", At("BagUIManager/HaveSoulStone"))
+                        .Set("equipDetail", At("BagUIManager/HaveEquipment/EquipDetail"))
+                        .Set("soulStoneDetail", At("BagUIManager/HaveSoulStone/SoulStoneDetail"))
+                        .Set("weaponButton", At("BagUIManager/ItemList/WeaponButton"))
+                        .Set("armourButton", At("BagUIManager/ItemList/ArmourButton"))
+                        .Set("ringButton", At("BagUIManager/ItemList/RingButton"))
+                        .Set("soulStoneButton", At("BagUIManager/ItemList/SoulStoneButton")),
+                    // The cell templates the lists copy (kept by these names when a list is cleared).
+                    P("BagUIManager/ItemList/List/BagEquipmentItem", typeof(BagEquipmentItem)),
+                    P("BagUIManager/ItemList/SoulStoneList/SoulStoneItem", typeof(BagSoulStoneItemUI)),
+                    // The detail panels are shown while their category has items (they act on the selected one).
+                    P("BagUIManager/HaveEquipment/EquipDetail", typeof(BagEquipDetailUI))
+                        .Set("upgradePage", At("BagUIManager/UpgradePage")),
+                    P("BagUIManager/UpgradePage", typeof(BagUpgradeUI)).Inactive()
+                        .Set("currentUpgradeEquipment", At("BagUIManager/UpgradePage/Current"))
+                        .Set("stuffEquipment", At("BagUIManager/UpgradePage/Stuff")),
+                    P("BagUIManager/UpgradePage/Current", typeof(BagUpgradeSelectUI)),
+                    P("BagUIManager/UpgradePage/Stuff", typeof(BagUpgradeStuffUI))
+                        .Set("stuffList", At("BagUIManager/UpgradePage/Stuff/List"))
+                        .Set("stuffPrefab", At("BagUIManager/UpgradePage/Stuff/List/StuffItem")),
+                    P("BagUIManager/UpgradePage/Stuff/List/StuffItem", typeof(BagUpgradeStuffItemUI)),
+                    P("BagUIManager/HaveSoulStone/SoulStoneDetail", typeof(BagSoulStoneDetailUI))
+                        .Set("sellSoulStonePage", At("BagUIManager/SoulStoneSell")),
+                    P("BagUIManager/SoulStoneSell", typeof(SoulStoneSellUI)).Inactive(),
                     // The store: 4 equipment and 2 soul-stone slots (slot numbers 1-4 and 5-6), their detail panes,
                     // the refresh's diamond confirmation. Found by name (StoreUIManager.SharedInstance).
                     P("StoreUIManager", typeof(StoreUIManager)).Inactive()
@@ -206,19 +294,31 @@ namespace Host
                         .Set("PurchaseDiamondUI", At("PurchaseDiamondUI")),
                     // The activities: a tab per activity the operator has on (NameListManager), each showing its page.
                     P("SuperActivityUI", typeof(SuperActivityUIManager), typeof(TweenPosition)).Inactive()
-                        .Set("TitleUI", At("SuperActivityUI/TitleUI")),
+                        .Set("TitleUI", At("SuperActivityUI/TitleUI"))
+                        // Its code button opens the gift code window.
+                        .Set("CodeUI", At("ChangeCode")),
                     P("SuperActivityUI/TitleUI", typeof(NameListManager))
                         .Set("SevenDayTitle", At("SuperActivityUI/TitleUI/SevenDayTitle"))
                         .Set("FundTitle", At("SuperActivityUI/TitleUI/FundTitle"))
                         .Set("SumupTitle", At("SuperActivityUI/TitleUI/SumupTitle"))
                         .Set("LifetoDiamondTitle", At("SuperActivityUI/TitleUI/LifetoDiamondTitle"))
                         .Set("MonthCard", At("SuperActivityUI/TitleUI/MonthCard")),
-                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/SevenDay"),
+                    Tab("SuperActivityUI/TitleUI/SevenDayTitle", "SuperActivityUI/Sevenday"),
                     Tab("SuperActivityUI/TitleUI/FundTitle", "SuperActivityUI/Fund"),
                     Tab("SuperActivityUI/TitleUI/SumupTitle", "SuperActivityUI/Sumup"),
                     Tab("SuperActivityUI/TitleUI/LifetoDiamondTitle", "SuperActivityUI/LifeToDiamond"),
                     Tab("SuperActivityUI/TitleUI/MonthCard", "SuperActivityUI/MonthCardUI"),
-                    P("SuperActivityUI/SevenDay").Inactive(),
+                    // The seven-day page: the event's description and dates, a row per day copied from the template.
+                    P("SuperActivityUI/Sevenday", typeof(SevendayUIManager)).Inactive()
+                        .Set("Buttonbg", At("SuperActivityUI/Sevenday/List"))
+                        .Set("ActivityRewardbg", At("SuperActivityUI/Templates/Day")),
+                    P("SuperActivityUI/Sevenday/List", typeof(UIScrollView)),
+                    P("SuperActivityUI/Templates").Inactive(),
+                    P("SuperActivityUI/Templates/Day", typeof(SingleActivityUI))
+                        .Set("GetButton", At("SuperActivityUI/Templates/Day/GetButton"))
+                        .Set("ReceiveButton", At("SuperActivityUI/Templates/Day/Received")),
+                    // Shown once the day is claimed.
+                    P("SuperActivityUI/Templates/Day/Received").Inactive(),
                     // The growth fund: bought with diamonds, then a reward a day (cells made from FundRewardBG).
                     P("SuperActivityUI/Fund", typeof(FundUIManager)).Inactive(),
                     // Total spending: a row per goal (made from SumupRewardBG).
@@ -228,15 +328,86 @@ namespace Host
                     P("SuperActivityUI/Sumup/Prefabs").Inactive(),
                     P("SuperActivityUI/LifeToDiamond", typeof(LifeToDIamondUIManager)).Inactive(),
                     P("SuperActivityUI/MonthCardUI", typeof(MonthCardUIManager)).Inactive(),
-                    // The settings page (opened by UserInfoButton): profile, option toggles, head icon choice.
+                    // The sign-in calendar (the Daily button opens it): a cell per day of the table, copied from
+                    // the cell template; its button claims today's cell.
+                    P("DailyRegisterUI", typeof(DailyRegesterUIManager)).Inactive()
+                        .Set("DailyRegisterUI", At("DailyRegisterUI/Templates/Day"))
+                        .Set("DailyRewardBg", At("DailyRegisterUI/Days"))
+                        .Set("LoginButton", At("DailyRegisterUI/LoginButton"))
+                        .Set("RegisterDCloseButton", At("DailyRegisterUI/CloseButton")),
+                    // Templates stay hidden; their copies are shown where the code puts them.
+                    P("DailyRegisterUI/Templates").Inactive(),
+                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
+                    // The event banner shown on entering the main menu (found by the name "Activity"; made before the
+                    // menu's Activity button, so it is the one found): Go opens the event's page, Quit the calendar.
+                    P("Activity", typeof(ActivityUIManager))
+                        .Set("ActivityBG", At("Activity/ActivityBG"))
+                        .Set("QuitButton", At("Activity/ActivityBG/QuitButton"))
+                        .Set("GoButton", At("Activity/ActivityBG/GoButton"))
+                        .Set("MainTexture", At("Activity/ActivityBG/MainTexture"))
+                        .Set("DailyLoginUI", At("DailyRegisterUI"))
+                        .Set("SuperActivityUI", At("SuperActivityUI")),
+                    P("Activity/ActivityBG").Inactive(),
+                    P("Activity/ActivityBG/MainTexture", typeof(UITexture)),
+                    // The task page: a main-task tab (found as "mainbg") and a daily-task tab (found as "bgdaily"),
+                    // each a list of rows copied from its template.
+                    P("TaskUI", typeof(TaskUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("closeButton", At("TaskUI/CloseButton"))
+                        .Set("DailyToggleButton", At("TaskUI/DailyTab"))
+                        .Set("MainRedDot", At("TaskUI/MainTab/dot"))
+                        .Set("DailyRedDot", At("TaskUI/DailyTab/dot")),
+                    P("TaskUI/MainTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1).Set("mValue", true)
+                        .Set("activate", new[] { At("TaskUI/mainbg") }),
+                    P("TaskUI/DailyTab", typeof(UIToggle), typeof(UIToggledObjects))
+                        .Set("group", 1)
+                        .Set("activate", new[] { At("TaskUI/bgdaily") }),
+                    P("TaskUI/mainbg", typeof(MainTaskUIManager))
+                        .Set("taskui", At("TaskUI/Templates/Task"))
+                        .Set("tasklist2", At("TaskUI/mainbg/List"))
+                        .Set("reddot", new[] { At("TaskUI/MainTab/dot"), At("TaskUI/mainbg/dot") })
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("Togglebutton", At("TaskUI/MainTab")),
+                    P("TaskUI/bgdaily", typeof(DailyTaskUIManager)).Inactive()
+                        .Set("Dailytaskui", At("TaskUI/Templates/DailyTask"))
+                        .Set("DailyTaskList", At("TaskUI/bgdaily/List"))
+                        .Set("reddot", new[] { At("TaskUI/DailyTab/dot"), At("TaskUI/bgdaily/dot") })
+                        .Set("CloseButton", At("TaskUI/CloseButton"))
+                        .Set("TaskUIManager1", At("TaskUI"))
+                        .Set("ToggleButton", At("TaskUI/DailyTab")),
+                    P("TaskUI/Templates").Inactive(),
+                    P("TaskUI/Templates/Task", typeof(TaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/Task/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/Task/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/Task/Finished")),
+                    P("TaskUI/Templates/Task/GetButton", typeof(UISprite), typeof(UIButton), typeof(BoxCollider)),
+                    P("TaskUI/Templates/DailyTask", typeof(DailyTaskUI))
+                        .Set("getbutton", At("TaskUI/Templates/DailyTask/GetButton"))
+                        .Set("gobutton", At("TaskUI/Templates/DailyTask/GoButton"))
+                        .Set("finishbutton", At("TaskUI/Templates/DailyTask/Finished")),
+                    // The player's page (UserInfoButton): profile, options, head icon, and the paid rename's window.
                     P("SettingPage", typeof(SettingUImanager)).Inactive()
+                        .Set("ChangeName", At("SettingPage/ChangeNameButton"))
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
                         .Set("Changeherohead", At("SettingPage/ChangeHead"))
                         .Set("Sound", At("SettingPage/Sound"))
                         .Set("ControlModel", At("SettingPage/ControlModel")),
-                    // The toggles flip their own sprites on a tap (the control mode's on a press).
+                    // The toggles flip their own sprites on a tap (the control mode's on a press); the head icon choice.
                     P("SettingPage/Sound", typeof(settingpic)),
                     P("SettingPage/ControlModel", typeof(settingpic2)),
                     P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive(),
+                    P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
+                        .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
+                        .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))
+                        .Set("NewNameInput", At("SettingPage/ChangeNameBg/NewNameInput")),
+                    P("SettingPage/ChangeNameBg/NewNameInput", typeof(UIInput)),
+                    // The endless mode's start page: bonus items, heroes to borrow, the start button.
+                    P("EndlessModeStartPage", typeof(EndlessModeStartUI)).Inactive()
+                        .Set("startButton", At("EndlessModeStartPage/StartButton"))
+                        .Set("randomChest", At("EndlessModeStartPage/RandomChest"))
+                        .Set("extraExp", At("EndlessModeStartPage/ExtraExp"))
+                        .Set("extraGold", At("EndlessModeStartPage/ExtraGold"))
+                        .Set("FriendHeroList", At("EndlessModeStartPage/FriendHeroList")),
                 }
             },
             { "LevelModeTutorials", new[]
@@ -251,9 +422,39 @@ namespace Host
                     P("GameMenuManager", typeof(GameMenuManager)),
                 }
             },
+            { "endlessRoadPart", new[]
+                {
+                    // A piece of the endless road: lays out its road file's objects (GameMapManager sends it SetRoad).
+                    P("", typeof(EndlessRoadPart)),
+                }
+            },
+            { "CoinGroup", new[]
+                {
+                    // Lays out its coins from its coingroup.data file (the road sends it SetCoinGroup).
+                    P("", typeof(CoinGroup)),
+                }
+            },
+            { "SilverCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.SilverCoin) } },
+            { "GoldenCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.GoldenCoin) } },
             { "EndlessModeUIRoot", new[]
                 {
-                    P("GameMenuManager", typeof(GameMenuManager)),
+                    P("GameMenuManager", typeof(GameMenuManager))
+                        .Set("rebornM", At("RebornM"))
+                        .Set("endM", At("EndM"))
+                        .Set("rankupM", At("RankupM"))
+                        .Set("addFriendM", At("AddFriendM"))
+                        .Set("bestS", At("EndM/BestS")),
+                    // The end of a run: the revive offer, the results (a new best marked), the rank change, the offer
+                    // to befriend the lender.
+                    P("RebornM").Inactive(),
+                    P("EndM").Inactive(),
+                    P("EndM/BestS").Inactive(),
+                    P("RankupM", typeof(EndlessModeRankupM)).Inactive(),
+                    P("AddFriendM", typeof(EndlessAddFriendM)).Inactive()
+                        .Set("_fHead", At("AddFriendM/FriendHead")),
+                    P("AddFriendM/FriendHead", typeof(FriendHeroHead)),
+                    // The run's task panel (EndlessModeTaskManager shows its tasks there).
+                    P("EndlessTaskUIManager", typeof(EndlessTaskUIManager)),
                 }
             },
             { "TutorialSceneUIRoot", new[]
@@ -270,12 +471,12 @@ namespace Host
                     // Plays a dialog sequence (DialogManager sends it StartDialog).
                     P("", typeof(DialogControl))
                         .Set("inputUI", At("inputUI"))
-                        .Set("dialogUIBottomLeft", At("dialogUIBottomLeft"))
-                        .Set("dialogUIBottomRight", At("dialogUIBottomRight")),
-                    // The two speech boxes it copies for each line; they type through their DialogControl.
-                    P("dialogUIBottomLeft", typeof(NPCDialog)).Inactive()
+                        .Set("dialogUIBottomLeft", At("DialogUIBottomLeft"))
+                        .Set("dialogUIBottomRight", At("DialogUIBottomRight")),
+                    // A speaker's panel: its typing sound is the dialog's (NPCDialog calls back PlayTypeSound).
+                    P("DialogUIBottomLeft", typeof(NPCDialog)).Inactive()
                         .Set("_dialogControl", At("")),
-                    P("dialogUIBottomRight", typeof(NPCDialog)).Inactive()
+                    P("DialogUIBottomRight", typeof(NPCDialog)).Inactive()
                         .Set("_dialogControl", At("")),
                     // The name entry it copies: its OK button submits the name, its dice button draws a random one.
                     P("inputUI", typeof(CommonInputUI)).Inactive(),
@@ -286,6 +487,51 @@ namespace Host
                 }
             },
         };
+
+        // The hero and pet models (heros.common): their run scripts, disabled until the game enables them, with the
+        // hero's id and the materials BasicHero.Awake reads (the second one's shader), and the pet's id; the roads.
+        static SceneContents()
+        {
+            for (int id = 0; id <= 12; id++)
+            {
+                Prefabs["Hero_" + id] = HeroModel(id);
+            }
+            foreach (int id in new[] { 0, 1, 5 })
+            {
+                Prefabs["SuperHero_" + id] = HeroModel(id);
+            }
+            // The road pieces of the scenes' bundles (120 long): ground, with the points along them where the pet
+            // puts a fallen team back.
+            foreach (string scene in new[] { "Forest", "Castle", "Desert", "SeaSide" })
+            {
+                for (int id = 1; id <= 3; id++)
+                {
+                    List<Piece> road = new List<Piece> { P("").Tagged("ground") };
+                    for (int x = 0; x < 120; x += 20)
+                    {
+                        road.Add(P("RescuePoint" + x).Tagged("rescuePo").LocalPosition(x, 1, 0));
+                    }
+                    Prefabs[scene + "_Road_" + id] = road.ToArray();
+                }
+            }
+            for (int id = 1; id <= 3; id++)
+            {
+                Prefabs["Pet_" + id] = new[] { P("", typeof(FlyPet)).Disabled().Set("PetID", id) };
+            }
+        }
+
+        private static Piece[] HeroModel(int id)
+        {
+            Piece hero = P("", id == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled()
+                .Set("heroID", id)
+                .Set("myMaterials", new[] { new Material(), new Material() });
+            if (id != 0)
+            {
+                return new[] { hero };
+            }
+            // The princess's coin collector: coins take a contact from layer 21 as a pickup.
+            return new[] { hero, P("CoinCollector", typeof(SphereCollider)).OnLayer(21) };
+        }
 
         private static bool making;
 
@@ -350,6 +596,12 @@ namespace Host
         {
             return new Piece(path, new[] { ui, typeof(CommonUIEffect), typeof(TweenScale) }).Inactive()
                 .Set("from", new Vector3(0.1f, 0.1f, 0.1f));
+        }
+
+        // A hero's equipment slot (its level label sits in a frame the slot hides when empty).
+        private static Piece Slot(string path, EquipmentType type)
+        {
+            return P(path, typeof(EquipmentItem)).Set("EquipType", type).Set("levelLabel", At(path + "/Level/Label"));
         }
 
         // An activity tab: one of a radio group, it shows its page while on and has its red dots.

@@ -1,0 +1,179 @@
+// Endless mode: the start page (bonus items, the random chest, a borrowed hero), a run, and the endless tasks.
+using System;
+using Host;
+using KiiCorp.Cloud.Storage;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class EndlessTests
+    {
+        // Another player ("lender", whose hero can be borrowed) and then "tester", who has passed stage 10 with
+        // its tutorials, has gold and comes back to the main menu (more of its past: before).
+        private static void ReturningPlayerPastStage10(double gold, Action before = null)
+        {
+            Assert.True(Player.StartToLoginScreen() && Player.Register("lender", "secret12"), "lender");
+            Assert.True(Player.StartToLoginScreen() && Player.Register("tester", "secret12"), "tester");
+            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,Hero,Equipment,EndlessMode,Rank");
+            StageManager.SharedInstance.SetCurrentStage(11);
+            User.Me.AddGold(gold);
+            if (before != null)
+            {
+                before();
+            }
+            bool saved = false;
+            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
+            Assert.True(GameHost.RunUntil(delegate { return saved; }, 300), "saved");
+            Assert.True(Player.StartToLoginScreen() && Player.LogIn("tester", "secret12"), "main menu");
+            Assert.True(GameHost.RunUntil(delegate { return FriendsManager.SharedInstance.IsRecommendFriendDataLoaded; }, 300), "recommended players");
+        }
+
+        // The endless page, with the lender's hero picked.
+        private static HeroInfo PickTheLendersHero()
+        {
+            Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+            FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
+            Assert.Equal("lender", heroes.CurrentRecommendList[0].GetComponent<FriendHeroUI>().ThisFriendHero.Owner.UserName);
+            Tap(heroes.CurrentRecommendList[0]);
+            return EndlessModeManager.SharedInstance.LendHeroInfo;
+        }
+
+        private static void Tap(GameObject widget)
+        {
+            GameHost.Tap(widget);
+            GameHost.Step(10);
+        }
+
+        [Fact]
+        public void StartPageSellsBonusItemsAndLendsAStrangersHero()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayerPastStage10(5000);
+                string lentHero = PickTheLendersHero().HeroName;
+                Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/RandomChest/purchaseButton"));
+                Assert.Equal(5000d - 800 - 500, User.Me.CurrentGold);
+                Assert.False(GameHost.IsShown("EndlessModeStartPage/ExtraGold/purchaseButton"));
+                Assert.Equal(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.Description,
+                    GameHost.Get("EndlessModeStartPage/RandomChest/randomRewardDes").GetComponent<UILabel>().text);
+
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+
+                // A stranger's hero costs twice the first lend price of the day (500).
+                Assert.Equal(5000d - 800 - 500 - 2 * 500, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal - 1, User.Me.CurrentMedal);
+                Assert.Equal(1, User.Me.LendHeroTimeToday);
+                Assert.Equal(2, EndlessModeManager.SharedInstance.CurrentBonusItemList.Count);
+                // The run takes the gold bonus (+20%) on its coins.
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                Assert.Equal(1.2f, GameStateManager.goldRate, 3);
+
+                // The lender finds the borrow in its inbox.
+                Assert.True(Player.StartToLoginScreen() && Player.LogIn("lender", "secret12"), "lender");
+                Assert.True(GameHost.RunUntil(delegate
+                {
+                    return InBoxManager.SharedInstance.FriendsMessages.Exists(delegate (KiiObject message)
+                    {
+                        return message.GetString("Type") == "HeroLend" && message.GetString("Description").Contains(lentHero);
+                    });
+                }, 300), "lend message");
+            }
+        }
+
+        [Fact]
+        public void ARunScoresAndEndsWithTheRankUpAndTheOfferToBefriendTheLender()
+        {
+            using (new GameRun())
+            {
+                // The player's score (0) is on the rank list, one place under a robot's.
+                ReturningPlayerPastStage10(5000, delegate
+                {
+                    RankManager.SharedInstance.RobotUploadNewHighScore(1, "robot", 1, 100, KiiUser.CurrentUser.GetString("areaName"), 0, "robot1", 0, delegate { });
+                    RankManager.SharedInstance.UploadNewHighScore(null);
+                });
+                PickTheLendersHero();
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                double gold = User.Me.CurrentGold;
+
+                // The party runs (and, with no ground here, falls until it is down); the princess's collector
+                // takes the coins it touches.
+                GameObject collector = GameHost.Get("Hero_0(Clone)/CoinCollector");
+                for (int frame = 0; frame < 1500 && !GameHost.IsShown("UIRoot/RankupM"); frame++)
+                {
+                    GameHost.Step(1);
+                    foreach (GameObject coin in GameHost.FindAll("SilverCoin(Clone)"))
+                    {
+                        if (coin.activeInHierarchy && Vector3.Distance(coin.transform.position, collector.transform.position) < 1.5f)
+                        {
+                            coin.SendMessage("OnTriggerEnter", collector.GetComponent<Collider>());
+                        }
+                    }
+                }
+                int score = (int)(float)GameMenuManager.SharedInstance.score;
+                Assert.True(score > 1, "score " + score);
+                Assert.True(User.Me.CurrentGold > gold, "gold");
+                Assert.Equal(score, User.Me.EndlessModeHighScore);
+                Assert.True(GameHost.IsShown("UIRoot/EndM/BestS"), "new best");
+                Assert.Equal(1, User.Me.EndlessModeHighRank);
+                Assert.Equal("2", GameHost.Get("UIRoot/RankupM/oldRankL").GetComponent<UILabel>().text);
+                Assert.Equal("1", GameHost.Get("UIRoot/RankupM/newRankL").GetComponent<UILabel>().text);
+                Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), GameHost.Get("UIRoot/RankupM/rewardL").GetComponent<UILabel>().text);
+
+                GameHost.Get("UIRoot/RankupM").SendMessage("Close");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/AddFriendM"); }, 60), "befriend offer");
+                Assert.Equal("lender", GameHost.Get("UIRoot/AddFriendM/friendName").GetComponent<UILabel>().text);
+                GameHost.Get("UIRoot/AddFriendM").SendMessage("AddFriend");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Describe(GameHost.Get("UIRoot")).Contains("发送好友申请成功!"); }, 60), "request sent");
+                Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void ARunsTaskStartsAndFailsWhenTheTeamIsDownAndARetryResetsIt()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayerPastStage10(0, delegate { User.Me.AddDiamond(30); });
+                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+
+                // The player takes the revive offers (diamonds) until the run's first task (after 20 s) is over.
+                EndlessModeTaskManager tasks = EndlessModeTaskManager.SharedInstance;
+                bool taskShown = false;
+                for (int frame = 0; frame < 3000 && !(taskShown && !tasks.IsTaskOn); frame++)
+                {
+                    GameHost.Step(1);
+                    if (GameHost.IsShown("UIRoot/RebornM"))
+                    {
+                        GameMenuManager.SharedInstance.Reborn(null);
+                    }
+                    if (tasks.IsTaskOn && !taskShown)
+                    {
+                        taskShown = true;
+                        Assert.Equal("新任务:" + tasks.CurrentEndlessModeTask.TaskTitle, GameHost.Get("EndlessTaskUIManager/TaskName").GetComponent<UILabel>().text);
+                    }
+                }
+                // With no ground here the team keeps falling (hurt, dropped, soon down): the task ends failed, no buff.
+                Assert.True(taskShown, "task");
+                Assert.True(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(0, tasks.CurrentBuffNum);
+                Assert.Equal("UI_battle_4_4_2", GameHost.Get("EndlessTaskUIManager/Complete").GetComponent<UISprite>().spriteName);
+
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
+                int medals = User.Me.CurrentMedal;
+                GameMenuManager.SharedInstance.ReloadLevel(null);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "second run started");
+                Assert.Equal(medals - 1, User.Me.CurrentMedal);
+                Assert.False(tasks.IsTaskOn);
+                Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
+            }
+        }
+    }
+}
