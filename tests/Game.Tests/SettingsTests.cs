@@ -37,7 +37,7 @@ namespace Game.Tests
                 GameHost.Step(5);
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1"));
                 Assert.Equal(1, User.Me.HeadIconID);
-                Assert.Equal("hero1", GameHost.Get("UIRoot/SettingPage/ChangeHead/Hook").transform.parent.name);
+                Assert.NotNull(GameHost.Find("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1/Hook"));
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Closebutton"));
                 Assert.True(Player.StartToLoginScreen());
