@@ -636,12 +636,13 @@ public class TaskManager : MonoBehaviour {
 
     public void SetDailyTaskValue(int taskid)
     {
-        foreach (DailyTaskInfo _taskinfo in thisDailyTaskInfo)
+        // By index: a quest completed here is moved to the front (DailyTaskComplete), which a foreach would not survive.
+        for (int i = 0; i < thisDailyTaskInfo.Count; i++)
         {
             // Advances every held daily quest with this id; ids not held are ignored.
-            if(taskid == _taskinfo.TaskID)
+            if(taskid == thisDailyTaskInfo[i].TaskID)
             {
-                _taskinfo.AddDailyTaskValue();
+                thisDailyTaskInfo[i].AddDailyTaskValue();
             }
         }
     }
