@@ -262,10 +262,9 @@ public class InBoxManager
                 ServerManager.SharedInstance.CancelWaitingForResponce();
 
                 Debuger.Log("message delete error");
+                return;
             }
 
-            // This also runs after an error, so successCallBack fires whether or not the delete
-            // succeeded.
             ServerManager.SharedInstance.CancelWaitingForResponce();
 
             Debuger.Log("message delete successfully");

@@ -82,10 +82,8 @@ public class SystemMessageUI : MonoBehaviour
                 this.gameObject.SetActive(false);
             }
             InBoxUI.SharedInstance.RefreshSystemMessage();
+            ServerDataManager.SharedInstance.SaveGameData();
         };
-        // Here the save is started before HandleMessage, not inside the callback, so it does not
-        // wait for the rewards to be added.
-        ServerDataManager.SharedInstance.SaveGameData();
         InBoxManager.SharedInstance.HandleMessage(this.ThisMessage, action);
     }
 
