@@ -153,6 +153,35 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton")),
+                    // The friends, inbox and rank pages its buttons open.
+                    P("MainMenuUI")
+                        .Set("friendPage", At("FriendUIManager"))
+                        .Set("messageBoxPage", At("InBox"))
+                        .Set("rankPage", At("RankList")),
+                    // Found by its name; its two tabs are told apart by theirs. The friend list shows first.
+                    P("FriendUIManager", typeof(FriendUIManager), typeof(TweenPosition)).Inactive()
+                        .Set("friendButton", At("FriendUIManager/FriendButton"))
+                        .Set("searchButton", At("FriendUIManager/SearchButton"))
+                        .Set("friendPage", At("FriendUIManager/MyFriend"))
+                        .Set("searchPage", At("FriendUIManager/RecomFriend")),
+                    P("FriendUIManager/MyFriend", typeof(MyFriendUI)),
+                    P("FriendUIManager/RecomFriend", typeof(RecomFriendUI)).Inactive(),
+                    // Found by its name; its tabs are told apart by theirs.
+                    P("InBox", typeof(InBoxUI), typeof(TweenPosition)).Inactive()
+                        .Set("friendMessageButton", At("InBox/FriendMessageButton"))
+                        .Set("systemMessageButton", At("InBox/SystemMessageButton")),
+                    P("RankList", typeof(RankListUI), typeof(TweenPosition)).Inactive(),
+                    // Shares a screenshot of the player's rank.
+                    P("RankList/ShareButton", typeof(ShareButton))
+                        .Set("_shareType", ShareButton.ShareType.HighScore),
+                    // The gift code window: the code typed in its field is sent to the server.
+                    P("ChangeCode", typeof(ChangeCodeManager)).Inactive()
+                        .Set("inputCode", At("ChangeCode/Input/Label"))
+                        .Set("RewardUI", At("ChangeCode/RewardUI")),
+                    P("ChangeCode/Input", typeof(UIInput)),
+                    P("ChangeCode/Input/Label", typeof(UILabel)),
+                    // Shows the gift and gives it (its soul stone row has its own label).
+                    P("ChangeCode/RewardUI", typeof(CommonRewardUI)).Inactive(),
                 }
             },
             { "LevelModeTutorials", new[]

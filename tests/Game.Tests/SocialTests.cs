@@ -1,0 +1,207 @@
+// Friends, inbox, rank list, gift codes and sharing: two players of one Kii store act on each other through the
+// main menu's pages.
+using System.IO;
+using Host;
+using KiiCorp.Cloud.Storage;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class SocialTests
+    {
+        private const string Password = "secret12";
+
+        // The opening's tutorials (and the rank one), as a player who has played them has them saved.
+        private static readonly string[] PlayedTutorials = { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Rank" };
+
+        [Fact]
+        public void FindAPlayerBefriendAndSendApples()
+        {
+            using (new GameRun())
+            {
+                Newcomer("bob", 0);
+                Newcomer("alice", 0);
+                LogIn("alice");
+                Tap("UIRoot/MainMenuUI/FriendButton");
+                Tap("FriendUIManager/SearchButton");
+                Assert.Equal("bob", Get("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/userName").GetComponent<UILabel>().text);
+                GameHost.Type(Get("RecomFriend/inputID"), "10001");
+                Tap("RecomFriend/searchButton");
+                Assert.Equal("bob", Get("findFriendPage/nameLabel").GetComponent<UILabel>().text);
+                Tap("findFriendPage/addFriendButton");
+
+                LogIn("bob");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Assert.Equal("alice", Get("friendMessages/friendsMessagePrefab(Clone)/senderName").GetComponent<UILabel>().text);
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                Tap("InBox/closeButton");
+                Tap("UIRoot/MainMenuUI/FriendButton");
+                Assert.Equal("alice", Get("MyFriend/friendList/BetterGrid/friendItemPrefab(Clone)/userName").GetComponent<UILabel>().text);
+                Tap("friendItemPrefab(Clone)/medalButton");
+                Assert.True(FriendsManager.SharedInstance.MyFriendList[0].IsMedalSendToday);
+
+                LogIn("alice");
+                int apples = User.Me.CurrentMedal;
+                Assert.Equal("bob", FriendsManager.SharedInstance.MyFriendList[0].UserName);
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                Assert.Equal(apples + 2, User.Me.CurrentMedal);
+                Assert.Empty(InBoxManager.SharedInstance.FriendsMessages);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void SystemMessageGiftIsClaimedOnceAndExpiredOnesGo()
+        {
+            using (new GameRun())
+            {
+                Newcomer("carol", 0);
+                // The operator's messages: one past its end time, one with gold and gems.
+                PutSystemMessage("old", "Expired", 1000, 1, 1);
+                PutSystemMessage("gift", "Welcome", 0, 500, 20);
+                LogIn("carol");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("InBox/SystemMessageButton");
+                // Both were listed when the main menu came up, before the expired one was removed (checkActivity):
+                // claiming it gives nothing.
+                Transform rows = Get("InBox/systemMessages").transform;
+                Assert.Equal(2, rows.childCount);
+                GameObject[] claims = { rows.GetChild(0).Find("getRewardButton").gameObject, rows.GetChild(1).Find("getRewardButton").gameObject };
+                foreach (GameObject claim in claims)
+                {
+                    GameHost.Tap(claim);
+                    GameHost.Step(10);
+                }
+                Assert.Equal(500d, User.Me.CurrentGold);
+                Assert.Equal(20d, User.Me.CurrentDiamond);
+
+                Tap("InBox/closeButton");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Assert.Empty(InBoxManager.SharedInstance.SystemMessages);
+                LogIn("carol");
+                Assert.Equal(500d, User.Me.CurrentGold);
+                Assert.Equal(20d, User.Me.CurrentDiamond);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void RankListShowsTheAreaAndTheZodiac()
+        {
+            using (new GameRun())
+            {
+                Newcomer("bob", 3);
+                Newcomer("alice", 5);
+                LogIn("bob");
+                UploadHighScore(3000);
+                LogIn("alice");
+                UploadHighScore(5000);
+                Tap("UIRoot/MainMenuUI/RankButton");
+                Assert.Equal(new[] { "alice", "bob" }, RowNames("totalRankUserList/BetterGrid"));
+                Assert.Equal(1, Get("RankList/myRankInfo").GetComponent<RankItemUI>().ThisRankUser.RankValue);
+                Tap("RankList/zodiacRankButton");
+                Assert.Equal(new[] { "alice" }, RowNames("zodiacRankUserList/BetterGrid"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void GiftCodeGivesOnceAndAScreenshotIsShared()
+        {
+            using (new GameRun())
+            {
+                Newcomer("dan", 0);
+                LogIn("dan");
+                for (int i = 0; i < 2; i++)
+                {
+                    // Nothing in the code opens the gift code window: a prefab button does.
+                    Get("UIRoot/ChangeCode").SetActive(true);
+                    GameHost.Type(Get("ChangeCode/Input"), "WELCOME2026");
+                    Tap("ChangeCode/ChangeButton");
+                }
+                Assert.Equal(1000d, User.Me.CurrentGold);
+                Assert.Equal(50d, User.Me.CurrentDiamond);
+                Assert.Equal(5, User.Me.GetSoulStoneNumberByHeroID(2));
+
+                Tap("UIRoot/MainMenuUI/RankButton");
+                Tap("RankList/ShareButton");
+                Assert.Equal(1, TaskManager.SharedInstance.ShareTimes);
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, ShareManager.STATISTIC_SCREENSHOT)));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A new player registered from the start, with the opening played (zodiac chosen, tutorials saved as done).
+        private static void Newcomer(string name, int zodiac)
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.Register(name, Password), "registered");
+            TutorialManager.SharedInstance.FinishedTutorialTags.AddRange(PlayedTutorials);
+            User.Me.SetZodiac(zodiac);
+            bool saved = false;
+            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
+            Assert.True(GameHost.RunUntil(delegate { return saved; }, 100), "saved");
+        }
+
+        // A new start of the game, logged in, with the main menu's first answers in.
+        private static void LogIn(string name)
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.LogIn(name, Password), "main menu");
+            GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, Player.FrameBudget);
+            GameHost.Step(10);
+        }
+
+        // As the end of an endless run does.
+        private static void UploadHighScore(int score)
+        {
+            User.Me.SetEndlessModeHighScore(score);
+            bool done = false;
+            RankManager.SharedInstance.UploadNewHighScore(delegate { done = true; });
+            Assert.True(GameHost.RunUntil(delegate { return done; }, 100), "uploaded");
+        }
+
+        private static void PutSystemMessage(string id, string title, long endTime, int gold, int diamond)
+        {
+            KiiObject message = KiiUser.CurrentUser.Bucket("InBox").NewKiiObject(id);
+            message["Type"] = "System";
+            message["Title"] = title;
+            message["Attachment"] = true;
+            message["Gold"] = gold;
+            message["Diamond"] = diamond;
+            if (endTime > 0)
+            {
+                message["EndTime"] = endTime;
+            }
+            bool done = false;
+            message.SaveAllFields(true, delegate { done = true; });
+            Assert.True(GameHost.RunUntil(delegate { return done; }, 100), "message put");
+        }
+
+        private static string[] RowNames(string list)
+        {
+            Transform rows = Get(list).transform;
+            string[] names = new string[rows.childCount];
+            for (int i = 0; i < rows.childCount; i++)
+            {
+                names[i] = rows.GetChild(i).GetComponent<RankItemUI>().ThisRankUser.DisplayName;
+            }
+            return names;
+        }
+
+        private static GameObject Get(string path)
+        {
+            return GameHost.Get(path);
+        }
+
+        // A tap, and the frames the answers take.
+        private static void Tap(string path)
+        {
+            GameHost.Tap(Get(path));
+            GameHost.Step(10);
+        }
+    }
+}
