@@ -54,6 +54,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARefusedRequestIsGoneAndMakesNoFriends()
+        {
+            using (new GameRun())
+            {
+                Newcomer("bob", 0);
+                Newcomer("alice", 0);
+                LogIn("alice");
+                Tap("UIRoot/MainMenuUI/FriendButton");
+                Tap("FriendUIManager/SearchButton");
+                Tap("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/addFriendButton");
+
+                LogIn("bob");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("friendMessages/friendsMessagePrefab(Clone)/cancelButton");
+                Tap("InBox/closeButton");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Assert.Null(GameHost.Find("friendMessages/friendsMessagePrefab(Clone)"));
+                Assert.Empty(InBoxManager.SharedInstance.FriendsMessages);
+                Assert.Empty(FriendsManager.SharedInstance.MyFriendList);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void SystemMessageGiftIsClaimedOnceAndExpiredOnesGo()
         {
             using (new GameRun())
