@@ -113,6 +113,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DetailPanelsGiveTheirAttachments()
+        {
+            using (new GameRun())
+            {
+                Newcomer("carol", 0);
+                PutSystemMessage("gold", "Gold", 0, 300, 0);
+                KiiObject stones = PutSystemMessage("stones", "Stones", 0, 0, 0);
+                stones["Attachment"] = false;
+                stones["Special"] = true;
+                stones["SpeType"] = "Stone";
+                stones["SpeValue"] = "4#3";
+                Save(stones);
+                LogIn("carol");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("InBox/SystemMessageButton");
+                GameHost.Tap(SystemMessageRow("Gold"));
+                GameHost.Step(10);
+                Tap("InBox/detailSystemMessage/getRewardButton");
+                GameHost.Tap(SystemMessageRow("Stones"));
+                GameHost.Step(10);
+                Tap("InBox/specialSystemMessageDetail/getRewardButton");
+
+                Assert.Equal(300d, User.Me.CurrentGold);
+                Assert.Equal(3, User.Me.GetSoulStoneNumberByHeroID(4));
+                Assert.Empty(InBoxManager.SharedInstance.SystemMessages);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void RankListShowsTheAreaAndTheZodiac()
         {
             using (new GameRun())
@@ -188,21 +218,42 @@ namespace Game.Tests
             Assert.True(GameHost.RunUntil(delegate { return done; }, 100), "uploaded");
         }
 
-        private static void PutSystemMessage(string id, string title, long endTime, int gold, int diamond)
+        private static KiiObject PutSystemMessage(string id, string title, long endTime, int gold, int diamond)
         {
             KiiObject message = KiiUser.CurrentUser.Bucket("InBox").NewKiiObject(id);
             message["Type"] = "System";
             message["Title"] = title;
+            message["Content"] = title;
+            message["SendTime"] = "1765670400000";
             message["Attachment"] = true;
+            message["Special"] = false;
             message["Gold"] = gold;
             message["Diamond"] = diamond;
             if (endTime > 0)
             {
                 message["EndTime"] = endTime;
             }
+            Save(message);
+            return message;
+        }
+
+        private static void Save(KiiObject message)
+        {
             bool done = false;
             message.SaveAllFields(true, delegate { done = true; });
             Assert.True(GameHost.RunUntil(delegate { return done; }, 100), "message put");
+        }
+
+        private static GameObject SystemMessageRow(string title)
+        {
+            foreach (SystemMessageUI row in Get("InBox/systemMessages").GetComponentsInChildren<SystemMessageUI>())
+            {
+                if (row.ThisMessage.GetString("Title") == title)
+                {
+                    return row.gameObject;
+                }
+            }
+            return null;
         }
 
         private static string[] RowNames(string list)
