@@ -89,11 +89,11 @@ namespace Game.Tests
             using (new GameRun())
             {
                 // The player's score (0) is on the rank list, one place under a robot's.
-                ReturningPlayerPastStage10(5000, delegate
-                {
-                    RankManager.SharedInstance.RobotUploadNewHighScore(1, "robot", 1, 100, KiiUser.CurrentUser.GetString("areaName"), 0, "robot1", 0, delegate { });
-                    RankManager.SharedInstance.UploadNewHighScore(null);
-                });
+                ReturningPlayerPastStage10(5000);
+                bool uploaded = false;
+                RankManager.SharedInstance.RobotUploadNewHighScore(1, "robot", 1, 100, KiiUser.CurrentUser.GetString("areaName"), 0, "robot1", 0, delegate { });
+                RankManager.SharedInstance.UploadNewHighScore(delegate { uploaded = true; });
+                Assert.True(GameHost.RunUntil(delegate { return uploaded; }, 300), "score uploaded");
                 PickTheLendersHero();
                 Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
