@@ -152,7 +152,19 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("heroesPage", At("HeroInfoUIManager")),
+                    // The hero page: the heads of all heroes, the princess's panel and a hero's panel.
+                    P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
+                        .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
+                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI"))
+                        .Set("rankUpEffect", At("HeroInfoUIManager/RankUpEffect"))
+                        .Set("levelUpEffect", At("HeroInfoUIManager/LevelUpEffect")),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                    // Shown in the princess's place when another hero's head is tapped.
+                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive(),
+                    P("HeroInfoUIManager/RankUpEffect", typeof(RankUpEffect)),
+                    P("HeroInfoUIManager/LevelUpEffect", typeof(LevelUpEffect)),
                 }
             },
             { "LevelModeTutorials", new[]
