@@ -153,7 +153,10 @@ namespace Host
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
-                        .Set("heroesPage", At("HeroInfoUIManager")),
+                        .Set("heroesPage", At("HeroInfoUIManager"))
+                        .Set("fightPage", At("FightUI")),
+                    // NGUI's camera (drags read the pointer through it).
+                    P("UICamera", typeof(Camera)),
                     // The hero page: the heads of all heroes, the princess's panel and a hero's panel.
                     P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
                         .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
@@ -165,6 +168,19 @@ namespace Host
                     P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive(),
                     P("HeroInfoUIManager/RankUpEffect", typeof(RankUpEffect)),
                     P("HeroInfoUIManager/LevelUpEffect", typeof(LevelUpEffect)),
+                    // The line-up page, laid out in pixels (as under NGUI's root, 720 pixels are the screen's height):
+                    // the team's cards in a row, "distance" apart, under a scroll view; the right edge is its button.
+                    P("FightUI").Inactive().Scaled(2f / 720f),
+                    P("FightUI/Game", typeof(heroposition))
+                        .Set("distance", 250)
+                        .Set("fightUI", At("FightUI"))
+                        .Set("Orderhero", At("FightUI/Game/OrderButton"))
+                        .Set("HeroinfoUI", At("HeroInfoUIManager")),
+                    // Sorts the cards by power when pressed.
+                    P("FightUI/Game/OrderButton", typeof(reorder), typeof(BoxCollider)),
+                    P("FightUI/heropanel", typeof(UIScrollView)),
+                    P("FightUI/heropanel/herolist"),
+                    P("FightUI/rightButton").Placed(560f, 0f),
                 }
             },
             { "LevelModeTutorials", new[]

@@ -16,6 +16,9 @@ namespace UnityEngine
         // The object standing for the Android activity (AndroidJavaObject calls its methods).
         public static object AndroidActivity { get; set; }
 
+        // The pointer's screen position (Input.mousePosition), set by whoever plays the user.
+        public static Vector3 MousePosition { get; set; }
+
         // Raised when Application.LoadLevel* has loaded a scene, so the start can make its objects.
         public static event Action<string> SceneLoaded;
 
@@ -119,6 +122,7 @@ namespace UnityEngine
             SceneLoaded = null;
             Instantiated = null;
             AndroidActivity = null;
+            MousePosition = Vector3.zero;
             frameTime = 1f / 30f;
         }
 

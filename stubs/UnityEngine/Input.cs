@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Input (the Unity engine is not rebuilt here).
-// A headless device has no keys, mouse or touches.
+// A headless device has no keys or touches; its mouse is where HeadlessEngine.MousePosition puts it.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return HeadlessEngine.MousePosition; }
         }
 
         public static int touchCount

@@ -27,9 +27,14 @@ namespace Game.Tests
             TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
             User.Me.AddExp(5000);
             earn();
-            bool saved = false;
-            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
-            Assert.True(GameHost.RunUntil(delegate { return saved; }, Player.FrameBudget), "saved");
+            SaveAndLogInAgain();
+        }
+
+        // The game saves the player's data; a new start logs in to the account.
+        private static void SaveAndLogInAgain()
+        {
+            ServerDataManager.SharedInstance.SaveGameData();
+            Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget), "saved");
             Assert.True(Player.StartToLoginScreen(), "login screen again");
             Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
         }
@@ -82,6 +87,49 @@ namespace Game.Tests
                 Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/soulStoneGuiderButton");
                 Assert.StartsWith(HeroManager.SharedInstance.AllHeroInfo[3].HeroName, Label("UIRoot/HeroInfoUIManager/HeroInfoUI/soulStoneGuiderPage/stoneName"));
                 Assert.Contains("第" + StageManager.SharedInstance.GetStoneDropStageID(3) + "关", Label("UIRoot/HeroInfoUIManager/HeroInfoUI/soulStoneGuiderPage/dropPlace1"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void LineUpChangesByDragAndByPowerAndIsSaved()
+        {
+            using (new GameRun())
+            {
+                LogInSeasonedPlayer(delegate
+                {
+                    HeroManager.SharedInstance.AllHeroInfo[2].UnlockHero();
+                    HeroManager.SharedInstance.AllHeroInfo[3].UnlockHero();
+                });
+                Assert.Equal(new[] { 0, 1, 2, 3 }, HeroManager.SharedInstance.CurrentFightIDArray);
+
+                // Hold the third card, drag it most of a card towards the front, let go, close.
+                Tap("UIRoot/MainMenuUI/GroupButton");
+                GameObject card = GameHost.Get("UIRoot/FightUI/heropanel/herolist/h2");
+                Vector3 start = GameHost.Get("UIRoot/UICamera").GetComponent<Camera>().WorldToScreenPoint(card.transform.position);
+                HeadlessEngine.MousePosition = start;
+                card.SendMessage("OnPress", true);
+                GameHost.Step(15);
+                HeadlessEngine.MousePosition = start + new Vector3(200f, 0f, 0f);
+                GameHost.Step(5);
+                card.SendMessage("OnPress", false);
+                Tap("UIRoot/FightUI/Game/closeButton");
+                Assert.Equal(new[] { 0, 2, 1, 3 }, HeroManager.SharedInstance.CurrentFightIDArray);
+
+                // Sort by power: the princess stays first, the others go strongest first.
+                Tap("UIRoot/MainMenuUI/GroupButton");
+                GameHost.Get("UIRoot/FightUI/Game/OrderButton").SendMessage("OnPress", true);
+                Tap("UIRoot/FightUI/Game/closeButton");
+                int[] byPower = HeroManager.SharedInstance.CurrentFightIDArray;
+                Assert.Equal(0, byPower[0]);
+                for (int i = 2; i < byPower.Length; i++)
+                {
+                    Assert.True(HeroManager.SharedInstance.AllHeroInfo[byPower[i - 1]].CurrentPower >= HeroManager.SharedInstance.AllHeroInfo[byPower[i]].CurrentPower);
+                }
+                Assert.NotEqual(new[] { 0, 2, 1, 3 }, byPower);
+
+                SaveAndLogInAgain();
+                Assert.Equal(byPower, HeroManager.SharedInstance.CurrentFightIDArray);
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
