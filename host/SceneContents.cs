@@ -154,7 +154,8 @@ namespace Host
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
                         .Set("friendButton", At("MainMenuUI/FriendButton"))
                         .Set("heroesPage", At("HeroInfoUIManager"))
-                        .Set("fightPage", At("FightUI")),
+                        .Set("fightPage", At("FightUI"))
+                        .Set("petPage", At("PetUIManager")),
                     // NGUI's camera (drags read the pointer through it).
                     P("UICamera", typeof(Camera)),
                     // The hero page: the heads of all heroes, the princess's panel and a hero's panel.
@@ -181,6 +182,18 @@ namespace Host
                     P("FightUI/heropanel", typeof(UIScrollView)),
                     P("FightUI/heropanel/herolist"),
                     P("FightUI/rightButton").Placed(560f, 0f),
+                    // The pet page: the pets' heads and one pet's panel; when a hunt is over its bag is shown, and
+                    // tapping it plays the bag's opening, then the popup with what was found.
+                    P("PetUIManager", typeof(PetUIManager)).Inactive()
+                        .Set("petInfoUI", At("PetUIManager/PetInfoUI")),
+                    P("PetUIManager/PetInfoUI", typeof(PetInfoUI))
+                        .Set("foundUI", At("PetUIManager/PetInfoUI/FoundUI"))
+                        .Set("foundItemButton", At("PetUIManager/PetInfoUI/FoundUI/Bag"))
+                        .Set("foundItemUI", At("PetUIManager/PetFoundSthUI")),
+                    P("PetUIManager/PetInfoUI/FoundUI").Inactive(),
+                    P("PetUIManager/PetInfoUI/FoundUI/Bag", typeof(SkeletonAnimation)),
+                    P("PetUIManager/PetFoundSthUI", typeof(PetFoundSthUI)).Inactive()
+                        .Set("bagAnimation", At("PetUIManager/PetInfoUI/FoundUI/Bag")),
                 }
             },
             { "LevelModeTutorials", new[]

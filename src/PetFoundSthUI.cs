@@ -22,6 +22,7 @@ public class PetFoundSthUI : MonoBehaviour
     [SerializeField]
     private UISprite stoneIcon;
     public object FoundItem{get; private set;}
+    private Spine.StartEndDelegate openEnd;
     // Use this for initialization
     void Start()
     {
@@ -70,9 +71,9 @@ public class PetFoundSthUI : MonoBehaviour
     {
         bagAnimation.Reset();
         bagAnimation.state.SetAnimation(0, "open", false);
-        // This End handler is added on each call and is never removed, so opening the bag again
-        // runs earlier handlers too, each rolling an item and resetting gather info.
-        bagAnimation.state.End += delegate(Spine.AnimationState state, int trackIndex) {
+        // The last opening's End handler goes, so only this pet's find is rolled and reset.
+        bagAnimation.state.End -= openEnd;
+        openEnd = delegate(Spine.AnimationState state, int trackIndex) {
             AssignFoundItem(pet);
             pet.ResetGatherInfo();
             gameObject.SetActive(true);
@@ -82,6 +83,7 @@ public class PetFoundSthUI : MonoBehaviour
             }
             TaskManager.SharedInstance.SetPetDailyTask();
         };
+        bagAnimation.state.End += openEnd;
     }
 
     public void AssignFoundItem(PetInfo pet)

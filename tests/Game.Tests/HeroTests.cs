@@ -133,5 +133,80 @@ namespace Game.Tests
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
+
+        // Hours pass while the game runs.
+        private static void PassHours(float hours)
+        {
+            HeadlessEngine.FrameTime = 600f;
+            GameHost.Step((int)(hours * 6f) + 1);
+            HeadlessEngine.FrameTime = 1f / 30f;
+            GameHost.Step(1);
+        }
+
+        // Taps the bag of the pet shown, waits for the popup with the find and confirms it.
+        private static void OpenBagAndConfirm()
+        {
+            Tap("UIRoot/PetUIManager/PetInfoUI/FoundUI/Bag");
+            Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/PetUIManager/PetFoundSthUI"); }, 100), "found popup");
+            Tap("UIRoot/PetUIManager/PetFoundSthUI/confirmButton");
+        }
+
+        private static int ItemCount()
+        {
+            int count = User.Me.AllEquipmentList.Count;
+            foreach (int stones in User.Me.SoulStoneList.Values)
+            {
+                count += stones;
+            }
+            return count;
+        }
+
+        [Fact]
+        public void PetsAreBoughtLevelledChosenAndBringWhatTheyFind()
+        {
+            using (new GameRun())
+            {
+                LogInSeasonedPlayer(delegate
+                {
+                    User.Me.AddGold(10000);
+                    StageManager.SharedInstance.SetCurrentStage(11);
+                });
+                PetInfo kitten = PetManager.SharedInstance.AllPetInfo[1];
+                PetInfo dragon = PetManager.SharedInstance.AllPetInfo[2];
+                Assert.True(kitten.IsPetUnlocked);
+                Assert.Equal(1, PetManager.SharedInstance.CurrentSelectPetID);
+
+                // The dragon is open past stage 10: buy it, level it up, take it to battle.
+                Tap("UIRoot/MainMenuUI/PetButton");
+                Tap("UIRoot/PetUIManager/petHeadParentTransfrom/petHead2");
+                Tap("UIRoot/PetUIManager/PetInfoUI/levelUpButton");
+                Tap("UIRoot/PetUIManager/PetInfoUI/levelUpButton");
+                Tap("UIRoot/PetUIManager/PetInfoUI/selectFightButton");
+                Assert.True(dragon.IsPetUnlocked);
+                Assert.Equal(2, dragon.PetLevel);
+                Assert.Equal(10000 - dragon.PetPurchaseCost - dragon.PetLevelUpBaseCost, User.Me.CurrentGold);
+                Assert.Equal(2, PetManager.SharedInstance.CurrentSelectPetID);
+                Assert.Equal("2", Label("UIRoot/PetUIManager/PetInfoUI/level"));
+
+                // The kitten's two-hour hunt ends: its bag brings one item, and a new hunt starts.
+                Tap("UIRoot/PetUIManager/petHeadParentTransfrom/petHead1");
+                Assert.False(GameHost.IsShown("UIRoot/PetUIManager/PetInfoUI/FoundUI"));
+                PassHours(2f);
+                Assert.True(GameHost.IsShown("UIRoot/PetUIManager/PetInfoUI/FoundUI"));
+                int items = ItemCount();
+                OpenBagAndConfirm();
+                Assert.Equal(items + 1, ItemCount());
+                Assert.False(kitten.IsAlreadyGathered);
+
+                // Four more hours: both hunts are over; the dragon's bag leaves the kitten's find waiting.
+                PassHours(4f);
+                Tap("UIRoot/PetUIManager/petHeadParentTransfrom/petHead2");
+                OpenBagAndConfirm();
+                Assert.Equal(items + 2, ItemCount());
+                Assert.False(dragon.IsAlreadyGathered);
+                Assert.True(kitten.IsAlreadyGathered);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
     }
 }
