@@ -164,9 +164,17 @@ namespace Host
                         .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI"))
                         .Set("rankUpEffect", At("HeroInfoUIManager/RankUpEffect"))
                         .Set("levelUpEffect", At("HeroInfoUIManager/LevelUpEffect")),
-                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI))
+                        .Set("artifact", At("HeroInfoUIManager/PrincessUI/ArtifactButton")),
                     // Shown in the princess's place when another hero's head is tapped.
-                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive(),
+                    P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive()
+                        .Set("artifact", At("HeroInfoUIManager/HeroInfoUI/ArtifactButton")),
+                    // A hero's artifact slot: its debris, and on a tap the artifact's panel (unlock, level up).
+                    P("HeroInfoUIManager/PrincessUI/ArtifactButton", typeof(ArtifactButtonUI))
+                        .Set("artifactDetailPage", At("HeroInfoUIManager/ArtifactInfoUI")),
+                    P("HeroInfoUIManager/HeroInfoUI/ArtifactButton", typeof(ArtifactButtonUI))
+                        .Set("artifactDetailPage", At("HeroInfoUIManager/ArtifactInfoUI")),
+                    P("HeroInfoUIManager/ArtifactInfoUI", typeof(ArtifactInfoUI)).Inactive(),
                     P("HeroInfoUIManager/RankUpEffect", typeof(RankUpEffect)),
                     P("HeroInfoUIManager/LevelUpEffect", typeof(LevelUpEffect)),
                     // The line-up page, laid out in pixels (as under NGUI's root, 720 pixels are the screen's height):

@@ -74,6 +74,7 @@ public class ArtifactInfo {
         {
             this.AddPieces(-CurrentUpgradeNeedValue);
             CurrentLevel += 1;
+            ServerDataManager.SharedInstance.SaveGameData();
         }
         else
         {

@@ -636,7 +636,8 @@ public class TaskManager : MonoBehaviour {
 
     public void SetDailyTaskValue(int taskid)
     {
-        foreach (DailyTaskInfo _taskinfo in thisDailyTaskInfo)
+        // Over a copy: a quest that completes is moved to the front of the list (DailyTaskComplete).
+        foreach (DailyTaskInfo _taskinfo in thisDailyTaskInfo.ToArray())
         {
             // Advances every held daily quest with this id; ids not held are ignored.
             if(taskid == _taskinfo.TaskID)

@@ -23,6 +23,8 @@ namespace Game.Tests
         {
             Assert.True(Player.StartToLoginScreen(), "login screen");
             Assert.True(Player.Register("tester", "secret12"), "main menu");
+            // The server's time is in (a first day's quests are drawn then).
+            Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, Player.FrameBudget), "server time");
             TutorialManager.SharedInstance.FinishedTutorialTags.AddRange(DoneTutorials);
             TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
             User.Me.AddExp(5000);
@@ -170,6 +172,11 @@ namespace Game.Tests
                 {
                     User.Me.AddGold(10000);
                     StageManager.SharedInstance.SetCurrentStage(11);
+                    // A day whose quests include the pet quest (one find completes it).
+                    while (!TaskManager.SharedInstance.thisDailyTaskInfo.Exists(delegate (DailyTaskInfo quest) { return quest.TaskID == 5; }))
+                    {
+                        TaskManager.SharedInstance.ReSetDailyTask();
+                    }
                 });
                 PetInfo kitten = PetManager.SharedInstance.AllPetInfo[1];
                 PetInfo dragon = PetManager.SharedInstance.AllPetInfo[2];
@@ -205,6 +212,47 @@ namespace Game.Tests
                 Assert.Equal(items + 2, ItemCount());
                 Assert.False(dragon.IsAlreadyGathered);
                 Assert.True(kitten.IsAlreadyGathered);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void ArtifactDebrisUnlockAndLevelUpAreKept()
+        {
+            using (new GameRun())
+            {
+                ArtifactInfo sceptre = null;
+                LogInSeasonedPlayer(delegate
+                {
+                    // Debris as rewards bring it.
+                    ArtifactManager.SharedInstance.GetArtifactInfoByID(2).AddPieces(80);
+                });
+                sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
+                int toUnlock = sceptre.CreateDebrisNeeded;
+
+                // The mage's artifact slot shows the debris; its panel unlocks, then levels up the sceptre.
+                Tap("UIRoot/MainMenuUI/HeroesButton");
+                Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead1");
+                Assert.Equal("80/" + toUnlock, Label("UIRoot/HeroInfoUIManager/HeroInfoUI/ArtifactButton/currentValue"));
+                Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/ArtifactButton");
+                Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
+                Assert.Equal(1, sceptre.CurrentLevel);
+                int toLevelUp = sceptre.CurrentUpgradeNeedValue;
+                Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
+                Assert.Equal(2, sceptre.CurrentLevel);
+                Assert.Equal(80 - toUnlock - toLevelUp, sceptre.CurrentValue);
+                Assert.Equal("2", Label("UIRoot/HeroInfoUIManager/ArtifactInfoUI/level"));
+
+                // Short of debris for the next level: nothing changes.
+                Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
+                Assert.Equal(2, sceptre.CurrentLevel);
+
+                GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget);
+                Assert.True(Player.StartToLoginScreen(), "login screen again");
+                Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
+                sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
+                Assert.Equal(2, sceptre.CurrentLevel);
+                Assert.Equal(80 - toUnlock - toLevelUp, sceptre.CurrentValue);
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
