@@ -186,7 +186,7 @@ namespace Host
                         .Set("Orderhero", At("FightUI/Game/OrderButton"))
                         .Set("HeroinfoUI", At("HeroInfoUIManager")),
                     // Sorts the cards by power when pressed.
-                    P("FightUI/Game/OrderButton", typeof(reorder), typeof(BoxCollider)),
+                    P("FightUI/Game/OrderButton", typeof(reorder)),
                     P("FightUI/heropanel", typeof(UIScrollView)),
                     P("FightUI/heropanel/herolist"),
                     P("FightUI/rightButton").Placed(560f, 0f),

@@ -213,7 +213,7 @@ public class heroposition : MonoBehaviour
         else if (herolength >= HeroManager.SharedInstance.GetSortedHeroList(false).Count)
         {
             HeroManager.SharedInstance.SetFightList(hero);
-
+            ServerDataManager.SharedInstance.SaveGameData();
         }
         
     }

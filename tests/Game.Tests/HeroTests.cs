@@ -29,13 +29,13 @@ namespace Game.Tests
             TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
             User.Me.AddExp(5000);
             earn();
-            SaveAndLogInAgain();
+            ServerDataManager.SharedInstance.SaveGameData();
+            LogInAgain();
         }
 
-        // The game saves the player's data; a new start logs in to the account.
-        private static void SaveAndLogInAgain()
+        // Once the game's saves are done, a new start logs in to the account.
+        private static void LogInAgain()
         {
-            ServerDataManager.SharedInstance.SaveGameData();
             Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget), "saved");
             Assert.True(Player.StartToLoginScreen(), "login screen again");
             Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
@@ -130,7 +130,7 @@ namespace Game.Tests
                 }
                 Assert.NotEqual(new[] { 0, 2, 1, 3 }, byPower);
 
-                SaveAndLogInAgain();
+                LogInAgain();
                 Assert.Equal(byPower, HeroManager.SharedInstance.CurrentFightIDArray);
                 Assert.Empty(HeadlessEngine.Errors);
             }
@@ -247,9 +247,7 @@ namespace Game.Tests
                 Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
                 Assert.Equal(2, sceptre.CurrentLevel);
 
-                GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget);
-                Assert.True(Player.StartToLoginScreen(), "login screen again");
-                Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
+                LogInAgain();
                 sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
                 Assert.Equal(2, sceptre.CurrentLevel);
                 Assert.Equal(80 - toUnlock - toLevelUp, sceptre.CurrentValue);
