@@ -52,6 +52,20 @@ namespace Game.Tests
             return GameHost.Get(path).GetComponent<UILabel>().text;
         }
 
+        // Whether the hero page shows this model (HeroInfoHeroShow made one per hero, and one with the artifact).
+        private static bool ShownModel(string name)
+        {
+            Transform models = GameObject.Find("HeroModelsInHeroInfoUI").transform;
+            for (int i = 0; i < models.childCount; i++)
+            {
+                if (models.GetChild(i).name == name)
+                {
+                    return models.GetChild(i).gameObject.activeSelf;
+                }
+            }
+            return false;
+        }
+
         [Fact]
         public void HeroScreenUnlocksEvolvesLevelsUpAndEquips()
         {
@@ -69,6 +83,7 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/HeroesButton");
                 Tap("UIRoot/HeroInfoUIManager/heroHeadsParentT/HeroHead2");
                 Assert.Equal(priest.HeroName, Label("UIRoot/HeroInfoUIManager/HeroInfoUI/nameLabel"));
+                Assert.True(ShownModel("HeroShow_2"));
                 Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/unlockAndEvoButton");
                 Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/unlockAndEvoButton");
                 Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/levelUpButton");
@@ -221,13 +236,12 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                ArtifactInfo sceptre = null;
                 LogInSeasonedPlayer(delegate
                 {
                     // Debris as rewards bring it.
                     ArtifactManager.SharedInstance.GetArtifactInfoByID(2).AddPieces(80);
                 });
-                sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
+                ArtifactInfo sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
                 int toUnlock = sceptre.CreateDebrisNeeded;
 
                 // The mage's artifact slot shows the debris; its panel unlocks, then levels up the sceptre.
@@ -237,6 +251,7 @@ namespace Game.Tests
                 Tap("UIRoot/HeroInfoUIManager/HeroInfoUI/ArtifactButton");
                 Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
                 Assert.Equal(1, sceptre.CurrentLevel);
+                Assert.True(ShownModel("Super_HeroShow_1"));
                 int toLevelUp = sceptre.CurrentUpgradeNeedValue;
                 Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
                 Assert.Equal(2, sceptre.CurrentLevel);
