@@ -169,14 +169,24 @@ namespace Host
                         .Set("dailyLoginRewardPage", At("DailyRegisterUI"))
                         .Set("taskPage", At("TaskUI"))
                         .Set("settingPage", At("SettingPage"))
-                        .Set("endlessModeStartPage", At("EndlessModeStartPage")),
+                        .Set("endlessModeStartPage", At("EndlessModeStartPage"))
+                        .Set("fightPage", At("FightUI"))
+                        .Set("petPage", At("PetUIManager"))
+                        .Set("friendPage", At("FriendUIManager"))
+                        .Set("messageBoxPage", At("InBox"))
+                        .Set("rankPage", At("RankList")),
 
                     // The heroes page: hero heads, and the hero panel with its equipment slots.
                     P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
                         .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
-                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI")),
-                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI)),
+                        .Set("heroInfoUI", At("HeroInfoUIManager/HeroInfoUI"))
+                        .Set("rankUpEffect", At("HeroInfoUIManager/RankUpEffect"))
+                        .Set("levelUpEffect", At("HeroInfoUIManager/LevelUpEffect")),
+                    P("HeroInfoUIManager/PrincessUI", typeof(PrincessUI))
+                        .Set("artifact", At("HeroInfoUIManager/PrincessUI/ArtifactButton")),
+                    // Shown in the princess's place when another hero's head is tapped.
                     P("HeroInfoUIManager/HeroInfoUI", typeof(HeroInfoUI)).Inactive()
+                        .Set("artifact", At("HeroInfoUIManager/HeroInfoUI/ArtifactButton"))
                         .Set("weapon", At("HeroInfoUIManager/HeroInfoUI/Weapon"))
                         .Set("armour", At("HeroInfoUIManager/HeroInfoUI/Armour"))
                         .Set("ring", At("HeroInfoUIManager/HeroInfoUI/Ring")),
@@ -408,11 +418,6 @@ namespace Host
                         .Set("extraExp", At("EndlessModeStartPage/ExtraExp"))
                         .Set("extraGold", At("EndlessModeStartPage/ExtraGold"))
                         .Set("FriendHeroList", At("EndlessModeStartPage/FriendHeroList")),
-                    // The friends, inbox and rank pages its buttons open.
-                    P("MainMenuUI")
-                        .Set("friendPage", At("FriendUIManager"))
-                        .Set("messageBoxPage", At("InBox"))
-                        .Set("rankPage", At("RankList")),
                     // Found by its name; its two tabs are told apart by theirs. The friend list shows first.
                     P("FriendUIManager", typeof(FriendUIManager), typeof(TweenPosition)).Inactive()
                         .Set("friendButton", At("FriendUIManager/FriendButton"))
@@ -437,6 +442,41 @@ namespace Host
                     P("ChangeCode/Input/Label", typeof(UILabel)),
                     // Shows the gift and gives it (its soul stone row has its own label).
                     P("ChangeCode/RewardUI", typeof(CommonRewardUI)).Inactive(),
+                    // NGUI's camera (drags read the pointer through it).
+                    P("UICamera", typeof(Camera)),
+                    // A hero's artifact slot: its debris, and on a tap the artifact's panel (unlock, level up).
+                    P("HeroInfoUIManager/PrincessUI/ArtifactButton", typeof(ArtifactButtonUI))
+                        .Set("artifactDetailPage", At("HeroInfoUIManager/ArtifactInfoUI")),
+                    P("HeroInfoUIManager/HeroInfoUI/ArtifactButton", typeof(ArtifactButtonUI))
+                        .Set("artifactDetailPage", At("HeroInfoUIManager/ArtifactInfoUI")),
+                    P("HeroInfoUIManager/ArtifactInfoUI", typeof(ArtifactInfoUI)).Inactive(),
+                    P("HeroInfoUIManager/RankUpEffect", typeof(RankUpEffect)),
+                    P("HeroInfoUIManager/LevelUpEffect", typeof(LevelUpEffect)),
+                    // The line-up page, laid out in pixels (as under NGUI's root, 720 pixels are the screen's height):
+                    // the team's cards in a row, "distance" apart, under a scroll view; the right edge is its button.
+                    P("FightUI").Inactive().Scaled(2f / 720f),
+                    P("FightUI/Game", typeof(heroposition))
+                        .Set("distance", 250)
+                        .Set("fightUI", At("FightUI"))
+                        .Set("Orderhero", At("FightUI/Game/OrderButton"))
+                        .Set("HeroinfoUI", At("HeroInfoUIManager")),
+                    // Sorts the cards by power when pressed.
+                    P("FightUI/Game/OrderButton", typeof(reorder)),
+                    P("FightUI/heropanel", typeof(UIScrollView)),
+                    P("FightUI/heropanel/herolist"),
+                    P("FightUI/rightButton").LocalPosition(560f, 0f, 0f),
+                    // The pet page: the pets' heads and one pet's panel; when a hunt is over its bag is shown, and
+                    // tapping it plays the bag's opening, then the popup with what was found.
+                    P("PetUIManager", typeof(PetUIManager)).Inactive()
+                        .Set("petInfoUI", At("PetUIManager/PetInfoUI")),
+                    P("PetUIManager/PetInfoUI", typeof(PetInfoUI))
+                        .Set("foundUI", At("PetUIManager/PetInfoUI/FoundUI"))
+                        .Set("foundItemButton", At("PetUIManager/PetInfoUI/FoundUI/Bag"))
+                        .Set("foundItemUI", At("PetUIManager/PetFoundSthUI")),
+                    P("PetUIManager/PetInfoUI/FoundUI").Inactive(),
+                    P("PetUIManager/PetInfoUI/FoundUI/Bag", typeof(SkeletonAnimation)),
+                    P("PetUIManager/PetFoundSthUI", typeof(PetFoundSthUI)).Inactive()
+                        .Set("bagAnimation", At("PetUIManager/PetInfoUI/FoundUI/Bag")),
                 }
             },
             { "LevelModeTutorials", new[]

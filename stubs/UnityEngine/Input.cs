@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Input (the Unity engine is not rebuilt here).
-// A headless device has no keys or mouse; its screen is touched only by HeadlessEngine.TouchScreen, for one frame.
+// A headless device has no keys; its screen is touched only by HeadlessEngine.TouchScreen, for one frame, and its
+// mouse is where HeadlessEngine.MousePosition puts it.
 using System;
 
 namespace UnityEngine
@@ -11,7 +12,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return HeadlessEngine.MousePosition; }
         }
 
         public static int touchCount
