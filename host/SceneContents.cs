@@ -263,7 +263,9 @@ namespace Host
                         .Set("stoneList", new[] { At("StoreUIManager/Stone1"), At("StoreUIManager/Stone2") })
                         .Set("equipDetail", At("StoreUIManager/EquipDetail"))
                         .Set("stoneDetail", At("StoreUIManager/StoneDetail"))
-                        .Set("spendDiamondPage", At("StoreUIManager/SpendDiamondConfirm")),
+                        .Set("spendDiamondPage", At("StoreUIManager/SpendDiamondConfirm"))
+                        .Set("closeButton", At("StoreUIManager/CloseButton")),
+                    P("StoreUIManager/CloseButton"),
                     P("StoreUIManager/Equip1", typeof(StoreEquipItemUI)).Set("ItemID", 1),
                     P("StoreUIManager/Equip2", typeof(StoreEquipItemUI)).Set("ItemID", 2),
                     P("StoreUIManager/Equip3", typeof(StoreEquipItemUI)).Set("ItemID", 3),

@@ -1,0 +1,60 @@
+// Tutorials: a feature tutorial's steps are shown in order over the main menu, each tap on what it points at
+// acts and moves it on, and the tutorial is saved as done.
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class TutorialTests
+    {
+        [Fact]
+        public void StoreTutorialLeadsIntoTheStoreAndIsSavedAsDone()
+        {
+            using (new GameRun())
+            {
+                // A player past the story and the earlier feature tutorials, with 24 stages cleared, logs in again.
+                Assert.True(Player.StartToLoginScreen(), "login screen");
+                Assert.True(Player.Register("learner", "secret12"), "main menu");
+                foreach (string tag in new[] { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Hero", "Equipment", "EndlessMode", "Rank", "Task" })
+                {
+                    TutorialManager.SharedInstance.FinishedTutorialTags.Add(tag);
+                }
+                TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
+                for (int stage = 1; stage <= 24; stage++)
+                {
+                    StageManager.SharedInstance.PassStage(stage, 3);
+                }
+                ServerDataManager.SharedInstance.SaveGameData();
+                Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
+                Assert.True(Player.StartToLoginScreen(), "login screen again");
+                Assert.True(Player.LogIn("learner", "secret12"), "main menu again");
+                GameHost.Step(3);
+
+                // Step 1 points at the store button; its tap opens the store.
+                Assert.Equal("商店里有好东西", GameHost.Get("UIGuider(Clone)").GetComponentInChildren<UILabel>().text);
+                Assert.True(GameHost.IsShown("UIGuider(Clone)/pointer(Clone)"));
+                GameHost.Tap(GameHost.Get("UIGuider(Clone)/StoreButton"));
+                GameHost.Step(3);
+                Assert.True(GameHost.IsShown("UIRoot/StoreUIManager"), "store");
+
+                // Step 2 points at the store's close button; its tap ends the tutorial.
+                Assert.Equal("用钻石可以购买装备和魂石", GameHost.Get("UIGuider(Clone)").GetComponentInChildren<UILabel>().text);
+                GameHost.Tap(GameHost.Get("UIGuider(Clone)/CloseButton"));
+                GameHost.Step(3);
+                Assert.False(GameHost.IsShown("UIGuider(Clone)"));
+                Assert.False(TutorialManager.SharedInstance.IsInTutorialState);
+                Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
+
+                // Done for good: the next start shows no tutorial.
+                Assert.True(Player.StartToLoginScreen(), "login screen for the third time");
+                Assert.True(Player.LogIn("learner", "secret12"), "main menu for the third time");
+                GameHost.Step(3);
+                Assert.Contains("Store", TutorialManager.SharedInstance.FinishedTutorialTags);
+                Assert.Null(GameHost.Find("UIGuider(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+    }
+}
