@@ -61,6 +61,66 @@ namespace Host
             return GameHost.RunUntil(delegate { return InMainMenu; }, FrameBudget);
         }
 
+        // A new account's opening, from the main menu Register reached: the intro movie and the scripted scene
+        // (touches move the dialogs on), a drawn name, the guide level (its tutorial zones take the princess's
+        // contact; the user jumps and stands when told), the rescue, then back at the main menu the zodiac sign
+        // (the first of the list) and its gift. Ends at the main menu once the dialogs are done.
+        public static bool PlayOpening()
+        {
+            if (!GameHost.RunUntil(delegate { return Application.loadedLevelName == "TutorialScene"; }, FrameBudget)
+                || !TouchUntil(delegate { return GameHost.IsShown("inputUI(Clone)"); }))
+            {
+                return false;
+            }
+            Tap("inputUI(Clone)/RandomButton");
+            Tap("inputUI(Clone)/SubmitButton");
+            if (!TouchUntil(delegate { return Application.loadedLevelName == "LevelModeScene"; })
+                || !GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, FrameBudget))
+            {
+                return false;
+            }
+            Enter("Tutorials1/FirstBattle");
+            if (!TouchUntil(delegate { return Time.timeScale == 1f && GameHost.Find("DialogControl(Clone)") == null; }))
+            {
+                return false;
+            }
+            Enter("Tutorials1/Jump");
+            GameHost.Get("GameUIEventManager").SendMessage("CallJump");
+            Enter("Tutorials1/Stand");
+            GameHost.Get("GameUIEventManager").SendMessage("CallStandFormation");
+            Enter("Tutorials1/Rescue");
+            if (!TouchUntil(delegate { return GameHost.IsShown("popupListUI(Clone)"); }))
+            {
+                return false;
+            }
+            UIPopupList signs = GameHost.Get("popupListUI(Clone)/PopupList").GetComponent<UIPopupList>();
+            signs.value = signs.items[0];
+            Tap("popupListUI(Clone)/ConfirmButton");
+            Tap("zodiacReward(Clone)/GetButton");
+            return TouchUntil(delegate { return InMainMenu && GameHost.Find("DialogControl(Clone)") == null; });
+        }
+
+        // The user touches the screen now and then (each touch moves a dialog on) until the condition holds.
+        public static bool TouchUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                if (GameHost.RunUntil(done, 15))
+                {
+                    return true;
+                }
+                HeadlessEngine.TouchScreen(Vector2.zero);
+            }
+            return false;
+        }
+
+        // The running princess reaches a zone of the level: the contact the physics would send it.
+        private static void Enter(string zone)
+        {
+            GameHost.Get(zone).SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<Collider>());
+            GameHost.Step(ThinkFrames);
+        }
+
         // The player's name, level, gold, diamonds, lives and team, as the game holds them.
         public static string State()
         {

@@ -17,6 +17,13 @@ namespace Host
                     P("SplashScene", typeof(SplashScene)),
                 }
             },
+            { "NewInitScene", new[]
+                {
+                    // The soul stone catalogue sits under a manager GameManager keeps across scenes (it keeps none
+                    // by this name), so a level's drops still find it.
+                    P("HeroManager/SoulStoneManager", typeof(SoulStoneManager)),
+                }
+            },
             { "NewLoginScene", new[]
                 {
                     // Its Awake makes it the instance LoginUIManager asks for the update check.
@@ -484,11 +491,27 @@ namespace Host
             { "LevelModeTutorials", new[]
                 {
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).
-                    P("GameTutorialControl", typeof(GameTutorialControl)),
+                    P("GameTutorialControl", typeof(GameTutorialControl))
+                        .Set("tutorials1", At("Tutorials1"))
+                        .Set("action2", At("StoryActionDirector2")),
+                    // The guide level's tutorial zones (a hero's contact): its first dialog; the jump and stand hints,
+                    // the game held until the user jumps or stands; then the rescue scene.
+                    P("Tutorials1/FirstBattle", typeof(TutorialTrigger)).LocalPosition(5, 0, 0)
+                        .Set("TutorialTag", "FirstBattle").Set("isPause", true).Set("resetTimeScale", true),
+                    P("Tutorials1/Jump", typeof(TutorialTrigger)).LocalPosition(160, 0, 0)
+                        .Set("triggerMessage", "ShowJumpB").Set("isPause", true),
+                    P("Tutorials1/Stand", typeof(TutorialTrigger)).LocalPosition(280, 0, 0)
+                        .Set("triggerMessage", "ShowStandB").Set("isPause", true),
+                    P("Tutorials1/Rescue", typeof(TutorialTrigger)).LocalPosition(330, 0, 0)
+                        .Set("triggerMessage", "StartStoryAction2").Set("messageOnly", true),
+                    // The rescue scene: the team frees a caged hero and leaves for the main menu.
+                    P("StoryActionDirector2", typeof(TutorialDirectorAction2)),
                 }
             },
             { "LevelModeUIRoot", new[]
                 {
+                    // What the HUD's jump and stand buttons call.
+                    P("GameUIEventManager", typeof(GameUIEventManager)),
                     // The level's HUD: starts the run, counts the score, ends the level.
                     P("GameMenuManager", typeof(GameMenuManager)),
                 }
@@ -543,7 +566,9 @@ namespace Host
                     P("", typeof(DialogControl))
                         .Set("inputUI", At("inputUI"))
                         .Set("dialogUIBottomLeft", At("DialogUIBottomLeft"))
-                        .Set("dialogUIBottomRight", At("DialogUIBottomRight")),
+                        .Set("dialogUIBottomRight", At("DialogUIBottomRight"))
+                        .Set("popupListUI", At("popupListUI"))
+                        .Set("zodiacReward", At("zodiacReward")),
                     // A speaker's panel: its typing sound is the dialog's (NPCDialog calls back PlayTypeSound).
                     P("DialogUIBottomLeft", typeof(NPCDialog)).Inactive()
                         .Set("_dialogControl", At("")),
@@ -555,6 +580,20 @@ namespace Host
                         .Set("onClick", new Call("inputUI", typeof(CommonInputUI), "OnSubmit")),
                     P("inputUI/RandomButton", typeof(UIButton))
                         .Set("onClick", new Call("inputUI", typeof(CommonInputUI), "RandomName")),
+                    // The zodiac choice it copies: the list of the twelve signs (a change is noted), its OK button.
+                    P("popupListUI", typeof(CommonPopupListUI)).Inactive()
+                        .Set("_popupList", At("popupListUI/PopupList")),
+                    P("popupListUI/PopupList", typeof(UIPopupList))
+                        .Set("items", new List<string> { "白羊座", "金牛座", "双子座", "巨蟹座", "狮子座", "处女座", "天秤座", "天蝎座", "射手座", "摩羯座", "水瓶座", "双鱼座" })
+                        .Set("onChange", new Call("popupListUI", typeof(CommonPopupListUI), "ValueChange")),
+                    P("popupListUI/ConfirmButton", typeof(UIButton))
+                        .Set("onClick", new Call("popupListUI", typeof(CommonPopupListUI), "OnConfirm")),
+                    // The sign's gift it copies: gold, diamonds and a hero's soul stones, taken by its button.
+                    P("zodiacReward", typeof(CommonRewardUI)).Inactive()
+                        .Set("soulStoneItem", At("zodiacReward/SoulStone")),
+                    P("zodiacReward/SoulStone", typeof(SimpleSoulStoneItem)),
+                    P("zodiacReward/GetButton", typeof(UIButton))
+                        .Set("onClick", new Call("zodiacReward", typeof(CommonRewardUI), "GetReward")),
                 }
             },
         };
@@ -593,7 +632,8 @@ namespace Host
 
         private static Piece[] HeroModel(int id)
         {
-            Piece hero = P("", id == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled()
+            // Heroes are on layer 8 (the contact checks of the tutorial zones and monsters look for it).
+            Piece hero = P("", id == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled().OnLayer(8)
                 .Set("heroID", id)
                 .Set("myMaterials", new[] { new Material(), new Material() });
             if (id != 0)

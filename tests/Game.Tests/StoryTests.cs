@@ -1,5 +1,5 @@
-// The story: a new account's opening (movie, scripted scene, dialogs, name entry) hands on to the guide level.
-using System;
+// The story: a new account's opening (movie, scripted scene, name entry), the guide level with its tutorial
+// and rescue scene, and the zodiac choice back at the main menu, each handing on to the next.
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,40 +9,24 @@ namespace Game.Tests
     [Collection("Engine")]
     public class StoryTests
     {
-        // The user touches the screen now and then (each touch moves a dialog on) until the condition holds.
-        internal static bool TouchUntil(Func<bool> done, int touches)
-        {
-            for (int i = 0; i < touches; i++)
-            {
-                if (GameHost.RunUntil(done, 15))
-                {
-                    return true;
-                }
-                HeadlessEngine.TouchScreen(Vector2.zero);
-            }
-            return done();
-        }
-
         [Fact]
-        public void TheOpeningEntersTheNameAndGoesToTheGuideLevel()
+        public void OpeningPlaysThroughTheGuideLevelBackToTheMainMenu()
         {
             using (new GameRun())
             {
                 Assert.True(Player.StartToLoginScreen(), "login screen");
                 Assert.True(Player.Register("tester", "secret12"), "main menu");
-                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "TutorialScene"; }, 300), "opening scene");
+                Assert.True(Player.PlayOpening(), "opening played");
 
-                Assert.True(TouchUntil(delegate { return GameHost.IsShown("inputUI(Clone)"); }, 100), "name entry");
-                GameHost.Tap(GameHost.Get("inputUI(Clone)/RandomButton"));
-                string name = GameHost.Get("inputUI(Clone)").GetComponentInChildren<UIInput>().value;
-                Assert.False(string.IsNullOrEmpty(name));
-                GameHost.Tap(GameHost.Get("inputUI(Clone)/SubmitButton"));
-
-                Assert.True(TouchUntil(delegate { return Application.loadedLevelName == "LevelModeScene"; }, 100), "guide level");
-                Assert.Equal(name, User.Me.UserName);
-                Assert.Equal(-1, LevelModeResourceManager.levelID);
-                Assert.Contains("Name", TutorialManager.SharedInstance.FinishedTutorialTags);
-                Assert.Equal(1, TutorialManager.SharedInstance.CurrentSequenceTutorialID);
+                Assert.Equal("NewMainMenu", Application.loadedLevelName);
+                Assert.NotEqual("tester", User.Me.UserName);
+                Assert.True(HeroManager.SharedInstance.GetHeroInfoByID(2).IsUnlocked, "rescued hero");
+                Assert.Equal(1, User.Me.ZodiacID);
+                Assert.Equal(GeneralSettings.IniGold, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.PresentSoulStoneNumber, User.Me.GetSoulStoneNumberByHeroID(GeneralSettings.AllStarPresentInfo[1]));
+                Assert.Equal(new[] { "Name", "FirstBattle", "Zodiac" }, TutorialManager.SharedInstance.FinishedTutorialTags);
+                // The next guide (to the first stage) is up.
+                Assert.Equal("Stage1", TutorialManager.SharedInstance.CurrentTutorial[1].Tag);
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
