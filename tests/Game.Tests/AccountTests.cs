@@ -5,6 +5,7 @@ using Host;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -87,7 +88,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                Veteran("alice", 60);
+                ReturningPlayer.Register("alice", null, Diamonds(60));
 
                 Assert.True(Player.StartToLoginScreen(), "second start");
                 Tap("UIRoot/LoginButtons/NormalLoginButton");
@@ -124,9 +125,7 @@ namespace Game.Tests
                 Assert.True(GameHost.RunUntil(delegate { return !GameHost.IsShown(NameInput); }, 100), "name taken");
                 Assert.Equal(name, User.Me.UserName);
 
-                Veteran("bob", 60);
-                Player.StartToLoginScreen();
-                Player.LogIn("bob", "secret12");
+                ReturningPlayer.LogIn("bob", null, Diamonds(60));
                 Tap("UIRoot/MainMenuUI/UserInfoButton");
                 Tap("UIRoot/SettingPage/ChangeNameButton");
                 GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), "Alicia");
@@ -221,9 +220,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                Veteran("bob", SettingManager.SharedInstance.ChangeNameCost - 1);
-                Player.StartToLoginScreen();
-                Player.LogIn("bob", "secret12");
+                ReturningPlayer.LogIn("bob", null, Diamonds(SettingManager.SharedInstance.ChangeNameCost - 1));
                 Tap("UIRoot/MainMenuUI/UserInfoButton");
                 Tap("UIRoot/SettingPage/ChangeNameButton");
                 string[][] cases =
@@ -246,17 +243,10 @@ namespace Game.Tests
             }
         }
 
-        // A new account (password secret12) that has played the opening (its tutorials done) and has the given
-        // diamonds, saved by the game.
-        private static void Veteran(string userName, double diamonds)
+        // The player's past: the given diamonds.
+        private static Action Diamonds(double diamonds)
         {
-            Player.StartToLoginScreen();
-            Player.Register(userName, "secret12");
-            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle");
-            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            User.Me.AddDiamond(diamonds - User.Me.CurrentDiamond);
-            ServerDataManager.SharedInstance.SaveGameData();
-            GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100);
+            return delegate { User.Me.AddDiamond(diamonds - User.Me.CurrentDiamond); };
         }
 
         private static DateTime ServerNow()
@@ -278,12 +268,6 @@ namespace Game.Tests
             }, Player.FrameBudget);
         }
 
-        private static void Tap(string path)
-        {
-            GameHost.Tap(GameHost.Get(path));
-            GameHost.Step(10);
-        }
-
         // The line of a screen's description that starts with the widget's name.
         private static string Line(string screen, string widget)
         {
@@ -295,11 +279,6 @@ namespace Game.Tests
                 }
             }
             return null;
-        }
-
-        private static string Label(string path)
-        {
-            return GameHost.Get(path).GetComponent<UILabel>().text;
         }
     }
 }

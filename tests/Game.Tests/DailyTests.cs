@@ -4,6 +4,7 @@ using Host;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -11,25 +12,23 @@ namespace Game.Tests
     public class DailyTests
     {
         private const string Name = "tester";
-        private const string Password = "secret12";
 
         [Fact]
         public void TodaysSignInRewardIsClaimedOnce()
         {
             using (new GameRun())
             {
-                StartPastOpening();
+                ReturningPlayer.LogIn(Name, "Task");
                 Tap("UIRoot/MainMenuUI/Daily");
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Assert.Equal(1000d, User.Me.CurrentGold);
-                Assert.Equal("1", GameHost.Get("UIRoot/DailyRegisterUI/RegisterDay").GetComponent<UILabel>().text);
+                Assert.Equal("1", Label("UIRoot/DailyRegisterUI/RegisterDay"));
 
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Assert.Equal(1000d, User.Me.CurrentGold);
 
                 // The same server day after a new start: still claimed.
-                Assert.True(Player.StartToLoginScreen(), "login screen");
-                Assert.True(Player.LogIn(Name, Password), "main menu");
+                ReturningPlayer.LogInAgain(Name);
                 Tap("UIRoot/MainMenuUI/Daily");
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Assert.Equal(1000d, User.Me.CurrentGold);
@@ -43,13 +42,13 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                StartPastOpening();
+                ReturningPlayer.LogIn(Name, "Task");
                 Assert.True(GameHost.IsShown("UIRoot/Activity/ActivityBG"), "event banner");
                 Tap("UIRoot/Activity/ActivityBG/GoButton");
-                Assert.Equal("活动期间累计登录即可领取丰厚奖励", GameHost.Get("UIRoot/SuperActivityUI/Sevenday/Describe").GetComponent<UILabel>().text);
+                Assert.Equal("活动期间累计登录即可领取丰厚奖励", Label("UIRoot/SuperActivityUI/Sevenday/Describe"));
 
                 const string dayOne = "UIRoot/SuperActivityUI/Sevenday/List/Day(Clone)/";
-                Assert.Equal("第1天", GameHost.Get(dayOne + "Title").GetComponent<UILabel>().text);
+                Assert.Equal("第1天", Label(dayOne + "Title"));
                 Tap(dayOne + "GetButton");
                 Assert.Equal(5000d, User.Me.CurrentGold);
                 Assert.Equal(GeneralSettings.IniMedal + 5, User.Me.CurrentMedal);
@@ -82,7 +81,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                StartPastOpening();
+                ReturningPlayer.LogIn(Name, "Task");
                 Tap("UIRoot/MainMenuUI/Daily");
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Tap("UIRoot/DailyRegisterUI/CloseButton");
@@ -120,7 +119,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                StartPastOpening();
+                ReturningPlayer.LogIn(Name, "Task");
                 Tap("UIRoot/MainMenuUI/Daily");
                 DailyRegesterUIManager calendar = GameHost.Get("UIRoot/DailyRegisterUI").GetComponent<DailyRegesterUIManager>();
 
@@ -140,7 +139,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                StartPastOpening();
+                ReturningPlayer.LogIn(Name, "Task");
                 Tap("UIRoot/MainMenuUI/Daily");
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 TaskManager.SharedInstance.SetDailyTaskValue(TaskManager.SharedInstance.thisDailyTaskInfo[0].TaskID);
@@ -148,8 +147,7 @@ namespace Game.Tests
                 GameHost.Step(5);
 
                 LastLoginWasYesterday();
-                Assert.True(Player.StartToLoginScreen(), "login screen");
-                Assert.True(Player.LogIn(Name, Password), "main menu");
+                ReturningPlayer.LogInAgain(Name);
                 Tap("UIRoot/MainMenuUI/Daily");
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Assert.Equal(2000d, User.Me.CurrentGold);
@@ -173,32 +171,6 @@ namespace Game.Tests
                 stored.SaveAllFields(true, delegate (KiiObject done, Exception e2) { saved = e2 == null; });
             });
             Assert.True(GameHost.RunUntil(delegate { return saved; }, 30), "saved");
-        }
-
-        // A player who has played through the opening (a new account starts it at once, hiding the main menu) and
-        // seen the task tutorial: registered, those tutorials finished and saved, then a new start and a login.
-        private static void StartPastOpening()
-        {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.Register(Name, Password), "main menu");
-            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,Task");
-            ServerDataManager.SharedInstance.SaveGameData();
-            GameHost.Step(5);
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.LogIn(Name, Password), "main menu");
-            GameHost.Step(5);
-        }
-
-        private static string Label(string path)
-        {
-            return GameHost.Get(path).GetComponent<UILabel>().text;
-        }
-
-        private static void Tap(string path)
-        {
-            GameHost.Tap(GameHost.Get(path));
-            GameHost.Step(10);
         }
     }
 }

@@ -4,6 +4,7 @@ using Host;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -15,18 +16,15 @@ namespace Game.Tests
         private static void ReturningPlayerPastStage10(double gold, Action before = null)
         {
             Assert.True(Player.StartToLoginScreen() && Player.Register("lender", "secret12"), "lender");
-            Assert.True(Player.StartToLoginScreen() && Player.Register("tester", "secret12"), "tester");
-            TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,Hero,Equipment,EndlessMode,Rank");
-            StageManager.SharedInstance.SetCurrentStage(11);
-            User.Me.AddGold(gold);
-            if (before != null)
+            ReturningPlayer.LogIn("tester", "Hero,Equipment,EndlessMode,Rank", delegate
             {
-                before();
-            }
-            bool saved = false;
-            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
-            Assert.True(GameHost.RunUntil(delegate { return saved; }, 300), "saved");
-            Assert.True(Player.StartToLoginScreen() && Player.LogIn("tester", "secret12"), "main menu");
+                StageManager.SharedInstance.SetCurrentStage(11);
+                User.Me.AddGold(gold);
+                if (before != null)
+                {
+                    before();
+                }
+            });
             Assert.True(GameHost.RunUntil(delegate { return FriendsManager.SharedInstance.IsRecommendFriendDataLoaded; }, 300), "recommended players");
         }
 
@@ -38,12 +36,6 @@ namespace Game.Tests
             Assert.Equal("lender", heroes.CurrentRecommendList[0].GetComponent<FriendHeroUI>().ThisFriendHero.Owner.UserName);
             Tap(heroes.CurrentRecommendList[0]);
             return EndlessModeManager.SharedInstance.LendHeroInfo;
-        }
-
-        private static void Tap(GameObject widget)
-        {
-            GameHost.Tap(widget);
-            GameHost.Step(10);
         }
 
         [Fact]
@@ -58,7 +50,7 @@ namespace Game.Tests
                 Assert.Equal(5000d - 800 - 500, User.Me.CurrentGold);
                 Assert.False(GameHost.IsShown("EndlessModeStartPage/ExtraGold/purchaseButton"));
                 Assert.Equal(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.Description,
-                    GameHost.Get("EndlessModeStartPage/RandomChest/randomRewardDes").GetComponent<UILabel>().text);
+                    Label("EndlessModeStartPage/RandomChest/randomRewardDes"));
 
                 Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
 
@@ -72,7 +64,7 @@ namespace Game.Tests
                 Assert.Equal(1.2f, GameStateManager.goldRate, 3);
 
                 // The lender finds the borrow in its inbox.
-                Assert.True(Player.StartToLoginScreen() && Player.LogIn("lender", "secret12"), "lender");
+                ReturningPlayer.LogInAgain("lender");
                 Assert.True(GameHost.RunUntil(delegate
                 {
                     return InBoxManager.SharedInstance.FriendsMessages.Exists(delegate (KiiObject message)
@@ -119,13 +111,13 @@ namespace Game.Tests
                 Assert.Equal(score, User.Me.EndlessModeHighScore);
                 Assert.True(GameHost.IsShown("UIRoot/EndM/BestS"), "new best");
                 Assert.Equal(1, User.Me.EndlessModeHighRank);
-                Assert.Equal("2", GameHost.Get("UIRoot/RankupM/oldRankL").GetComponent<UILabel>().text);
-                Assert.Equal("1", GameHost.Get("UIRoot/RankupM/newRankL").GetComponent<UILabel>().text);
-                Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), GameHost.Get("UIRoot/RankupM/rewardL").GetComponent<UILabel>().text);
+                Assert.Equal("2", Label("UIRoot/RankupM/oldRankL"));
+                Assert.Equal("1", Label("UIRoot/RankupM/newRankL"));
+                Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), Label("UIRoot/RankupM/rewardL"));
 
                 GameHost.Get("UIRoot/RankupM").SendMessage("Close");
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/AddFriendM"); }, 60), "befriend offer");
-                Assert.Equal("lender", GameHost.Get("UIRoot/AddFriendM/friendName").GetComponent<UILabel>().text);
+                Assert.Equal("lender", Label("UIRoot/AddFriendM/friendName"));
                 GameHost.Get("UIRoot/AddFriendM").SendMessage("AddFriend");
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.Describe(GameHost.Get("UIRoot")).Contains("发送好友申请成功!"); }, 60), "request sent");
                 Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
@@ -156,7 +148,7 @@ namespace Game.Tests
                     if (tasks.IsTaskOn && !taskShown)
                     {
                         taskShown = true;
-                        Assert.Equal("新任务:" + tasks.CurrentEndlessModeTask.TaskTitle, GameHost.Get("EndlessTaskUIManager/TaskName").GetComponent<UILabel>().text);
+                        Assert.Equal("新任务:" + tasks.CurrentEndlessModeTask.TaskTitle, Label("EndlessTaskUIManager/TaskName"));
                     }
                 }
                 // With no ground here the team keeps falling (hurt, dropped, soon down): the task ends failed, no buff.

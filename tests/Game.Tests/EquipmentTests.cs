@@ -2,6 +2,7 @@
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -69,7 +70,7 @@ namespace Game.Tests
                 Tap(Upgrade + "Current/upgradeButton");
                 Assert.Equal(70d, wand.TotalExp);
                 Assert.Equal(2, wand.CurrentLevel);
-                Assert.Equal("10/20", Text(Upgrade + "Current/processLabel"));
+                Assert.Equal("10/20", Label(Upgrade + "Current/processLabel"));
                 Assert.False(wand.ReachMaxLevel);
                 Assert.Equal(new[] { stuff[3] }, Shown(Upgrade + "Stuff/List", "StuffItem(Clone)"));
                 Assert.Single(User.Me.AllEquipmentList);
@@ -78,7 +79,7 @@ namespace Game.Tests
                 Tap(Upgrade + "Current/upgradeButton");
                 Assert.Equal(3, wand.CurrentLevel);
                 Assert.True(wand.ReachMaxLevel);
-                Assert.Equal("Max", Text(Upgrade + "Current/processLabel"));
+                Assert.Equal("Max", Label(Upgrade + "Current/processLabel"));
                 Assert.Empty(User.Me.AllEquipmentList);
                 Assert.Empty(HeadlessEngine.Errors);
             }
@@ -116,12 +117,12 @@ namespace Game.Tests
                 Assert.Equal(2, Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)").Length);
                 Tap(Bag + "ItemList/ArmourButton");
                 Assert.Single(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
-                Assert.Equal("布甲", Text(Detail + "equipName"));
+                Assert.Equal("布甲", Label(Detail + "equipName"));
 
                 // Weapons again, higher grade first; the wooden sword is the second cell.
                 Tap(Bag + "ItemList/WeaponButton");
                 Tap(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)")[1]);
-                Assert.Equal("木剑", Text(Detail + "equipName"));
+                Assert.Equal("木剑", Label(Detail + "equipName"));
                 EquipmentInfo sword = User.Me.AllEquipmentList[0];
                 // Grade D: a new item has 40 exp (level 1), the next level costs 20, and it offers 10 when fed.
                 Tap(Detail + "upgradeButton");
@@ -130,7 +131,7 @@ namespace Game.Tests
                 Tap(System.Array.Find(stuff, c => c.transform.Find("Equipicon").GetComponent<UISprite>().spriteName == "5"));
                 Tap(Bag + "UpgradePage/Current/upgradeButton");
                 Assert.Equal(50d, sword.TotalExp);
-                Assert.Equal("10/20", Text(Detail + "expLabel"));
+                Assert.Equal("10/20", Label(Detail + "expLabel"));
                 Assert.Equal(2, Shown(Bag + "UpgradePage/Stuff/List", "StuffItem(Clone)").Length);
                 Assert.DoesNotContain(User.Me.AllEquipmentList, e => e.EquipmentID == 5);
 
@@ -159,21 +160,21 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/BagButton");
                 Tap(Bag + "ItemList/SoulStoneButton");
                 Assert.Single(Shown(Bag + "ItemList/SoulStoneList", "SoulStoneItem(Clone)"));
-                Assert.Equal("3/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(StoneDetail + "expLabel"));
+                Assert.Equal("3/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Label(StoneDetail + "expLabel"));
 
                 Tap(StoneDetail + "sellButton");
                 Tap(Bag + "SoulStoneSell/minusButton");
-                Assert.Equal("1", Text(Bag + "SoulStoneSell/sellNumber"));
+                Assert.Equal("1", Label(Bag + "SoulStoneSell/sellNumber"));
                 for (int i = 0; i < 3; i++)
                 {
                     Tap(Bag + "SoulStoneSell/addButton");
                 }
-                Assert.Equal("3", Text(Bag + "SoulStoneSell/sellNumber"));
+                Assert.Equal("3", Label(Bag + "SoulStoneSell/sellNumber"));
                 Tap(Bag + "SoulStoneSell/minusButton");
                 Tap(Bag + "SoulStoneSell/confirmButton");
                 Assert.Equal(2000d, User.Me.CurrentGold);
                 Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(2));
-                Assert.Equal("1/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Text(StoneDetail + "expLabel"));
+                Assert.Equal("1/" + HeroManager.SharedInstance.GetHeroInfoByID(2).HeroSoulStoneNeeded, Label(StoneDetail + "expLabel"));
 
                 Tap(StoneDetail + "heroButton");
                 Assert.False(GameHost.IsShown("UIRoot/BagUIManager"));
@@ -240,63 +241,34 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                NewPlayer(1, 4);
-                HeroInfo mage = HeroManager.SharedInstance.GetHeroInfoByID(1);
-                mage.LoadNewEquipment(User.Me.AllEquipmentList[0]);
-                mage.CurrentWeapon.Upgrade(17.5);
-                SaveAndLogInAgain();
+                ReturningPlayer.LogIn("tester", LaterTutorials, delegate
+                {
+                    Own(1, 4);
+                    HeroInfo mage = HeroManager.SharedInstance.GetHeroInfoByID(1);
+                    mage.LoadNewEquipment(User.Me.AllEquipmentList[0]);
+                    mage.CurrentWeapon.Upgrade(17.5);
+                });
                 Assert.Equal(57.5, HeroManager.SharedInstance.GetHeroInfoByID(1).CurrentWeapon.TotalExp);
             }
         }
 
-        // Every tutorial of the game, in its order (TutorialInfo's tags).
-        private const string AllTutorials = "Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,ThirdBattle,"
-            + "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact,StageFailed,BackToMenu";
+        // Every tutorial of the game after the opening, in its order (TutorialInfo's tags).
+        private const string LaterTutorials = "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact,StageFailed,BackToMenu";
 
         // A player past the tutorials (at the given stage) who owns the given equipment, back at the main menu.
         private static void StartAsPlayer(int stage, params int[] equipmentIds)
         {
-            NewPlayer(stage, equipmentIds);
-            SaveAndLogInAgain();
+            ReturningPlayer.LogIn("tester", LaterTutorials, delegate { Own(stage, equipmentIds); });
         }
 
-        // A new account given that progress and equipment (as rewards give it), still in its first start.
-        private static void NewPlayer(int stage, params int[] equipmentIds)
+        // That progress and equipment, as rewards give them.
+        private static void Own(int stage, params int[] equipmentIds)
         {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.Register("tester", "secret12"), "main menu");
-            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            TutorialManager.SharedInstance.ResolveFinishSequenceData(AllTutorials);
             StageManager.SharedInstance.SetCurrentStage(stage);
             foreach (int id in equipmentIds)
             {
                 User.Me.AddNewEquipment(EquipmentManager.SharedInstance.GetEquipmentInfoByID(id));
             }
-        }
-
-        // The game saves, is started again and the player logs in.
-        private static void SaveAndLogInAgain()
-        {
-            ServerDataManager.SharedInstance.SaveGameData();
-            Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget), "saved");
-            Assert.True(Player.StartToLoginScreen(), "login screen again");
-            Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
-        }
-
-        private static void Tap(string path)
-        {
-            Tap(GameHost.Get(path));
-        }
-
-        private static void Tap(GameObject widget)
-        {
-            GameHost.Tap(widget);
-            GameHost.Step(10);
-        }
-
-        private static string Text(string path)
-        {
-            return GameHost.Get(path).GetComponent<UILabel>().text;
         }
 
         // The shown objects of that name right below a list.

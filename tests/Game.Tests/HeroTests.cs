@@ -4,52 +4,27 @@ using System;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
     [Collection("Engine")]
     public class HeroTests
     {
-        // Every tutorial a player has done by the time these pages matter (sequence 1..8 and the feature ones).
-        private static readonly string[] DoneTutorials =
-        {
-            "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle",
-            "Hero", "Equipment", "EndlessMode", "Rank", "Task", "Enhance", "Pet", "Store", "RankUp", "Artifact",
-        };
+        // The tutorials after the opening a player has done by the time these pages matter (the feature ones).
+        private const string LaterTutorials = "Hero,Equipment,EndlessMode,Rank,Task,Enhance,Pet,Store,RankUp,Artifact";
 
         // A new account that has done the tutorials and holds what earn() gave it: saved by the game, then a new
         // start logs in to it and waits for the main menu.
         private static void LogInSeasonedPlayer(Action earn)
         {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.Register("tester", "secret12"), "main menu");
-            // The server's time is in (a first day's quests are drawn then).
-            Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, Player.FrameBudget), "server time");
-            TutorialManager.SharedInstance.FinishedTutorialTags.AddRange(DoneTutorials);
-            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            User.Me.AddExp(5000);
-            earn();
-            ServerDataManager.SharedInstance.SaveGameData();
-            LogInAgain();
-        }
-
-        // Once the game's saves are done, a new start logs in to the account.
-        private static void LogInAgain()
-        {
-            Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, Player.FrameBudget), "saved");
-            Assert.True(Player.StartToLoginScreen(), "login screen again");
-            Assert.True(Player.LogIn("tester", "secret12"), "main menu again");
-        }
-
-        private static void Tap(string path)
-        {
-            GameHost.Tap(GameHost.Get(path));
-            GameHost.Step(10);
-        }
-
-        private static string Label(string path)
-        {
-            return GameHost.Get(path).GetComponent<UILabel>().text;
+            ReturningPlayer.LogIn("tester", LaterTutorials, delegate
+            {
+                // The server's time is in (a first day's quests are drawn then).
+                Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, Player.FrameBudget), "server time");
+                User.Me.AddExp(5000);
+                earn();
+            });
         }
 
         // Whether the hero page shows this model (HeroInfoHeroShow made one per hero, and one with the artifact).
@@ -145,7 +120,7 @@ namespace Game.Tests
                 }
                 Assert.NotEqual(new[] { 0, 2, 1, 3 }, byPower);
 
-                LogInAgain();
+                ReturningPlayer.LogInAgain("tester");
                 Assert.Equal(byPower, HeroManager.SharedInstance.CurrentFightIDArray);
                 Assert.Empty(HeadlessEngine.Errors);
             }
@@ -262,7 +237,7 @@ namespace Game.Tests
                 Tap("UIRoot/HeroInfoUIManager/ArtifactInfoUI/craftButton");
                 Assert.Equal(2, sceptre.CurrentLevel);
 
-                LogInAgain();
+                ReturningPlayer.LogInAgain("tester");
                 sceptre = ArtifactManager.SharedInstance.GetArtifactInfoByID(2);
                 Assert.Equal(2, sceptre.CurrentLevel);
                 Assert.Equal(80 - toUnlock - toLevelUp, sceptre.CurrentValue);

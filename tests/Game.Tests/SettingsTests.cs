@@ -3,6 +3,7 @@
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -20,10 +21,10 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                StoreTests.LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 OpenSettings();
-                Assert.Equal("veteran", GameHost.Get("UIRoot/SettingPage/Name").GetComponent<UILabel>().text);
-                Assert.Equal("1", GameHost.Get("UIRoot/SettingPage/Level").GetComponent<UILabel>().text);
+                Assert.Equal("veteran", Label("UIRoot/SettingPage/Name"));
+                Assert.Equal("1", Label("UIRoot/SettingPage/Level"));
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Sound"));
                 GameHost.Get("UIRoot/SettingPage/ControlModel").SendMessage("OnPress", true);
@@ -40,8 +41,7 @@ namespace Game.Tests
                 Assert.NotNull(GameHost.Find("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1/Hook"));
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Closebutton"));
-                Assert.True(Player.StartToLoginScreen());
-                Assert.True(Player.LogIn("veteran", "secret12"));
+                ReturningPlayer.LogInAgain("veteran");
                 Assert.True(SettingManager.SharedInstance.Sound);
                 Assert.True(SettingManager.SharedInstance.ControlModel);
                 OpenSettings();

@@ -5,17 +5,13 @@ using Host;
 using KiiCorp.Cloud.Storage;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
     [Collection("Engine")]
     public class SocialTests
     {
-        private const string Password = "secret12";
-
-        // The opening's tutorials (and the rank one), as a player who has played them has them saved.
-        private static readonly string[] PlayedTutorials = { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Rank" };
-
         [Fact]
         public void FindAPlayerBefriendAndSendApples()
         {
@@ -26,19 +22,19 @@ namespace Game.Tests
                 LogIn("alice");
                 Tap("UIRoot/MainMenuUI/FriendButton");
                 Tap("FriendUIManager/SearchButton");
-                Assert.Equal("bob", Get("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/userName").GetComponent<UILabel>().text);
+                Assert.Equal("bob", Label("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/userName"));
                 GameHost.Type(Get("RecomFriend/inputID"), "10001");
                 Tap("RecomFriend/searchButton");
-                Assert.Equal("bob", Get("findFriendPage/nameLabel").GetComponent<UILabel>().text);
+                Assert.Equal("bob", Label("findFriendPage/nameLabel"));
                 Tap("findFriendPage/addFriendButton");
 
                 LogIn("bob");
                 Tap("UIRoot/MainMenuUI/InBoxButton");
-                Assert.Equal("alice", Get("friendMessages/friendsMessagePrefab(Clone)/senderName").GetComponent<UILabel>().text);
+                Assert.Equal("alice", Label("friendMessages/friendsMessagePrefab(Clone)/senderName"));
                 Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
                 Tap("InBox/closeButton");
                 Tap("UIRoot/MainMenuUI/FriendButton");
-                Assert.Equal("alice", Get("MyFriend/friendList/BetterGrid/friendItemPrefab(Clone)/userName").GetComponent<UILabel>().text);
+                Assert.Equal("alice", Label("MyFriend/friendList/BetterGrid/friendItemPrefab(Clone)/userName"));
                 Tap("friendItemPrefab(Clone)/medalButton");
                 Assert.True(FriendsManager.SharedInstance.MyFriendList[0].IsMedalSendToday);
 
@@ -96,8 +92,7 @@ namespace Game.Tests
                 GameObject[] claims = { rows.GetChild(0).Find("getRewardButton").gameObject, rows.GetChild(1).Find("getRewardButton").gameObject };
                 foreach (GameObject claim in claims)
                 {
-                    GameHost.Tap(claim);
-                    GameHost.Step(10);
+                    Tap(claim);
                 }
                 Assert.Equal(500d, User.Me.CurrentGold);
                 Assert.Equal(20d, User.Me.CurrentDiamond);
@@ -128,11 +123,9 @@ namespace Game.Tests
                 LogIn("carol");
                 Tap("UIRoot/MainMenuUI/InBoxButton");
                 Tap("InBox/SystemMessageButton");
-                GameHost.Tap(SystemMessageRow("Gold"));
-                GameHost.Step(10);
+                Tap(SystemMessageRow("Gold"));
                 Tap("InBox/detailSystemMessage/getRewardButton");
-                GameHost.Tap(SystemMessageRow("Stones"));
-                GameHost.Step(10);
+                Tap(SystemMessageRow("Stones"));
                 Tap("InBox/specialSystemMessageDetail/getRewardButton");
 
                 Assert.Equal(300d, User.Me.CurrentGold);
@@ -191,21 +184,13 @@ namespace Game.Tests
         // A new player registered from the start, with the opening played (zodiac chosen, tutorials saved as done).
         private static void Newcomer(string name, int zodiac)
         {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.Register(name, Password), "registered");
-            TutorialManager.SharedInstance.FinishedTutorialTags.AddRange(PlayedTutorials);
-            User.Me.SetZodiac(zodiac);
-            bool saved = false;
-            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
-            Assert.True(GameHost.RunUntil(delegate { return saved; }, 100), "saved");
+            ReturningPlayer.Register(name, "Rank", delegate { User.Me.SetZodiac(zodiac); });
         }
 
         // A new start of the game, logged in, with the main menu's first answers in.
         private static void LogIn(string name)
         {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.LogIn(name, Password), "main menu");
-            GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, Player.FrameBudget);
+            ReturningPlayer.LogInAgain(name);
             GameHost.Step(10);
         }
 
@@ -270,13 +255,6 @@ namespace Game.Tests
         private static GameObject Get(string path)
         {
             return GameHost.Get(path);
-        }
-
-        // A tap, and the frames the answers take.
-        private static void Tap(string path)
-        {
-            GameHost.Tap(Get(path));
-            GameHost.Step(10);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Ui;
 
 namespace Game.Tests
 {
@@ -14,7 +15,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 StoreManager store = StoreManager.SharedInstance;
                 Tap("MainMenuUI/StoreButton");
                 Assert.All(store.CurrentStoreEquip, Assert.NotNull);
@@ -56,7 +57,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 StoreManager store = StoreManager.SharedInstance;
                 Tap("MainMenuUI/StoreButton");
                 EquipmentInfo equip = store.CurrentStoreEquip[0];
@@ -82,7 +83,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 TreasureBoxManager chest = TreasureBoxManager.SharedInstance;
                 Tap("MainMenuUI/ChestButton");
                 Tap("TreasureBoxUI/GoldTence");
@@ -108,7 +109,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 TreasureBoxManager chest = TreasureBoxManager.SharedInstance;
                 Tap("MainMenuUI/ChestButton");
                 Assert.Equal("免费", Label("TreasureBoxUI/silverone"));
@@ -141,7 +142,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 PurchaseDiamondInfo pack = PurchaseManager.SharedInstance.PurchaseDiamondList[0];
                 Tap("PurchaseUIManager/diamondButton");
                 GameObject cell = GameHost.Get("UIRoot/PurchaseDiamondUI/Purchasebg").GetComponentsInChildren<PurchaseDiamondUI>()
@@ -171,7 +172,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 PurchaseManager purchase = PurchaseManager.SharedInstance;
                 User.Me.AddDiamond(10000);
                 Tap("PurchaseUIManager/goldButton");
@@ -218,7 +219,7 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                LogInAsVeteran();
+                ReturningPlayer.LogIn("veteran", "Store");
                 PurchaseManager purchase = PurchaseManager.SharedInstance;
                 // Before any purchase the first-buy page leads to the diamond packs.
                 Tap("MainMenuUI/FirstCharge");
@@ -268,46 +269,12 @@ namespace Game.Tests
             }
         }
 
-        // A player past the opening tutorials (and the store's) logs in again and is at the main menu.
-        internal static void LogInAsVeteran()
-        {
-            Assert.True(Player.StartToLoginScreen(), "login screen");
-            Assert.True(Player.Register("veteran", "secret12"), "main menu");
-            foreach (string tag in new[] { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Store" })
-            {
-                TutorialManager.SharedInstance.FinishedTutorialTags.Add(tag);
-            }
-            TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-            ServerDataManager.SharedInstance.SaveGameData();
-            Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
-            Assert.True(Player.StartToLoginScreen(), "login screen again");
-            Assert.True(Player.LogIn("veteran", "secret12"), "main menu again");
-            // The server's time arrives (and the time-related checks run) on the next frames.
-            Assert.True(GameHost.RunUntil(delegate { return ServerManager.SharedInstance.TimeDetectionDone; }, 100), "server time");
-        }
-
         // The player leaves the game and comes back: the game asks the server's time again.
         private static void ReturnToTheGame()
         {
             HeadlessEngine.SendApplicationFocus(false);
             HeadlessEngine.SendApplicationFocus(true);
             GameHost.Step(3);
-        }
-
-        internal static void Tap(string path)
-        {
-            Tap(GameHost.Get(path));
-        }
-
-        internal static void Tap(GameObject widget)
-        {
-            GameHost.Tap(widget);
-            GameHost.Step(2);
-        }
-
-        internal static string Label(string path)
-        {
-            return GameHost.Get(path).GetComponent<UILabel>().text;
         }
     }
 }
