@@ -3,6 +3,7 @@
 // the code finds by name (managers, widgets) is made by the engine's placeholder rule when it is first asked for.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -152,8 +153,9 @@ namespace Host
                         .Set("dailyLoginButton", At("MainMenuUI/Daily"))
                         .Set("activityButton", At("MainMenuUI/Activity"))
                         .Set("firstBuyButton", At("MainMenuUI/FirstCharge"))
-                        .Set("friendButton", At("MainMenuUI/FriendButton")),
-                }
+                        .Set("friendButton", At("MainMenuUI/FriendButton"))
+                        .Set("bigMapPage", At("BigMapUI")),
+                }.Concat(WorldMap()).ToArray()
             },
             { "LevelModeTutorials", new[]
                 {
@@ -188,6 +190,57 @@ namespace Host
                 }
             },
         };
+
+        // The world map (MainMenuUI's NormalModeButton opens it): four themes, the stage list of a theme (20 slots),
+        // the pre-stage page and its sweep results.
+        private static Piece[] WorldMap()
+        {
+            const string list = "BigMapUI/StageList";
+            const string grid = list + "/List/BetterGrid";
+            List<Piece> pieces = new List<Piece>
+            {
+                P("BigMapUI", typeof(BigMapUIManager)).Inactive()
+                    .Set("stageList", At(list))
+                    .Set("selectEffect", At("BigMapUI/SelectEffect"))
+                    .Set("beforeStartPage", At("BigMapUI/BeforeStartPage")),
+                P("BigMapUI/SelectEffect").Inactive(),
+                P(list, typeof(StageListUI)).Inactive()
+                    .Set("allStages", Slots(grid + "/Stage", 20))
+                    .Set("allStageList", At(list + "/List")),
+                P(list + "/List", typeof(UIScrollView)),
+                P("BigMapUI/BeforeStartPage", typeof(BeforeStartPage)).Inactive()
+                    .Set("stars", Slots("BigMapUI/BeforeStartPage/Star", 3))
+                    .Set("rushResultPage", At("BigMapUI/RushResultPage")),
+                P("BigMapUI/RushResultPage", typeof(RushResultPageUI)).Inactive()
+                    .Set("rushResultList", At("BigMapUI/RushResultPage/List")),
+                P("BigMapUI/RushResultPage/List", typeof(UIScrollView)),
+            };
+            for (int theme = 1; theme <= 4; theme++)
+            {
+                // LevelSelectUI reads its theme from its name ("Level<n>").
+                pieces.Add(P("BigMapUI/Level" + theme, typeof(LevelSelectUI))
+                    .Set("stageList", At(list))
+                    .Set("selectEffect", At("BigMapUI/SelectEffect"))
+                    .Set("allStageObjects", Slots(grid + "/Stage", 20)));
+            }
+            for (int i = 1; i <= 20; i++)
+            {
+                pieces.Add(P(grid + "/Stage" + i, typeof(StageInfoUI))
+                    .Set("stars", Slots(grid + "/Stage" + i + "/Star", 3)));
+            }
+            return pieces.ToArray();
+        }
+
+        // Links to count numbered objects "<path><n>", n from 1.
+        private static Ref[] Slots(string path, int count)
+        {
+            Ref[] slots = new Ref[count];
+            for (int i = 0; i < count; i++)
+            {
+                slots[i] = At(path + (i + 1));
+            }
+            return slots;
+        }
 
         private static bool making;
 

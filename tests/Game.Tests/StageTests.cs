@@ -1,0 +1,88 @@
+// The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class StageTests
+    {
+        [Fact]
+        public void MapOpensTheFirstStagesPreStagePageAndItsStartButtonLoadsTheLevel()
+        {
+            using (new GameRun())
+            {
+                Veteran("mapper", 0);
+
+                GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/NormalModeButton"));
+                GameHost.Step(2);
+                // Only the first theme is open at stage 1.
+                Assert.True(GameHost.Get("BigMapUI/Level1").GetComponent<BoxCollider>().enabled);
+                Assert.False(GameHost.Get("BigMapUI/Level2").GetComponent<BoxCollider>().enabled);
+                Press("UIRoot/BigMapUI/Level1");
+                GameHost.Step(2);
+                // Stage 2 is locked: its tap opens nothing.
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage2"));
+                GameHost.Step(2);
+                Assert.False(GameHost.IsShown("BigMapUI/BeforeStartPage"));
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage1"));
+                GameHost.Step(2);
+
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                Assert.Equal("1-1", Label("BeforeStartPage/title"));
+                Assert.Equal(stage.GoldGet.ToString(), Label("BeforeStartPage/passGold"));
+                Assert.Equal(stage.MaxPlayedTimeEachDay + "/" + stage.MaxPlayedTimeEachDay, Label("BeforeStartPage/challengeTimes"));
+                Assert.Equal(stage.MedalCost.ToString(), Label("BeforeStartPage/medalNeedToPlayOnce"));
+                Assert.Equal(stage.AllBonusEquipIDList.Count + stage.AllSoulStoneIDList.Count, GameHost.Get("BeforeStartPage/dropListParent").transform.childCount);
+
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "LevelModeScene"; }, 300), "level scene");
+                Assert.Equal(1, LevelModeResourceManager.levelID);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A player past the tutorials who has cleared the first stages with three stars, back at the main menu: the
+        // state is set and saved as the game does, then the game starts again and the player logs in.
+        private static void Veteran(string name, int clearedStages)
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.Register(name, "secret12"), "main menu");
+            TutorialManager tutorials = TutorialManager.SharedInstance;
+            foreach (TutorialInfo tutorial in tutorials.AllTutorial)
+            {
+                if (!tutorials.FinishedTutorialTags.Contains(tutorial.Tag))
+                {
+                    tutorials.FinishedTutorialTags.Add(tutorial.Tag);
+                }
+            }
+            tutorials.SetCurrentSequenceTutorialID(8);
+            for (int stage = 1; stage <= clearedStages; stage++)
+            {
+                StageManager.SharedInstance.PassStage(stage, 3);
+            }
+            bool saved = false;
+            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
+            Assert.True(GameHost.RunUntil(delegate { return saved; }, 100), "saved");
+            Assert.True(Player.StartToLoginScreen(), "login screen again");
+            Assert.True(Player.LogIn(name, "secret12"), "main menu again");
+            GameHost.Step(10);
+        }
+
+        private static string Label(string path)
+        {
+            return GameHost.Get(path).GetComponent<UILabel>().text;
+        }
+
+        // A tap as NGUI delivers it to an object that listens for presses: down, up, then the click.
+        private static void Press(string path)
+        {
+            GameObject widget = GameHost.Get(path);
+            Assert.True(widget.activeInHierarchy, path + " is shown");
+            widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            widget.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
