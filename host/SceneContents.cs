@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Host
 {
-    public static class SceneContents
+    public static partial class SceneContents
     {
         // Scene name (as Application.LoadLevel* gets it) -> its objects; a path's first part is a root object.
         public static readonly Dictionary<string, Piece[]> Scenes = new Dictionary<string, Piece[]>
@@ -166,7 +166,18 @@ namespace Host
             { "LevelModeUIRoot", new[]
                 {
                     // The level's HUD: starts the run, counts the score, ends the level.
-                    P("GameMenuManager", typeof(GameMenuManager)),
+                    P("GameMenuManager", typeof(GameMenuManager))
+                        .Set("endM", At("EndM"))
+                        .Set("endButtons", At("EndM/EndButtons"))
+                        .Set("dieM", At("DieM"))
+                        .Set("rebornM", At("RebornM"))
+                        .Set("pauseM", At("PauseM")),
+                    // The victory, defeat, revive and pause windows open when the run gets there.
+                    P("EndM").Inactive(),
+                    P("EndM/EndButtons").Inactive(),
+                    P("DieM").Inactive(),
+                    P("RebornM").Inactive(),
+                    P("PauseM").Inactive(),
                 }
             },
             { "EndlessModeUIRoot", new[]

@@ -43,6 +43,52 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void StageRunEndsInVictoryAndTheRewardsAreSettled()
+        {
+            using (new GameRun())
+            {
+                Veteran("runner", 0);
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                int medals = User.Me.CurrentMedal;
+                int exp = User.Me.TotalExp;
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                GameObject princess = Princess.SharedInstance.gameObject;
+                GameHost.Step(20);
+                // The team: the princess and the hero that follows her.
+                Assert.Equal(2, GameHeroManager.SharedInstance.curHeroCount);
+                Assert.True(princess.transform.position.x > 0, "the party runs");
+
+                // The princess reaches the level's end.
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", princess.GetComponent<CharacterController>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
+
+                Assert.Equal(stage.GoldGet.ToString(), Label("GameMenuManager/end_goldL"));
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(medals - stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal(1, stage.PlayedTimeToday);
+                Assert.InRange(stage.CurrentStar, 1, 3);
+                Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
+                Assert.True(StageManager.SharedInstance.AllStages[2].IsUnlocked);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // From the main menu: the map, the stage's theme, the stage, its start button.
+        private static void StartStage(int stageId)
+        {
+            StageInfo stage = StageManager.SharedInstance.AllStages[stageId];
+            GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/NormalModeButton"));
+            GameHost.Step(2);
+            Press("UIRoot/BigMapUI/Level" + stage.BelongedThemeID);
+            GameHost.Step(2);
+            GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage" + stage.StageIDInLevel));
+            GameHost.Step(2);
+            GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+        }
+
         // A player past the tutorials who has cleared the first stages with three stars, back at the main menu: the
         // state is set and saved as the game does, then the game starts again and the player logs in.
         private static void Veteran(string name, int clearedStages)
