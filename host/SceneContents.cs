@@ -157,6 +157,15 @@ namespace Host
                         .Set("bigMapPage", At("BigMapUI")),
                 }.Concat(WorldMap()).ToArray()
             },
+            // One sweep's result row and the drop icons in it.
+            { "SingleRushResult", new[]
+                {
+                    P("", typeof(SingleRushResultUI), typeof(TweenPosition))
+                        .Set("equipPrefab", new PrefabAsset("DropEquip"))
+                        .Set("stonePrefab", new PrefabAsset("DropStone")),
+                }
+            },
+            { "DropEquip", new[] { P("", typeof(DropEquipUI)) } },
             { "LevelModeTutorials", new[]
                 {
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).
@@ -223,7 +232,8 @@ namespace Host
                     .Set("stars", Slots("BigMapUI/BeforeStartPage/Star", 3))
                     .Set("rushResultPage", At("BigMapUI/RushResultPage")),
                 P("BigMapUI/RushResultPage", typeof(RushResultPageUI)).Inactive()
-                    .Set("rushResultList", At("BigMapUI/RushResultPage/List")),
+                    .Set("rushResultList", At("BigMapUI/RushResultPage/List"))
+                    .Set("singleRushResultPrefab", new PrefabAsset("SingleRushResult")),
                 P("BigMapUI/RushResultPage/List", typeof(UIScrollView)),
             };
             for (int theme = 1; theme <= 4; theme++)

@@ -636,8 +636,10 @@ public class TaskManager : MonoBehaviour {
 
     public void SetDailyTaskValue(int taskid)
     {
-        foreach (DailyTaskInfo _taskinfo in thisDailyTaskInfo)
+        // By index: a quest that completes is moved to the front (DailyTaskComplete replaces entries).
+        for (int i = 0; i < thisDailyTaskInfo.Count; i++)
         {
+            DailyTaskInfo _taskinfo = thisDailyTaskInfo[i];
             // Advances every held daily quest with this id; ids not held are ignored.
             if(taskid == _taskinfo.TaskID)
             {

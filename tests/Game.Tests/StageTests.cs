@@ -1,4 +1,5 @@
 // The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
+using System;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -76,8 +77,78 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void SweepingAClearedStageSpendsMedalsAndGrantsEachSweepsRewardsOnce()
+        {
+            using (new GameRun())
+            {
+                Veteran("sweeper", 13);
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                OpenPreStagePage(1);
+                int medals = User.Me.CurrentMedal;
+                int exp = User.Me.TotalExp;
+                int soulStones = SoulStones();
+                int equipment = User.Me.AllEquipmentList.Count;
+
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                Assert.True(GameHost.IsShown("BigMapUI/RushResultPage"));
+                GameHost.Step(30);
+                Assert.Equal(1, GameHost.Get("RushResultPage/List").transform.childCount);
+                Assert.Equal(medals - stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(stage.MaxPlayedTimeEachDay - 1 + "/" + stage.MaxPlayedTimeEachDay, Label("BeforeStartPage/challengeTimes"));
+                AssertDropsShownWereGranted(equipment, soulStones);
+
+                // Five more: the list shows only these five rows.
+                equipment = User.Me.AllEquipmentList.Count;
+                soulStones = SoulStones();
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rush5TimesButton"));
+                GameHost.Step(90);
+                Assert.Equal(5, GameHost.Get("RushResultPage/List").transform.childCount);
+                Assert.Equal(medals - 6 * stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal(6d * stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + 6 * stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(6, stage.PlayedTimeToday);
+                AssertDropsShownWereGranted(equipment, soulStones);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // Every drop icon of the sweep results stands for one item given to the player, and no item was given twice.
+        private static void AssertDropsShownWereGranted(int equipmentBefore, int soulStonesBefore)
+        {
+            Transform list = GameHost.Get("RushResultPage/List").transform;
+            int stonesShown = 0;
+            foreach (Transform row in list)
+            {
+                foreach (Transform item in row)
+                {
+                    stonesShown += item.gameObject.name == "DropStone(Clone)" ? 1 : 0;
+                }
+            }
+            Assert.Equal(equipmentBefore + list.GetComponentsInChildren<DropEquipUI>().Length, User.Me.AllEquipmentList.Count);
+            Assert.Equal(soulStonesBefore + stonesShown, SoulStones());
+        }
+
+        private static int SoulStones()
+        {
+            int count = 0;
+            foreach (int number in User.Me.SoulStoneList.Values)
+            {
+                count += number;
+            }
+            return count;
+        }
+
         // From the main menu: the map, the stage's theme, the stage, its start button.
         private static void StartStage(int stageId)
+        {
+            OpenPreStagePage(stageId);
+            GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+        }
+
+        private static void OpenPreStagePage(int stageId)
         {
             StageInfo stage = StageManager.SharedInstance.AllStages[stageId];
             GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/NormalModeButton"));
@@ -86,7 +157,6 @@ namespace Game.Tests
             GameHost.Step(2);
             GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage" + stage.StageIDInLevel));
             GameHost.Step(2);
-            GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
         }
 
         // A player past the tutorials who has cleared the first stages with three stars, back at the main menu: the
