@@ -1,5 +1,6 @@
 // What the level mode's prefab roots hold that its code needs: heroes and pets (heros.common) with their scripts
 // and serialized values. Added to SceneContents.Prefabs once its table is made.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +11,8 @@ namespace Host
         // Heroes are on layer 8 (the contact handlers of triggers, monsters and bullets check it).
         private const int HeroLayer = 8;
         private const int GroundLayer = 9;
+        // Monsters' bodies (the princess's MonsterDetect looks for it; the script is on the body's parent).
+        private const int MonsterLayer = 11;
 
         static SceneContents()
         {
@@ -25,12 +28,44 @@ namespace Host
             {
                 for (int road = 1; road <= 3; road++)
                 {
-                    // Ground (layer 9, tag "ground") with the point a fallen princess is carried back to.
-                    Prefabs[scene + "_Road_" + road] = new[] { P("").Tag("ground").Layer(GroundLayer), P("RescuePo").Tag("rescuePo") };
+                    // Ground (layer 9, tag "ground") 120 long, with points along it a fallen princess is carried back to.
+                    List<Piece> pieces = new List<Piece> { P("").Tag("ground").Layer(GroundLayer) };
+                    for (int x = 0; x < 120; x += 20)
+                    {
+                        pieces.Add(P("RescuePo" + x).Tag("rescuePo").Position(x, 0, 0));
+                    }
+                    Prefabs[scene + "_Road_" + road] = pieces.ToArray();
                 }
             }
-            // The level's end: the princess's contact brings victory.
+            // The level's end: the princess's contact brings victory; below the road, a fall.
             Prefabs["LevelEndTrigger"] = new[] { P("", typeof(LevelEndTrigger)) };
+            Prefabs["FallenTrigger"] = new[] { P("", typeof(FallenTrigger)) };
+            // Monsters by MonsterInfo's kinds: 1, 2 melee, 3 flying, 4 shooting, 5-8 bosses, 9 flying shooter, 10 group shooter.
+            Type[] monsters =
+            {
+                typeof(NormalMeleeMonster), typeof(NormalMeleeMonster), typeof(FlyMonster), typeof(NormalShootMonster),
+                typeof(Boss_Bear), typeof(Boss_Hydra), typeof(Boss_Naga), typeof(Boss_Tiny), typeof(FlyShootMonster), typeof(GroupShootMonster),
+            };
+            for (int monster = 1; monster <= monsters.Length; monster++)
+            {
+                Prefabs["Monster_" + monster] = Monster(monster, monsters[monster - 1], monster >= 5 && monster <= 8);
+            }
+            // Coins, the coin groups of a layout, the hero egg and what spawns it.
+            Prefabs["CoinGroup"] = new[] { P("", typeof(CoinGroup)) };
+            Prefabs["SilverCoin"] = new[] { P("", typeof(Coin)).Set("coinType", CoinType.SilverCoin) };
+            Prefabs["GoldenCoin"] = new[] { P("", typeof(Coin)).Set("coinType", CoinType.GoldenCoin) };
+            Prefabs["CoinStorage"] = new[] { P("", typeof(CoinStorage)) };
+            Prefabs["HeroEggCreater"] = new[] { P("", typeof(HeroEggCreater)) };
+            Prefabs["HeroEgg"] = new[] { P("", typeof(HeroEgg)) };
+            // The obstacles of each scene.
+            Prefabs["Forest_FallTree"] = new[] { P("", typeof(FallTree)) };
+            Prefabs["Forest_WoodStick"] = new[] { P("", typeof(WoodStick)) };
+            Prefabs["Castle_DowningWall"] = new[] { P("", typeof(DowningWall)).Set("belongedScene", BelongedScene.Castle) };
+            Prefabs["Castle_Saw"] = new[] { P("", typeof(Saw)) };
+            Prefabs["Desert_FallStone"] = new[] { P("", typeof(FallStone)) };
+            Prefabs["Desert_RockTower"] = new[] { P("", typeof(RockTower)) };
+            Prefabs["SeaSide_Ironball"] = new[] { P("", typeof(Ironball)).Set("belongedScene", BelongedScene.SeaSide) };
+            Prefabs["SeaSide_ShakeAxe"] = new[] { P("", typeof(ShakeAxe)) };
             for (int pet = 1; pet <= 3; pet++)
             {
                 // The menu's show script and the run's follower; each scene switches off the one it does not use.
@@ -39,6 +74,23 @@ namespace Host
                     P("", typeof(PetShow), typeof(FlyPet)).Set("PetID", pet),
                 };
             }
+        }
+
+        // A monster of MonsterInfo's id: its script (from the common bundle), the tint material its Reset sets, and
+        // its body's trigger on the monster layer.
+        private static Piece[] Monster(int id, Type script, bool boss)
+        {
+            Piece root = P("", script)
+                .Set("monsterID", id)
+                .Set("belongedScene", BelongedScene.Common)
+                .Set("_myMaterial", new Material())
+                .Set("myTrigger", At("Trigger"));
+            if (typeof(BaseMonster).IsAssignableFrom(script))
+            {
+                // Where in its attack clip the blow lands, and how near it comes to fight.
+                root.Set("isBoss", boss).Set("aniHitPoint", 0.5f).Set("fightDistance", 1.5f);
+            }
+            return new[] { root, P("Trigger").Layer(MonsterLayer) };
         }
 
         // A hero model: the menu's show script and the run's script (the princess, hero 0, leads), both switched on

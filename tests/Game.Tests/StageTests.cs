@@ -141,6 +141,40 @@ namespace Game.Tests
             return count;
         }
 
+        [Fact]
+        public void ADefeatedPartyCanReviveForDiamondsOrLeaveWithoutRewards()
+        {
+            using (new GameRun())
+            {
+                Veteran("loser", 0);
+                int medals = User.Me.CurrentMedal;
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                // With nothing to stand on, the party falls until the falls wear it down.
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/DieM"); }, 3000), "defeat");
+                Assert.True(Princess.SharedInstance.isDie);
+                Assert.True(GameStateManager.levelModeFailed);
+
+                // Revive: it costs diamonds.
+                GameMenuManager menu = GameMenuManager.SharedInstance;
+                menu.Reborn(null);
+                Assert.True(Princess.SharedInstance.isDie, "no diamonds, no revival");
+                User.Me.AddDiamond(10);
+                menu.Reborn(null);
+                Assert.False(Princess.SharedInstance.isDie);
+                Assert.True(GameStateManager.isGamePlaying);
+                Assert.Equal(10d - GameSceneSetting.RebornPrice, User.Me.CurrentDiamond);
+
+                // Leave: back at the main menu, nothing settled.
+                menu.BackToMenu(null);
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
+                Assert.Equal(1, StageManager.SharedInstance.CurrentStage);
+                Assert.Equal(0, StageManager.SharedInstance.AllStages[1].CurrentStar);
+                Assert.Equal(medals, User.Me.CurrentMedal);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // From the main menu: the map, the stage's theme, the stage, its start button.
         private static void StartStage(int stageId)
         {
