@@ -13,6 +13,7 @@ namespace Host
         private const int GroundLayer = 9;
         // Monsters' bodies (the princess's MonsterDetect looks for it; the script is on the body's parent).
         private const int MonsterLayer = 11;
+        private const int DungeonMonsterLayer = 23;
 
         static SceneContents()
         {
@@ -50,6 +51,9 @@ namespace Host
             {
                 Prefabs["Monster_" + monster] = Monster(monster, monsters[monster - 1], monster >= 5 && monster <= 8);
             }
+            // The dungeon's bosses (DungeonMonsterInfo ids 1 and 3); no level layout places them.
+            Prefabs["DungeonMonster_1"] = DungeonMonster(1, typeof(DungeonMonster_1_RedHat));
+            Prefabs["DungeonMonster_3"] = DungeonMonster(3, typeof(DungeonMonster_3_Knight));
             // Coins, the coin groups of a layout, the hero egg and what spawns it.
             Prefabs["CoinGroup"] = new[] { P("", typeof(CoinGroup)) };
             Prefabs["SilverCoin"] = new[] { P("", typeof(Coin)).Set("coinType", CoinType.SilverCoin) };
@@ -91,6 +95,21 @@ namespace Host
                 root.Set("isBoss", boss).Set("aniHitPoint", 0.5f).Set("fightDistance", 1.5f);
             }
             return new[] { root, P("Trigger").Layer(MonsterLayer) };
+        }
+
+        private static Piece[] DungeonMonster(int id, Type script)
+        {
+            return new[]
+            {
+                P("", script)
+                    .Set("monsterID", id)
+                    .Set("isBoss", true)
+                    .Set("aniHitPoint", 0.5f)
+                    .Set("fightDistance", 1.5f)
+                    .Set("_myMaterial", new Material())
+                    .Set("myTrigger", At("Trigger")),
+                P("Trigger").Layer(DungeonMonsterLayer),
+            };
         }
 
         // A hero model: the menu's show script and the run's script (the princess, hero 0, leads), both switched on

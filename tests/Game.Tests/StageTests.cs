@@ -1,5 +1,6 @@
 // The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
 using System;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -173,6 +174,52 @@ namespace Game.Tests
                 Assert.Equal(medals, User.Me.CurrentMedal);
                 Assert.Empty(HeadlessEngine.Errors);
             }
+        }
+
+        [Fact]
+        public void DungeonBossesAreLoadedAtStartAndTheirDefencesRuleTheHitsTheyTake()
+        {
+            using (new GameRun())
+            {
+                Veteran("dungeon", 0);
+                DungeonMonsterInfo redHat = DungeonMonsterManager.SharedInstance.GetMonsterInfoByID(1);
+                DungeonMonsterInfo knight = DungeonMonsterManager.SharedInstance.GetMonsterInfoByID(3);
+                Assert.Equal(4, DungeonMonsterManager.SharedInstance.AllDungeonMonsterInfo.Count);
+                Assert.Equal(DungeonMonsterType.Boss, knight.MonsterType);
+                Assert.Same(DungeonSkillManager.SharedInstance.AllDungeonSkillInfo[6], knight.SecondSkill);
+
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                Vector3 ahead = Princess.SharedInstance.transform.position + new Vector3(100, 0, 0);
+                GameObject redHatBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_1"), ahead, Quaternion.identity);
+                GameObject knightBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), ahead, Quaternion.identity);
+                GameHost.Step(2);
+                // A hero's skill blast (layer 12) hits both: a boss takes 500.
+                GameObject blast = new GameObject("SkillBlast");
+                blast.layer = 12;
+                Collider blastCollider = blast.AddComponent<BoxCollider>();
+                redHatBoss.SendMessage("OnTriggerEnter", blastCollider);
+                knightBoss.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(1);
+                // The red hat takes at most its second skill's value from one hit.
+                Assert.Equal(1 - (float)(redHat.SecondSkill.SkillValue / redHat.HPBase), Blood(redHatBoss), 3);
+                Assert.Equal(1 - (float)(500 / knight.HPBase), Blood(knightBoss), 3);
+
+                // Once its block's cooldown has run, the knight takes the block's value off each hit.
+                GameHost.Step((int)(knight.SecondSkill.SkillCD * 30) + 5);
+                knightBoss.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(1);
+                Assert.Equal(1 - (float)((1000 - knight.SecondSkill.SkillValue) / knight.HPBase), Blood(knightBoss), 3);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // What a monster's blood bar shows (the bar its serialized field links; it moves under the UI root).
+        private static float Blood(GameObject monster)
+        {
+            FieldInfo bar = typeof(BaseDungeonMonster).GetField("bloodBar", BindingFlags.Instance | BindingFlags.NonPublic);
+            GameObject bloodBar = (GameObject)bar.GetValue(monster.GetComponent<BaseDungeonMonster>());
+            return bloodBar.transform.Find("bloodS").GetComponent<UISprite>().fillAmount;
         }
 
         // From the main menu: the map, the stage's theme, the stage, its start button.
