@@ -18,6 +18,13 @@ namespace Host
                     P("SplashScene", typeof(SplashScene)),
                 }
             },
+            { "NewInitScene", new[]
+                {
+                    // The soul stone catalogue sits under a manager GameManager keeps across scenes (it keeps none
+                    // by this name), so a level's drops still find it.
+                    P("HeroManager/SoulStoneManager", typeof(SoulStoneManager)),
+                }
+            },
             { "NewLoginScene", new[]
                 {
                     // Its Awake makes it the instance LoginUIManager asks for the update check.

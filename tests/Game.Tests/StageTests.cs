@@ -222,6 +222,39 @@ namespace Game.Tests
             return bloodBar.transform.Find("bloodS").GetComponent<UISprite>().fillAmount;
         }
 
+        [Fact]
+        public void AHerosBlastKillsAMonsterOrWoundsABossAndTheKillCountsAtTheEnd()
+        {
+            using (new GameRun())
+            {
+                Veteran("hunter", 4);
+                int kills = User.Me.TotalMonsterKill;
+                StartStage(5);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                GameObject blast = new GameObject("SkillBlast");
+                blast.layer = 12;
+                Collider blastCollider = blast.AddComponent<BoxCollider>();
+
+                // The goblin dies at one blast and scores; the bear (a boss) takes 500.
+                BaseMonster goblin = GameHost.Get("Monster_1(Clone)").GetComponent<BaseMonster>();
+                BaseMonster bear = GameHost.Get("Monster_5(Clone)").GetComponent<BaseMonster>();
+                goblin.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                bear.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(2);
+                Assert.True(goblin.isDie);
+                Assert.False(bear.isDie);
+                Assert.Equal(bear.maxHP - 500, bear.curHP, 1);
+                int score = (int)MonsterManager.SharedInstance.GetMonsterInfoByID(1).MonsterScore;
+                Assert.Equal(score.ToString(), Label("GameMenuManager/scoreL"));
+
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<CharacterController>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
+                Assert.Equal(score.ToString(), Label("GameMenuManager/end_scoreL"));
+                Assert.Equal(kills + 1, User.Me.TotalMonsterKill);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // From the main menu: the map, the stage's theme, the stage, its start button.
         private static void StartStage(int stageId)
         {
