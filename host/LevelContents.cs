@@ -11,6 +11,7 @@ namespace Host
         // Heroes are on layer 8 (the contact handlers of triggers, monsters and bullets check it).
         private const int HeroLayer = 8;
         private const int GroundLayer = 9;
+        private const int CollectorLayer = 21;
         // Monsters' bodies (the princess's MonsterDetect looks for it; the script is on the body's parent).
         private const int MonsterLayer = 11;
         private const int DungeonMonsterLayer = 23;
@@ -121,10 +122,15 @@ namespace Host
                 .Set("myMaterials", new[] { new Material(), new Material() });
             if (hero == 0)
             {
-                // The princess's monster detector (switched on in the run) and where collected gold flies.
+                // The princess's monster detector (switched on in the run), where collected gold flies, and what
+                // picks up coins and hero eggs (layer 21).
                 root.Set("monsterDetect", At("MonsterDetect"))
                     .Set("goldTarget", At("GoldTarget"));
-                return new[] { root, P("MonsterDetect", typeof(MonsterDetect)).Inactive().Layer(HeroLayer), P("GoldTarget") };
+                return new[]
+                {
+                    root, P("MonsterDetect", typeof(MonsterDetect)).Inactive().Layer(HeroLayer), P("GoldTarget"),
+                    P("Collector", typeof(BoxCollider)).Layer(CollectorLayer),
+                };
             }
             return new[] { root };
         }

@@ -223,7 +223,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHerosBlastKillsAMonsterOrWoundsABossAndTheKillCountsAtTheEnd()
+        public void KillsAndCoinsScoreAndTheKillsCountAtTheEnd()
         {
             using (new GameRun())
             {
@@ -231,6 +231,7 @@ namespace Game.Tests
                 int kills = User.Me.TotalMonsterKill;
                 StartStage(5);
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                GameHost.Step(2);
                 GameObject blast = new GameObject("SkillBlast");
                 blast.layer = 12;
                 Collider blastCollider = blast.AddComponent<BoxCollider>();
@@ -244,7 +245,12 @@ namespace Game.Tests
                 Assert.True(goblin.isDie);
                 Assert.False(bear.isDie);
                 Assert.Equal(bear.maxHP - 500, bear.curHP, 1);
-                int score = (int)MonsterManager.SharedInstance.GetMonsterInfoByID(1).MonsterScore;
+                // The princess picks up a coin: 20 more.
+                GameHost.Get("SilverCoin(Clone)").SendMessage("OnTriggerEnter", GameHost.Get(GameHost.PathOf(Princess.SharedInstance.gameObject) + "/Collector").GetComponent<Collider>());
+                GameHost.Step(2);
+                // (The pet's effect sets the run's score rate.)
+                float monsterScore = (float)MonsterManager.SharedInstance.GetMonsterInfoByID(1).MonsterScore * GameStateManager.monsterScoreRate;
+                int score = (int)(monsterScore * GameStateManager.scoreRate + 20 * GameStateManager.scoreRate);
                 Assert.Equal(score.ToString(), Label("GameMenuManager/scoreL"));
 
                 GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<CharacterController>());
