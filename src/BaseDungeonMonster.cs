@@ -403,7 +403,7 @@ public class BaseDungeonMonster : MonoBehaviour
 	{
 		if(attackTarget)
 		{
-			attackTarget.SendMessage("HurtNoEffect" , damage);
+			attackTarget.SendMessage("HurtNoEffect" , (float)damage);
 		}
 	}
 

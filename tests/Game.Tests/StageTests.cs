@@ -177,7 +177,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DungeonBossesAreLoadedAtStartAndTheirDefencesRuleTheHitsTheyTake()
+        public void DungeonBossesAreLoadedAtStartFightThePartyAndTheirDefencesRuleTheHitsTheyTake()
         {
             using (new GameRun())
             {
@@ -190,6 +190,14 @@ namespace Game.Tests
 
                 StartStage(1);
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                // A knight in the party's way: once both heroes are in its reach it fights the one in front.
+                GameHost.Step(20);
+                GameObject knightInTheWay = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), Princess.SharedInstance.transform.position, Quaternion.identity);
+                GameHost.Step(1);
+                knightInTheWay.SendMessage("OnTriggerStay", Princess.SharedInstance.GetComponent<CharacterController>());
+                knightInTheWay.SendMessage("OnTriggerStay", GameHost.Get("Hero_1(Clone)").GetComponent<CharacterController>());
+                GameHost.Step(60);
+
                 Vector3 ahead = Princess.SharedInstance.transform.position + new Vector3(100, 0, 0);
                 GameObject redHatBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_1"), ahead, Quaternion.identity);
                 GameObject knightBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), ahead, Quaternion.identity);
