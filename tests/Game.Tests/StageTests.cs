@@ -63,7 +63,7 @@ namespace Game.Tests
                 Assert.True(princess.transform.position.x > 0, "the party runs");
 
                 // The princess reaches the level's end.
-                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", princess.GetComponent<CharacterController>());
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", PrincessBody());
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
 
                 Assert.Equal(stage.GoldGet.ToString(), Label("GameMenuManager/end_goldL"));
@@ -194,7 +194,7 @@ namespace Game.Tests
                 GameHost.Step(20);
                 GameObject knightInTheWay = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), Princess.SharedInstance.transform.position, Quaternion.identity);
                 GameHost.Step(1);
-                knightInTheWay.SendMessage("OnTriggerStay", Princess.SharedInstance.GetComponent<CharacterController>());
+                knightInTheWay.SendMessage("OnTriggerStay", PrincessBody());
                 knightInTheWay.SendMessage("OnTriggerStay", GameHost.Get("Hero_1(Clone)").GetComponent<CharacterController>());
                 GameHost.Step(60);
 
@@ -202,10 +202,8 @@ namespace Game.Tests
                 GameObject redHatBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_1"), ahead, Quaternion.identity);
                 GameObject knightBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), ahead, Quaternion.identity);
                 GameHost.Step(2);
-                // A hero's skill blast (layer 12) hits both: a boss takes 500.
-                GameObject blast = new GameObject("SkillBlast");
-                blast.layer = 12;
-                Collider blastCollider = blast.AddComponent<BoxCollider>();
+                // A hero's skill blast hits both: a boss takes 500.
+                Collider blastCollider = SkillBlast();
                 redHatBoss.SendMessage("OnTriggerEnter", blastCollider);
                 knightBoss.SendMessage("OnTriggerEnter", blastCollider);
                 GameHost.Step(1);
@@ -240,9 +238,7 @@ namespace Game.Tests
                 StartStage(5);
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
                 GameHost.Step(2);
-                GameObject blast = new GameObject("SkillBlast");
-                blast.layer = 12;
-                Collider blastCollider = blast.AddComponent<BoxCollider>();
+                Collider blastCollider = SkillBlast();
 
                 // The goblin dies at one blast and scores; the bear (a boss) takes 500.
                 BaseMonster goblin = GameHost.Get("Monster_1(Clone)").GetComponent<BaseMonster>();
@@ -261,7 +257,7 @@ namespace Game.Tests
                 int score = (int)(monsterScore * GameStateManager.scoreRate + 20 * GameStateManager.scoreRate);
                 Assert.Equal(score.ToString(), Label("GameMenuManager/scoreL"));
 
-                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<CharacterController>());
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", PrincessBody());
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
                 Assert.Equal(score.ToString(), Label("GameMenuManager/end_scoreL"));
                 Assert.Equal(kills + 1, User.Me.TotalMonsterKill);
@@ -312,6 +308,19 @@ namespace Game.Tests
             Assert.True(Player.StartToLoginScreen(), "login screen again");
             Assert.True(Player.LogIn(name, "secret12"), "main menu again");
             GameHost.Step(10);
+        }
+
+        // What a hero's skill blast (layer 12) is to the monsters it hits.
+        private static Collider SkillBlast()
+        {
+            GameObject blast = new GameObject("SkillBlast");
+            blast.layer = 12;
+            return blast.AddComponent<BoxCollider>();
+        }
+
+        private static Collider PrincessBody()
+        {
+            return Princess.SharedInstance.GetComponent<CharacterController>();
         }
 
         private static string Label(string path)
