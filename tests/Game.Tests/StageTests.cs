@@ -116,6 +116,35 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void SweepsWaitForThreeStarsAndNeitherPlayNorSweepGoesWithoutMedals()
+        {
+            using (new GameRun())
+            {
+                Veteran("refused", 13);
+                int medals = User.Me.CurrentMedal;
+                // Stage 14 is open but has no stars yet.
+                OpenPreStagePage(14);
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                GameHost.Step(2);
+                Assert.False(GameHost.IsShown("BigMapUI/RushResultPage"));
+                Assert.Contains("三星之后才能扫荡", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Equal(medals, User.Me.CurrentMedal);
+
+                // No medals left: stage 1 (three stars) can be neither played nor swept.
+                User.Me.CostMedal(medals, true);
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage1"));
+                GameHost.Step(2);
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                GameHost.Step(30);
+                Assert.NotEqual("LevelModeScene", Application.loadedLevelName);
+                Assert.False(GameHost.IsShown("BigMapUI/RushResultPage"));
+                Assert.Equal(0, StageManager.SharedInstance.AllStages[1].PlayedTimeToday);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // Every drop icon of the sweep results stands for one item given to the player, and no item was given twice.
         private static void AssertDropsShownWereGranted(int equipmentBefore, int soulStonesBefore)
         {
