@@ -20,9 +20,12 @@ namespace Host
             },
             { "NewInitScene", new[]
                 {
-                    // The soul stone catalogue sits under a manager GameManager keeps across scenes (it keeps none
-                    // by this name), so a level's drops still find it.
+                    // Managers that GameManager keeps across scenes by no name of their own sit under one it keeps,
+                    // so a level finds their data (soul stone drops) and its save writes them whole (activities,
+                    // purchases).
                     P("HeroManager/SoulStoneManager", typeof(SoulStoneManager)),
+                    P("HeroManager/ActivityManager", typeof(ActivityManager), typeof(SuperActivityManager)),
+                    P("HeroManager/PurchaseManager", typeof(PurchaseManager)),
                 }
             },
             { "NewLoginScene", new[]

@@ -75,6 +75,15 @@ namespace Game.Tests
                 Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
                 Assert.True(StageManager.SharedInstance.AllStages[2].IsUnlocked);
                 Assert.Empty(HeadlessEngine.Errors);
+
+                // Saved: the next start finds it all.
+                int stars = stage.CurrentStar;
+                GameHost.Step(30);
+                Assert.True(Player.StartToLoginScreen() && Player.LogIn("runner", "secret12"), "main menu again");
+                Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
+                Assert.Equal(stars, StageManager.SharedInstance.AllStages[1].CurrentStar);
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
             }
         }
 
