@@ -1,5 +1,6 @@
-// What the level mode's prefab roots hold that its code needs: heroes and pets (heros.common) with their scripts
-// and serialized values. Added to SceneContents.Prefabs once its table is made.
+// What the level mode's prefab roots hold that its code needs: heroes and pets (heros.common), roads, the end and
+// fall triggers, monsters, coins, hero eggs and obstacles of the level layouts, and the dungeon's bosses, with their
+// scripts, layers, tags and the serialized values the code reads. Added to SceneContents.Prefabs once its table is made.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
