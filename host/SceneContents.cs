@@ -3,15 +3,26 @@
 // the code finds by name (managers, widgets) is made by the engine's placeholder rule when it is first asked for.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
 {
-    public static class SceneContents
+    public static partial class SceneContents
     {
         // Scene name (as Application.LoadLevel* gets it) -> its objects; a path's first part is a root object.
         public static readonly Dictionary<string, Piece[]> Scenes = new Dictionary<string, Piece[]>
         {
+            { "NewInitScene", new[]
+                {
+                    // Managers that GameManager keeps across scenes by no name of their own sit under one it keeps,
+                    // so a level finds their data (soul stone drops) and its save writes them whole (activities,
+                    // purchases).
+                    P("HeroManager/SoulStoneManager", typeof(SoulStoneManager)),
+                    P("HeroManager/ActivityManager", typeof(ActivityManager), typeof(SuperActivityManager)),
+                    P("HeroManager/PurchaseManager", typeof(PurchaseManager)),
+                }
+            },
             { "SplashScene", new[]
                 {
                     P("SplashScene", typeof(SplashScene)),
@@ -174,7 +185,8 @@ namespace Host
                         .Set("petPage", At("PetUIManager"))
                         .Set("friendPage", At("FriendUIManager"))
                         .Set("messageBoxPage", At("InBox"))
-                        .Set("rankPage", At("RankList")),
+                        .Set("rankPage", At("RankList"))
+                        .Set("bigMapPage", At("BigMapUI")),
 
                     // The heroes page: hero heads, and the hero panel with its equipment slots.
                     P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
@@ -477,8 +489,17 @@ namespace Host
                     P("PetUIManager/PetInfoUI/FoundUI/Bag", typeof(SkeletonAnimation)),
                     P("PetUIManager/PetFoundSthUI", typeof(PetFoundSthUI)).Inactive()
                         .Set("bagAnimation", At("PetUIManager/PetInfoUI/FoundUI/Bag")),
+                }.Concat(WorldMap()).ToArray()
+            },
+            // One sweep's result row and the drop icons in it.
+            { "SingleRushResult", new[]
+                {
+                    P("", typeof(SingleRushResultUI), typeof(TweenPosition))
+                        .Set("equipPrefab", new PrefabAsset("DropEquip"))
+                        .Set("stonePrefab", new PrefabAsset("DropStone")),
                 }
             },
+            { "DropEquip", new[] { P("", typeof(DropEquipUI)) } },
             { "LevelModeTutorials", new[]
                 {
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).
@@ -488,7 +509,18 @@ namespace Host
             { "LevelModeUIRoot", new[]
                 {
                     // The level's HUD: starts the run, counts the score, ends the level.
-                    P("GameMenuManager", typeof(GameMenuManager)),
+                    P("GameMenuManager", typeof(GameMenuManager))
+                        .Set("endM", At("EndM"))
+                        .Set("endButtons", At("EndM/EndButtons"))
+                        .Set("dieM", At("DieM"))
+                        .Set("rebornM", At("RebornM"))
+                        .Set("pauseM", At("PauseM")),
+                    // The victory, defeat, revive and pause windows open when the run gets there.
+                    P("EndM").Inactive(),
+                    P("EndM/EndButtons").Inactive(),
+                    P("DieM").Inactive(),
+                    P("RebornM").Inactive(),
+                    P("PauseM").Inactive(),
                 }
             },
             { "endlessRoadPart", new[]
@@ -497,14 +529,6 @@ namespace Host
                     P("", typeof(EndlessRoadPart)),
                 }
             },
-            { "CoinGroup", new[]
-                {
-                    // Lays out its coins from its coingroup.data file (the road sends it SetCoinGroup).
-                    P("", typeof(CoinGroup)),
-                }
-            },
-            { "SilverCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.SilverCoin) } },
-            { "GoldenCoin", new[] { P("", typeof(Coin)).Set("coinType", CoinType.GoldenCoin) } },
             { "EndlessModeUIRoot", new[]
                 {
                     P("GameMenuManager", typeof(GameMenuManager))
@@ -557,49 +581,56 @@ namespace Host
             },
         };
 
-        // The hero and pet models (heros.common): their run scripts, disabled until the game enables them, with the
-        // hero's id and the materials BasicHero.Awake reads (the second one's shader), and the pet's id; the roads.
-        static SceneContents()
+        // The world map (MainMenuUI's NormalModeButton opens it): four themes, the stage list of a theme (20 slots),
+        // the pre-stage page and its sweep results.
+        private static Piece[] WorldMap()
         {
-            for (int id = 0; id <= 12; id++)
+            const string list = "BigMapUI/StageList";
+            const string grid = list + "/List/BetterGrid";
+            List<Piece> pieces = new List<Piece>
             {
-                Prefabs["Hero_" + id] = HeroModel(id);
-            }
-            foreach (int id in new[] { 0, 1, 5 })
+                P("BigMapUI", typeof(BigMapUIManager)).Inactive()
+                    .Set("stageList", At(list))
+                    .Set("selectEffect", At("BigMapUI/SelectEffect"))
+                    .Set("beforeStartPage", At("BigMapUI/BeforeStartPage")),
+                P("BigMapUI/SelectEffect").Inactive(),
+                P(list, typeof(StageListUI)).Inactive()
+                    .Set("allStages", Slots(grid + "/Stage", 20))
+                    .Set("allStageList", At(list + "/List")),
+                P(list + "/List", typeof(UIScrollView)),
+                P("BigMapUI/BeforeStartPage", typeof(BeforeStartPage)).Inactive()
+                    .Set("stars", Slots("BigMapUI/BeforeStartPage/Star", 3))
+                    .Set("rushResultPage", At("BigMapUI/RushResultPage")),
+                P("BigMapUI/RushResultPage", typeof(RushResultPageUI)).Inactive()
+                    .Set("rushResultList", At("BigMapUI/RushResultPage/List"))
+                    .Set("singleRushResultPrefab", new PrefabAsset("SingleRushResult")),
+                P("BigMapUI/RushResultPage/List", typeof(UIScrollView)),
+            };
+            for (int theme = 1; theme <= 4; theme++)
             {
-                Prefabs["SuperHero_" + id] = HeroModel(id);
+                // LevelSelectUI reads its theme from its name ("Level<n>").
+                pieces.Add(P("BigMapUI/Level" + theme, typeof(LevelSelectUI))
+                    .Set("stageList", At(list))
+                    .Set("selectEffect", At("BigMapUI/SelectEffect"))
+                    .Set("allStageObjects", Slots(grid + "/Stage", 20)));
             }
-            // The road pieces of the scenes' bundles (120 long): ground, with the points along them where the pet
-            // puts a fallen team back.
-            foreach (string scene in new[] { "Forest", "Castle", "Desert", "SeaSide" })
+            for (int i = 1; i <= 20; i++)
             {
-                for (int id = 1; id <= 3; id++)
-                {
-                    List<Piece> road = new List<Piece> { P("").Tagged("ground") };
-                    for (int x = 0; x < 120; x += 20)
-                    {
-                        road.Add(P("RescuePoint" + x).Tagged("rescuePo").LocalPosition(x, 1, 0));
-                    }
-                    Prefabs[scene + "_Road_" + id] = road.ToArray();
-                }
+                pieces.Add(P(grid + "/Stage" + i, typeof(StageInfoUI))
+                    .Set("stars", Slots(grid + "/Stage" + i + "/Star", 3)));
             }
-            for (int id = 1; id <= 3; id++)
-            {
-                Prefabs["Pet_" + id] = new[] { P("", typeof(FlyPet)).Disabled().Set("PetID", id) };
-            }
+            return pieces.ToArray();
         }
 
-        private static Piece[] HeroModel(int id)
+        // Links to count numbered objects "<path><n>", n from 1.
+        private static Ref[] Slots(string path, int count)
         {
-            Piece hero = P("", id == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled()
-                .Set("heroID", id)
-                .Set("myMaterials", new[] { new Material(), new Material() });
-            if (id != 0)
+            Ref[] slots = new Ref[count];
+            for (int i = 0; i < count; i++)
             {
-                return new[] { hero };
+                slots[i] = At(path + (i + 1));
             }
-            // The princess's coin collector: coins take a contact from layer 21 as a pickup.
-            return new[] { hero, P("CoinCollector", typeof(SphereCollider)).OnLayer(21) };
+            return slots;
         }
 
         private static bool making;

@@ -121,7 +121,7 @@ namespace Game.Tests
                 GameHost.Get("UIRoot/AddFriendM").SendMessage("AddFriend");
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.Describe(GameHost.Get("UIRoot")).Contains("发送好友申请成功!"); }, 60), "request sent");
                 Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
-                Assert.Empty(HeadlessEngine.Errors);
+                Assert.True(HeadlessEngine.Errors.Count == 0, string.Join("\n", HeadlessEngine.Errors));
             }
         }
 
