@@ -14,22 +14,11 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                // A player past the story and the earlier feature tutorials, with 24 stages cleared, logs in again.
-                Assert.True(Player.StartToLoginScreen(), "login screen");
-                Assert.True(Player.Register("learner", "secret12"), "main menu");
-                foreach (string tag in new[] { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2", "ThirdBattle", "Hero", "Equipment", "EndlessMode", "Rank", "Task" })
+                // A player past the story and the earlier feature tutorials, at stage 25, logs in again.
+                ReturningPlayer.LogIn("learner", "Hero,Equipment,EndlessMode,Rank,Task", delegate
                 {
-                    TutorialManager.SharedInstance.FinishedTutorialTags.Add(tag);
-                }
-                TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
-                for (int stage = 1; stage <= 24; stage++)
-                {
-                    StageManager.SharedInstance.PassStage(stage, 3);
-                }
-                ServerDataManager.SharedInstance.SaveGameData();
-                Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
-                Assert.True(Player.StartToLoginScreen(), "login screen again");
-                Assert.True(Player.LogIn("learner", "secret12"), "main menu again");
+                    StageManager.SharedInstance.SetCurrentStage(25);
+                });
                 GameHost.Step(3);
 
                 // Step 1 points at the store button; its tap opens the store.
@@ -45,11 +34,9 @@ namespace Game.Tests
                 GameHost.Step(3);
                 Assert.False(GameHost.IsShown("UIGuider(Clone)"));
                 Assert.False(TutorialManager.SharedInstance.IsInTutorialState);
-                Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
 
                 // Done for good: the next start shows no tutorial.
-                Assert.True(Player.StartToLoginScreen(), "login screen for the third time");
-                Assert.True(Player.LogIn("learner", "secret12"), "main menu for the third time");
+                ReturningPlayer.LogInAgain("learner");
                 GameHost.Step(3);
                 Assert.Contains("Store", TutorialManager.SharedInstance.FinishedTutorialTags);
                 Assert.Null(GameHost.Find("UIGuider(Clone)"));

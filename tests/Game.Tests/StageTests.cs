@@ -1,0 +1,379 @@
+// The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
+using System;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class StageTests
+    {
+        [Fact]
+        public void MapOpensTheFirstStagesPreStagePageAndItsStartButtonLoadsTheLevel()
+        {
+            using (new GameRun())
+            {
+                Veteran("mapper", 0);
+
+                GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/NormalModeButton"));
+                GameHost.Step(2);
+                // Only the first theme is open at stage 1.
+                Assert.True(GameHost.Get("BigMapUI/Level1").GetComponent<BoxCollider>().enabled);
+                Assert.False(GameHost.Get("BigMapUI/Level2").GetComponent<BoxCollider>().enabled);
+                Press("UIRoot/BigMapUI/Level1");
+                GameHost.Step(2);
+                // Stage 2 is locked: its tap opens nothing.
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage2"));
+                GameHost.Step(2);
+                Assert.False(GameHost.IsShown("BigMapUI/BeforeStartPage"));
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage1"));
+                GameHost.Step(2);
+
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                Assert.Equal("1-1", Label("BeforeStartPage/title"));
+                Assert.Equal(stage.GoldGet.ToString(), Label("BeforeStartPage/passGold"));
+                Assert.Equal(stage.MaxPlayedTimeEachDay + "/" + stage.MaxPlayedTimeEachDay, Label("BeforeStartPage/challengeTimes"));
+                Assert.Equal(stage.MedalCost.ToString(), Label("BeforeStartPage/medalNeedToPlayOnce"));
+                Assert.Equal(stage.AllBonusEquipIDList.Count + stage.AllSoulStoneIDList.Count, GameHost.Get("BeforeStartPage/dropListParent").transform.childCount);
+
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "LevelModeScene"; }, 300), "level scene");
+                Assert.Equal(1, LevelModeResourceManager.levelID);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void StageRunEndsInVictoryAndTheRewardsAreSettled()
+        {
+            using (new GameRun())
+            {
+                Veteran("runner", 0);
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                int medals = User.Me.CurrentMedal;
+                int exp = User.Me.TotalExp;
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                GameObject princess = Princess.SharedInstance.gameObject;
+                GameHost.Step(20);
+                // The team: the princess and the hero that follows her.
+                Assert.Equal(2, GameHeroManager.SharedInstance.curHeroCount);
+                Assert.True(princess.transform.position.x > 0, "the party runs");
+
+                // The princess reaches the level's end.
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
+
+                Assert.Equal(stage.GoldGet.ToString(), Label("GameMenuManager/end_goldL"));
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(medals - stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal(1, stage.PlayedTimeToday);
+                Assert.InRange(stage.CurrentStar, 1, 3);
+                Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
+                Assert.True(StageManager.SharedInstance.AllStages[2].IsUnlocked);
+                Assert.Empty(HeadlessEngine.Errors);
+
+                // Saved: the next start finds it all.
+                int stars = stage.CurrentStar;
+                GameHost.Step(30);
+                Assert.True(Player.StartToLoginScreen() && Player.LogIn("runner", "secret12"), "main menu again");
+                Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
+                Assert.Equal(stars, StageManager.SharedInstance.AllStages[1].CurrentStar);
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+            }
+        }
+
+        [Fact]
+        public void SweepingAClearedStageSpendsMedalsAndGrantsEachSweepsRewardsOnce()
+        {
+            using (new GameRun())
+            {
+                Veteran("sweeper", 13);
+                StageInfo stage = StageManager.SharedInstance.AllStages[1];
+                OpenPreStagePage(1);
+                int medals = User.Me.CurrentMedal;
+                int exp = User.Me.TotalExp;
+                int soulStones = SoulStones();
+                int equipment = User.Me.AllEquipmentList.Count;
+
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                Assert.True(GameHost.IsShown("BigMapUI/RushResultPage"));
+                GameHost.Step(30);
+                Assert.Equal(1, GameHost.Get("RushResultPage/List").transform.childCount);
+                Assert.Equal(medals - stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(stage.MaxPlayedTimeEachDay - 1 + "/" + stage.MaxPlayedTimeEachDay, Label("BeforeStartPage/challengeTimes"));
+                AssertDropsShownWereGranted(equipment, soulStones);
+
+                // Five more: the list shows only these five rows.
+                equipment = User.Me.AllEquipmentList.Count;
+                soulStones = SoulStones();
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rush5TimesButton"));
+                GameHost.Step(90);
+                Assert.Equal(5, GameHost.Get("RushResultPage/List").transform.childCount);
+                Assert.Equal(medals - 6 * stage.MedalCost, User.Me.CurrentMedal);
+                Assert.Equal(6d * stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + 6 * stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(6, stage.PlayedTimeToday);
+                AssertDropsShownWereGranted(equipment, soulStones);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void SweepsWaitForThreeStarsAndNeitherPlayNorSweepGoesWithoutMedals()
+        {
+            using (new GameRun())
+            {
+                Veteran("refused", 13);
+                int medals = User.Me.CurrentMedal;
+                // Stage 14 is open but has no stars yet.
+                OpenPreStagePage(14);
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                GameHost.Step(2);
+                Assert.False(GameHost.IsShown("BigMapUI/RushResultPage"));
+                Assert.Contains("三星之后才能扫荡", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Equal(medals, User.Me.CurrentMedal);
+
+                // No medals left: stage 1 (three stars) can be neither played nor swept.
+                User.Me.CostMedal(medals, true);
+                GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage1"));
+                GameHost.Step(2);
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+                GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/rushOnceButton"));
+                GameHost.Step(30);
+                Assert.NotEqual("LevelModeScene", Application.loadedLevelName);
+                Assert.False(GameHost.IsShown("BigMapUI/RushResultPage"));
+                Assert.Equal(0, StageManager.SharedInstance.AllStages[1].PlayedTimeToday);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // Every drop icon of the sweep results stands for one item given to the player, and no item was given twice.
+        private static void AssertDropsShownWereGranted(int equipmentBefore, int soulStonesBefore)
+        {
+            Transform list = GameHost.Get("RushResultPage/List").transform;
+            int stonesShown = 0;
+            foreach (Transform row in list)
+            {
+                foreach (Transform item in row)
+                {
+                    stonesShown += item.gameObject.name == "DropStone(Clone)" ? 1 : 0;
+                }
+            }
+            Assert.Equal(equipmentBefore + list.GetComponentsInChildren<DropEquipUI>().Length, User.Me.AllEquipmentList.Count);
+            Assert.Equal(soulStonesBefore + stonesShown, SoulStones());
+        }
+
+        private static int SoulStones()
+        {
+            int count = 0;
+            foreach (int number in User.Me.SoulStoneList.Values)
+            {
+                count += number;
+            }
+            return count;
+        }
+
+        [Fact]
+        public void ADefeatedPartyCanReviveForDiamondsOrLeaveWithoutRewards()
+        {
+            using (new GameRun())
+            {
+                Veteran("loser", 0);
+                int medals = User.Me.CurrentMedal;
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                // With nothing to stand on, the party falls until the falls wear it down.
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/DieM"); }, 3000), "defeat");
+                Assert.True(Princess.SharedInstance.isDie);
+                Assert.True(GameStateManager.levelModeFailed);
+
+                // Revive: it costs diamonds.
+                GameMenuManager menu = GameMenuManager.SharedInstance;
+                menu.Reborn(null);
+                Assert.True(Princess.SharedInstance.isDie, "no diamonds, no revival");
+                User.Me.AddDiamond(10);
+                menu.Reborn(null);
+                Assert.False(Princess.SharedInstance.isDie);
+                Assert.True(GameStateManager.isGamePlaying);
+                Assert.Equal(10d - GameSceneSetting.RebornPrice, User.Me.CurrentDiamond);
+
+                // Leave: back at the main menu, nothing settled.
+                menu.BackToMenu(null);
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
+                Assert.Equal(1, StageManager.SharedInstance.CurrentStage);
+                Assert.Equal(0, StageManager.SharedInstance.AllStages[1].CurrentStar);
+                Assert.Equal(medals, User.Me.CurrentMedal);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void DungeonBossesAreLoadedAtStartFightThePartyAndTheirDefencesRuleTheHitsTheyTake()
+        {
+            using (new GameRun())
+            {
+                Veteran("dungeon", 0);
+                DungeonMonsterInfo redHat = DungeonMonsterManager.SharedInstance.GetMonsterInfoByID(1);
+                DungeonMonsterInfo knight = DungeonMonsterManager.SharedInstance.GetMonsterInfoByID(3);
+                Assert.Equal(4, DungeonMonsterManager.SharedInstance.AllDungeonMonsterInfo.Count);
+                Assert.Equal(DungeonMonsterType.Boss, knight.MonsterType);
+                Assert.Same(DungeonSkillManager.SharedInstance.AllDungeonSkillInfo[6], knight.SecondSkill);
+
+                StartStage(1);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                // A knight in the party's way: once both heroes are in its reach it fights the one in front.
+                GameHost.Step(20);
+                GameObject knightInTheWay = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), Princess.SharedInstance.transform.position, Quaternion.identity);
+                GameHost.Step(1);
+                knightInTheWay.SendMessage("OnTriggerStay", PrincessBody());
+                knightInTheWay.SendMessage("OnTriggerStay", GameHost.Get("Hero_1(Clone)").GetComponent<CharacterController>());
+                GameHost.Step(60);
+
+                Vector3 ahead = Princess.SharedInstance.transform.position + new Vector3(100, 0, 0);
+                GameObject redHatBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_1"), ahead, Quaternion.identity);
+                GameObject knightBoss = (GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("DungeonMonster_3"), ahead, Quaternion.identity);
+                GameHost.Step(2);
+                // A hero's skill blast hits both: a boss takes 500.
+                Collider blastCollider = SkillBlast();
+                redHatBoss.SendMessage("OnTriggerEnter", blastCollider);
+                knightBoss.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(1);
+                // The red hat takes at most its second skill's value from one hit.
+                Assert.Equal(1 - (float)(redHat.SecondSkill.SkillValue / redHat.HPBase), Blood(redHatBoss), 3);
+                Assert.Equal(1 - (float)(500 / knight.HPBase), Blood(knightBoss), 3);
+
+                // Once its block's cooldown has run, the knight takes the block's value off each hit.
+                GameHost.Step((int)(knight.SecondSkill.SkillCD * 30) + 5);
+                knightBoss.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(1);
+                Assert.Equal(1 - (float)((1000 - knight.SecondSkill.SkillValue) / knight.HPBase), Blood(knightBoss), 3);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // What a monster's blood bar shows (the bar its serialized field links; it moves under the UI root).
+        private static float Blood(GameObject monster)
+        {
+            FieldInfo bar = typeof(BaseDungeonMonster).GetField("bloodBar", BindingFlags.Instance | BindingFlags.NonPublic);
+            GameObject bloodBar = (GameObject)bar.GetValue(monster.GetComponent<BaseDungeonMonster>());
+            return bloodBar.transform.Find("bloodS").GetComponent<UISprite>().fillAmount;
+        }
+
+        [Fact]
+        public void KillsAndCoinsScoreAndTheKillsCountAtTheEnd()
+        {
+            using (new GameRun())
+            {
+                Veteran("hunter", 4);
+                int kills = User.Me.TotalMonsterKill;
+                StartStage(5);
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 3000), "run started");
+                GameHost.Step(2);
+                Collider blastCollider = SkillBlast();
+
+                // The goblin dies at one blast and scores; the bear (a boss) takes 500.
+                BaseMonster goblin = GameHost.Get("Monster_1(Clone)").GetComponent<BaseMonster>();
+                BaseMonster bear = GameHost.Get("Monster_5(Clone)").GetComponent<BaseMonster>();
+                goblin.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                bear.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                GameHost.Step(2);
+                Assert.True(goblin.isDie);
+                Assert.False(bear.isDie);
+                Assert.Equal(bear.maxHP - 500, bear.curHP, 1);
+                // The princess picks up a coin: 20 more.
+                GameHost.Get("SilverCoin(Clone)").SendMessage("OnTriggerEnter", GameHost.Get(GameHost.PathOf(Princess.SharedInstance.gameObject) + "/CoinCollector").GetComponent<Collider>());
+                GameHost.Step(2);
+                // (The pet's effect sets the run's score rate.)
+                float monsterScore = (float)MonsterManager.SharedInstance.GetMonsterInfoByID(1).MonsterScore * GameStateManager.monsterScoreRate;
+                int score = (int)(monsterScore * GameStateManager.scoreRate + 20 * GameStateManager.scoreRate);
+                Assert.Equal(score.ToString(), Label("GameMenuManager/scoreL"));
+
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
+                Assert.Equal(score.ToString(), Label("GameMenuManager/end_scoreL"));
+                Assert.Equal(kills + 1, User.Me.TotalMonsterKill);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // From the main menu: the map, the stage's theme, the stage, its start button.
+        private static void StartStage(int stageId)
+        {
+            OpenPreStagePage(stageId);
+            GameHost.Tap(GameHost.Get("BigMapUI/BeforeStartPage/startButton"));
+        }
+
+        private static void OpenPreStagePage(int stageId)
+        {
+            StageInfo stage = StageManager.SharedInstance.AllStages[stageId];
+            GameHost.Tap(GameHost.Get("UIRoot/MainMenuUI/NormalModeButton"));
+            GameHost.Step(2);
+            Press("UIRoot/BigMapUI/Level" + stage.BelongedThemeID);
+            GameHost.Step(2);
+            GameHost.Tap(GameHost.Get("BigMapUI/StageList/List/BetterGrid/Stage" + stage.StageIDInLevel));
+            GameHost.Step(2);
+        }
+
+        // A player past the tutorials who has cleared the first stages with three stars, back at the main menu: the
+        // state is set and saved as the game does, then the game starts again and the player logs in.
+        private static void Veteran(string name, int clearedStages)
+        {
+            Assert.True(Player.StartToLoginScreen(), "login screen");
+            Assert.True(Player.Register(name, "secret12"), "main menu");
+            TutorialManager tutorials = TutorialManager.SharedInstance;
+            foreach (TutorialInfo tutorial in tutorials.AllTutorial)
+            {
+                if (!tutorials.FinishedTutorialTags.Contains(tutorial.Tag))
+                {
+                    tutorials.FinishedTutorialTags.Add(tutorial.Tag);
+                }
+            }
+            tutorials.SetCurrentSequenceTutorialID(8);
+            for (int stage = 1; stage <= clearedStages; stage++)
+            {
+                StageManager.SharedInstance.PassStage(stage, 3);
+            }
+            bool saved = false;
+            ServerDataManager.SharedInstance.SaveGameData(delegate { saved = true; }, null);
+            Assert.True(GameHost.RunUntil(delegate { return saved; }, 100), "saved");
+            Assert.True(Player.StartToLoginScreen(), "login screen again");
+            Assert.True(Player.LogIn(name, "secret12"), "main menu again");
+            GameHost.Step(10);
+        }
+
+        // What a hero's skill blast (layer 12) is to the monsters it hits.
+        private static Collider SkillBlast()
+        {
+            GameObject blast = new GameObject("SkillBlast");
+            blast.layer = 12;
+            return blast.AddComponent<BoxCollider>();
+        }
+
+        private static Collider PrincessBody()
+        {
+            return Princess.SharedInstance.GetComponent<CharacterController>();
+        }
+
+        private static string Label(string path)
+        {
+            return GameHost.Get(path).GetComponent<UILabel>().text;
+        }
+
+        // A tap as NGUI delivers it to an object that listens for presses: down, up, then the click.
+        private static void Press(string path)
+        {
+            GameObject widget = GameHost.Get(path);
+            Assert.True(widget.activeInHierarchy, path + " is shown");
+            widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            widget.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
