@@ -49,6 +49,8 @@ namespace Host
                     P("LevelModeResourceManager", typeof(LevelModeResourceManager)),
                     // Its Update brings in the team once the resources are ready.
                     P("GameHeroManager", typeof(GameHeroManager)),
+                    // The scene's references (the princess, the coins' target), by name; a new one each run.
+                    P("GameRefrenceManager", typeof(GameRefrenceManager)),
                 }
             },
             { "EndlessModeScene", new[]
@@ -58,6 +60,7 @@ namespace Host
                     // Its Start applies the run's bonuses and loads the bundles, hero, pet, road pools and UI.
                     P("EndlessModeResourceManager", typeof(EndlessModeResourceManager)),
                     P("GameHeroManager", typeof(GameHeroManager)),
+                    P("GameRefrenceManager", typeof(GameRefrenceManager)),
                     // Its Start picks the first scene of the road and adds the monster level.
                     P("GameMapManager", typeof(GameMapManager)),
                 }

@@ -76,6 +76,60 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFriendsHeroCostsTheDaysLendPricesAndPaysTheLender()
+        {
+            using (new GameRun())
+            {
+                // "tester" asks "lender" to be friends, and "lender" accepts.
+                ReturningPlayer.Register("lender");
+                ReturningPlayer.LogIn("tester", "Hero,Equipment,EndlessMode,Rank", delegate
+                {
+                    StageManager.SharedInstance.SetCurrentStage(11);
+                    User.Me.AddGold(5000);
+                });
+                Tap("UIRoot/MainMenuUI/FriendButton");
+                Tap("FriendUIManager/SearchButton");
+                Tap("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/addFriendButton");
+                ReturningPlayer.LogInAgain("lender");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                double lendersGold = User.Me.CurrentGold;
+
+                // Two runs with the friend's hero: the first and second borrows of the day cost the table's first
+                // and second prices (500, 1000), not doubled for a friend.
+                ReturningPlayer.LogInAgain("tester");
+                GameHost.Step(10);
+                HeroInfo lent = null;
+                foreach (double price in new[] { 500d, 1000d })
+                {
+                    double gold = User.Me.CurrentGold;
+                    Tap("UIRoot/MainMenuUI/EndlessModeButton");
+                    FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
+                    Assert.Empty(heroes.CurrentRecommendList);
+                    lent = heroes.CurrentFriendList[0].GetComponent<FriendHeroUI>().ThisFriendHero;
+                    Assert.Equal("lender", lent.Owner.UserName);
+                    Tap(heroes.CurrentFriendList[0]);
+                    Tap("EndlessModeStartPage/StartButton");
+                    Assert.Equal(gold - price, User.Me.CurrentGold);
+                    Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                    Assert.True(GameHeroManager.SharedInstance.curHeroIDList.Contains(-lent.HeroID), "the friend's hero runs");
+                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
+                    GameMenuManager.SharedInstance.BackToMenu(null);
+                    Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
+                }
+                Assert.Equal(2, User.Me.LendHeroTimeToday);
+
+                // The lender takes a borrow's reward (the hero's power in gold) from its inbox.
+                ReturningPlayer.LogInAgain("lender");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Assert.Equal(2, InBoxManager.SharedInstance.FriendsMessages.FindAll(delegate (KiiObject message) { return message.GetString("Type") == "HeroLend"; }).Count);
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                Assert.Equal(lendersGold + Math.Round(lent.CurrentPower, MidpointRounding.AwayFromZero), User.Me.CurrentGold);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void ARunScoresAndEndsWithTheRankUpAndTheOfferToBefriendTheLender()
         {
             using (new GameRun())
