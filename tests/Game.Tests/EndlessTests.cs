@@ -76,6 +76,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShortOfGoldNeitherABonusItemNorAStrangersHeroIsTaken()
+        {
+            using (new GameRun())
+            {
+                // 600 gold: less than the gold bonus (800) and a stranger's hero (2 x 500).
+                ReturningPlayerPastStage10(600);
+                PickTheLendersHero();
+                GameObject lendersHero = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>().CurrentRecommendList[0];
+                Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
+                Assert.Contains("金币不足", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Empty(EndlessModeManager.SharedInstance.CurrentBonusItemList);
+                Tap("EndlessModeStartPage/StartButton");
+                Assert.Contains("金币不足，立即前往兑换？", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Equal(600d, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal, User.Me.CurrentMedal);
+                Assert.Equal(0, User.Me.LendHeroTimeToday);
+
+                // With the hero given back (a second tap), the run starts for an apple alone.
+                Tap(lendersHero);
+                Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
+                Tap("EndlessModeStartPage/StartButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                Assert.Equal(600d, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal - 1, User.Me.CurrentMedal);
+            }
+        }
+
+        [Fact]
         public void AFriendsHeroCostsTheDaysLendPricesAndPaysTheLender()
         {
             using (new GameRun())
