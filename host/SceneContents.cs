@@ -539,7 +539,13 @@ namespace Host
                         .Set("endM", At("EndM"))
                         .Set("rankupM", At("RankupM"))
                         .Set("addFriendM", At("AddFriendM"))
-                        .Set("bestS", At("EndM/BestS")),
+                        .Set("bestS", At("EndM/BestS"))
+                        .Set("jumpB", At("JumpB")),
+                    // The jump button: a tap reaches GameUIEventManager.CallJump (the princess jumps, or jumps again
+                    // in the air); GameMenuManager hides it while the team is down.
+                    P("JumpB", typeof(UIButton), typeof(BoxCollider))
+                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
+                    P("GameUIEventManager", typeof(GameUIEventManager)),
                     // The end of a run: the revive offer, the results (a new best marked), the rank change, the offer
                     // to befriend the lender.
                     P("RebornM").Inactive(),

@@ -249,5 +249,54 @@ namespace Game.Tests
                 Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
             }
         }
+
+        [Fact]
+        public void ADoubleJumpTaskIsDoneForItsBuffAndTheNextTaskStartsAfresh()
+        {
+            using (new GameRun())
+            {
+                // With no ground here the party never lands: every few seconds it falls, hurt by a third of its life,
+                // and the pet lifts it back. The princess wears a dragon ring at its top level and heals faster than
+                // that (43 a second), so the run goes on.
+                ReturningPlayerPastStage10(0, delegate
+                {
+                    User.Me.AddNewEquipment(EquipmentManager.SharedInstance.GetEquipmentInfoByID(30));
+                    EquipmentInfo ring = User.Me.AllEquipmentList[User.Me.AllEquipmentList.Count - 1];
+                    ring.Upgrade(1e9);
+                    HeroManager.SharedInstance.GetHeroInfoByID(0).LoadNewEquipment(ring);
+                });
+                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+
+                // Tasks come a minute apart, drawn at random; the player keeps tapping jump (each lift puts the
+                // princess in the air, where a tap jumps again) until a double-jump task is done.
+                EndlessModeTaskManager tasks = EndlessModeTaskManager.SharedInstance;
+                GameObject jump = GameHost.Get("JumpB");
+                for (int frame = 0; frame < 150000 && tasks.CurrentBuffNum == 0; frame++)
+                {
+                    GameHost.Step(1);
+                    if (frame % 3 == 0 && jump.activeInHierarchy)
+                    {
+                        GameHost.Tap(jump);
+                    }
+                }
+                EndlessModeTaskInfo task = tasks.CurrentEndlessModeTask;
+                Assert.Equal(EndlessModeTaskType.DoubleJump, task.TaskType);
+                Assert.False(task.IsTaskFailed);
+                Assert.Equal(task.TaskGoalNum, task.TaskCurrentNum);
+                Assert.Equal(task.TaskRewardBuffNum, tasks.CurrentBuffNum);
+                Assert.Equal("UI_battle_4_4_1", GameHost.Get("EndlessTaskUIManager/Complete").GetComponent<UISprite>().spriteName);
+                int buffs = tasks.CurrentBuffNum;
+                Assert.True(GameHost.RunUntil(delegate { return Label("EndlessTaskUIManager/Buffnum") == "x" + buffs; }, 300), "buff shown");
+
+                // The next task starts a minute later from nothing; the buff stays for the run.
+                Assert.True(GameHost.RunUntil(delegate { return tasks.IsTaskOn; }, 2000), "next task");
+                Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
+                Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(buffs, tasks.CurrentBuffNum);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
     }
 }
