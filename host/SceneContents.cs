@@ -49,6 +49,8 @@ namespace Host
                     P("LevelModeResourceManager", typeof(LevelModeResourceManager)),
                     // Its Update brings in the team once the resources are ready.
                     P("GameHeroManager", typeof(GameHeroManager)),
+                    // The scene's references (the princess, the coins' target), by name; a new one each run.
+                    P("GameRefrenceManager", typeof(GameRefrenceManager)),
                 }
             },
             { "EndlessModeScene", new[]
@@ -58,6 +60,7 @@ namespace Host
                     // Its Start applies the run's bonuses and loads the bundles, hero, pet, road pools and UI.
                     P("EndlessModeResourceManager", typeof(EndlessModeResourceManager)),
                     P("GameHeroManager", typeof(GameHeroManager)),
+                    P("GameRefrenceManager", typeof(GameRefrenceManager)),
                     // Its Start picks the first scene of the road and adds the monster level.
                     P("GameMapManager", typeof(GameMapManager)),
                 }
@@ -554,7 +557,13 @@ namespace Host
                         .Set("endM", At("EndM"))
                         .Set("rankupM", At("RankupM"))
                         .Set("addFriendM", At("AddFriendM"))
-                        .Set("bestS", At("EndM/BestS")),
+                        .Set("bestS", At("EndM/BestS"))
+                        .Set("jumpB", At("JumpB")),
+                    // The jump button: a tap reaches GameUIEventManager.CallJump (the princess jumps, or jumps again
+                    // in the air); GameMenuManager hides it while the team is down.
+                    P("JumpB", typeof(UIButton), typeof(BoxCollider))
+                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
+                    P("GameUIEventManager", typeof(GameUIEventManager)),
                     // The end of a run: the revive offer, the results (a new best marked), the rank change, the offer
                     // to befriend the lender.
                     P("RebornM").Inactive(),

@@ -76,6 +76,88 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShortOfGoldNeitherABonusItemNorAStrangersHeroIsTaken()
+        {
+            using (new GameRun())
+            {
+                // 600 gold: less than the gold bonus (800) and a stranger's hero (2 x 500).
+                ReturningPlayerPastStage10(600);
+                PickTheLendersHero();
+                GameObject lendersHero = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>().CurrentRecommendList[0];
+                Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
+                Assert.Contains("金币不足", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Empty(EndlessModeManager.SharedInstance.CurrentBonusItemList);
+                Tap("EndlessModeStartPage/StartButton");
+                Assert.Contains("金币不足，立即前往兑换？", GameHost.Describe(GameHost.Get("UIRoot")));
+                Assert.Equal(600d, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal, User.Me.CurrentMedal);
+                Assert.Equal(0, User.Me.LendHeroTimeToday);
+
+                // With the hero given back (a second tap), the run starts for an apple alone.
+                Tap(lendersHero);
+                Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
+                Tap("EndlessModeStartPage/StartButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                Assert.Equal(600d, User.Me.CurrentGold);
+                Assert.Equal(GeneralSettings.IniMedal - 1, User.Me.CurrentMedal);
+            }
+        }
+
+        [Fact]
+        public void AFriendsHeroCostsTheDaysLendPricesAndPaysTheLender()
+        {
+            using (new GameRun())
+            {
+                // "tester" asks "lender" to be friends, and "lender" accepts.
+                ReturningPlayer.Register("lender");
+                ReturningPlayer.LogIn("tester", "Hero,Equipment,EndlessMode,Rank", delegate
+                {
+                    StageManager.SharedInstance.SetCurrentStage(11);
+                    User.Me.AddGold(5000);
+                });
+                Tap("UIRoot/MainMenuUI/FriendButton");
+                Tap("FriendUIManager/SearchButton");
+                Tap("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/addFriendButton");
+                ReturningPlayer.LogInAgain("lender");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                double lendersGold = User.Me.CurrentGold;
+
+                // Two runs with the friend's hero: the first and second borrows of the day cost the table's first
+                // and second prices (500, 1000), not doubled for a friend.
+                ReturningPlayer.LogInAgain("tester");
+                GameHost.Step(10);
+                HeroInfo lent = null;
+                foreach (double price in new[] { 500d, 1000d })
+                {
+                    double gold = User.Me.CurrentGold;
+                    Tap("UIRoot/MainMenuUI/EndlessModeButton");
+                    FriendHeroListUI heroes = GameHost.Get("EndlessModeStartPage/FriendHeroList").GetComponent<FriendHeroListUI>();
+                    Assert.Empty(heroes.CurrentRecommendList);
+                    lent = heroes.CurrentFriendList[0].GetComponent<FriendHeroUI>().ThisFriendHero;
+                    Assert.Equal("lender", lent.Owner.UserName);
+                    Tap(heroes.CurrentFriendList[0]);
+                    Tap("EndlessModeStartPage/StartButton");
+                    Assert.Equal(gold - price, User.Me.CurrentGold);
+                    Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+                    Assert.True(GameHeroManager.SharedInstance.curHeroIDList.Contains(-lent.HeroID), "the friend's hero runs");
+                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
+                    GameMenuManager.SharedInstance.BackToMenu(null);
+                    Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
+                }
+                Assert.Equal(2, User.Me.LendHeroTimeToday);
+
+                // The lender takes a borrow's reward (the hero's power in gold) from its inbox.
+                ReturningPlayer.LogInAgain("lender");
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Assert.Equal(2, InBoxManager.SharedInstance.FriendsMessages.FindAll(delegate (KiiObject message) { return message.GetString("Type") == "HeroLend"; }).Count);
+                Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
+                Assert.Equal(lendersGold + Math.Round(lent.CurrentPower, MidpointRounding.AwayFromZero), User.Me.CurrentGold);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void ARunScoresAndEndsWithTheRankUpAndTheOfferToBefriendTheLender()
         {
             using (new GameRun())
@@ -165,6 +247,55 @@ namespace Game.Tests
                 Assert.False(tasks.IsTaskOn);
                 Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
                 Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
+            }
+        }
+
+        [Fact]
+        public void ADoubleJumpTaskIsDoneForItsBuffAndTheNextTaskStartsAfresh()
+        {
+            using (new GameRun())
+            {
+                // With no ground here the party never lands: every few seconds it falls, hurt by a third of its life,
+                // and the pet lifts it back. The princess wears a dragon ring at its top level and heals faster than
+                // that (43 a second), so the run goes on.
+                ReturningPlayerPastStage10(0, delegate
+                {
+                    User.Me.AddNewEquipment(EquipmentManager.SharedInstance.GetEquipmentInfoByID(30));
+                    EquipmentInfo ring = User.Me.AllEquipmentList[User.Me.AllEquipmentList.Count - 1];
+                    ring.Upgrade(1e9);
+                    HeroManager.SharedInstance.GetHeroInfoByID(0).LoadNewEquipment(ring);
+                });
+                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+
+                // Tasks come a minute apart, drawn at random; the player keeps tapping jump (each lift puts the
+                // princess in the air, where a tap jumps again) until a double-jump task is done.
+                EndlessModeTaskManager tasks = EndlessModeTaskManager.SharedInstance;
+                GameObject jump = GameHost.Get("JumpB");
+                for (int frame = 0; frame < 150000 && tasks.CurrentBuffNum == 0; frame++)
+                {
+                    GameHost.Step(1);
+                    if (frame % 3 == 0 && jump.activeInHierarchy)
+                    {
+                        GameHost.Tap(jump);
+                    }
+                }
+                EndlessModeTaskInfo task = tasks.CurrentEndlessModeTask;
+                Assert.Equal(EndlessModeTaskType.DoubleJump, task.TaskType);
+                Assert.False(task.IsTaskFailed);
+                Assert.Equal(task.TaskGoalNum, task.TaskCurrentNum);
+                Assert.Equal(task.TaskRewardBuffNum, tasks.CurrentBuffNum);
+                Assert.Equal("UI_battle_4_4_1", GameHost.Get("EndlessTaskUIManager/Complete").GetComponent<UISprite>().spriteName);
+                int buffs = tasks.CurrentBuffNum;
+                Assert.True(GameHost.RunUntil(delegate { return Label("EndlessTaskUIManager/Buffnum") == "x" + buffs; }, 300), "buff shown");
+
+                // The next task starts a minute later from nothing; the buff stays for the run.
+                Assert.True(GameHost.RunUntil(delegate { return tasks.IsTaskOn; }, 2000), "next task");
+                Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
+                Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
+                Assert.Equal(buffs, tasks.CurrentBuffNum);
+                Assert.Empty(HeadlessEngine.Errors);
             }
         }
     }
