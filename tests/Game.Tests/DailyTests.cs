@@ -160,7 +160,7 @@ namespace Game.Tests
 
         // The server's record of the player's last login moved back a day (as when the player comes back the next
         // day); the game reads it at the next login.
-        private static void LastLoginWasYesterday()
+        internal static void LastLoginWasYesterday()
         {
             bool saved = false;
             KiiObject data = KiiUser.CurrentUser.Bucket("MyUserData").NewKiiObject("UserGameData");

@@ -241,7 +241,7 @@ namespace Game.Tests
                 // The growth fund: bought with diamonds, then the first day's reward only.
                 SuperActivityManager activity = SuperActivityManager.SharedInstance;
                 Tap("MainMenuUI/Activity");
-                Assert.False(GameHost.IsShown("UIRoot/SuperActivityUI/TitleUI/MonthCard"), "month card is not in the operator's list");
+                Assert.True(GameHost.IsShown("UIRoot/SuperActivityUI/TitleUI/MonthCard"));
                 Tap("UIRoot/SuperActivityUI/TitleUI/FundTitle");
                 User.Me.AddDiamond(activity.FundPrice - User.Me.CurrentDiamond);
                 Tap("UIRoot/SuperActivityUI/Fund/PurchaseButton");
@@ -265,6 +265,30 @@ namespace Game.Tests
                 Tap("UIRoot/SuperActivityUI/TitleUI/LifetoDiamondTitle");
                 Tap("UIRoot/SuperActivityUI/LifeToDiamond/GetButton");
                 Assert.Equal(diamonds + 12, User.Me.CurrentDiamond);
+
+                // The month card: unpaid, nothing; paid, its 300 diamonds; then its daily 100, once a day.
+                MonthCardManager card = MonthCardManager.SharedInstance;
+                diamonds = User.Me.CurrentDiamond;
+                Tap("UIRoot/SuperActivityUI/TitleUI/MonthCard");
+                Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardPurchase");
+                Assert.Equal(diamonds, User.Me.CurrentDiamond);
+                Assert.False(card.IsMonthCardPurchase);
+                UnityPlayerActivity.NextPayResult = true;
+                GameServer.Shop.SetPaidOrder(card.GetPurchaseString(), null);
+                Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardPurchase");
+                Assert.Equal(diamonds + 300, User.Me.CurrentDiamond);
+                Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardGet");
+                Assert.Equal(diamonds + 400, User.Me.CurrentDiamond);
+                Assert.Equal("剩余可领29天", Label("UIRoot/SuperActivityUI/MonthCardUI/LeftDays"));
+                Assert.Throws<System.InvalidOperationException>(() => Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardGet"));
+                // The next day (the card kept in the save): today's 100 again.
+                DailyTests.LastLoginWasYesterday();
+                ReturningPlayer.LogInAgain("veteran");
+                Tap("MainMenuUI/Activity");
+                Tap("UIRoot/SuperActivityUI/TitleUI/MonthCard");
+                Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardGet");
+                Assert.Equal(diamonds + 500, User.Me.CurrentDiamond);
+                Assert.Equal("剩余可领28天", Label("UIRoot/SuperActivityUI/MonthCardUI/LeftDays"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
