@@ -96,6 +96,18 @@ namespace Host
                 // Where in its attack clip the blow lands, and how near it comes to fight.
                 root.Set("isBoss", boss).Set("aniHitPoint", 0.5f).Set("fightDistance", 1.5f);
             }
+            if (script == typeof(NormalShootMonster) || script == typeof(FlyShootMonster) || script == typeof(GroupShootMonster))
+            {
+                // The shooter's bullet (copied and switched on at each shot): the group shooter throws at its target.
+                root.Set("bullet", At("Shot"));
+                return new[]
+                {
+                    root, P("Trigger").OnLayer(MonsterLayer),
+                    P("Shot", script == typeof(GroupShootMonster) ? typeof(ThrowBullet) : typeof(Bullet), typeof(SphereCollider)).Inactive()
+                        .Set("bullet", At("Shot/Body")).Set("explodefx", At("Shot/Explode")),
+                    P("Shot/Body"), P("Shot/Explode"),
+                };
+            }
             return new[] { root, P("Trigger").OnLayer(MonsterLayer) };
         }
 

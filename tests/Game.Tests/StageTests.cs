@@ -303,6 +303,73 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FlyingAndShootingMonstersHurtThePartyAndDieOfItsBlows()
+        {
+            using (new GameRun())
+            {
+                // The castle's first stage: a flying mage.
+                Veteran("shot", 60);
+                Collider blastCollider = SkillBlast();
+                GameObject follower = Run(21);
+                // Come near, the mage shoots: its bullet hurts the hero it meets; a blast kills it.
+                FlyShootMonster mage = GameHost.Get("Monster_9(Clone)").GetComponent<FlyShootMonster>();
+                mage.transform.position = Princess.SharedInstance.transform.position + new Vector3(10, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 200), "the mage shoots");
+                float hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the bullet hurts");
+                mage.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(mage.isDie);
+                GameMenuManager.SharedInstance.BackToMenu(null);
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
+
+                // The sea side's first stage: a bat and a stone-throwing goblin.
+                follower = Run(61);
+                GameObject princess = Princess.SharedInstance.gameObject;
+                // The bat dives into the princess: she loses blood; a blast kills it.
+                FlyMonster bat = GameHost.Get("Monster_3(Clone)").GetComponent<FlyMonster>();
+                hp = HP(princess);
+                bat.gameObject.SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the bat's dive hurts");
+                bat.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(bat.isDie);
+
+                // The goblin throws once the whole party is in its reach (the follower takes its place in the party
+                // half a second after the princess joins); its stone hurts the hero it meets (the follower: with no
+                // ground the princess is ever falling, or shielded after her rescue, and takes no hits).
+                GameHost.Step(20);
+                GroupShootMonster goblin = GameHost.Get("Monster_10(Clone)").GetComponent<GroupShootMonster>();
+                goblin.transform.position = princess.transform.position + new Vector3(6, 0, 0);
+                goblin.gameObject.SendMessage("OnTriggerStay", PrincessBody());
+                goblin.gameObject.SendMessage("OnTriggerStay", follower.GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 200), "the goblin throws");
+                Assert.NotNull(goblin.attackTarget);
+                hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the stone hurts");
+                goblin.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(goblin.isDie);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A stage started from the main menu, two frames into its run; its follower hero.
+        private static GameObject Run(int stageId)
+        {
+            StartStage(stageId);
+            Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "LevelModeScene" && GameStateManager.gameStarted; }, 3000), "run started");
+            GameHost.Step(2);
+            return GameHost.Get("Hero_1(Clone)");
+        }
+
+        // A hero's blood (BasicHero keeps it to itself).
+        private static float HP(GameObject hero)
+        {
+            FieldInfo hp = typeof(BasicHero).GetField("curHP", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (float)hp.GetValue(hero.GetComponent<BasicHero>());
+        }
+
         // From the main menu: the map, the stage's theme, the stage, its start button.
         private static void StartStage(int stageId)
         {
