@@ -108,7 +108,32 @@ namespace Host
                     P("Shot/Body"), P("Shot/Explode"),
                 };
             }
-            return new[] { root, P("Trigger").OnLayer(MonsterLayer) };
+            List<Piece> pieces = new List<Piece> { root, P("Trigger").OnLayer(MonsterLayer) };
+            // A boss's skill effects are hidden until its skill shows them (only the pool's respawn hides them again).
+            string[] effects = BossSkillEffects(script);
+            foreach (string effect in effects)
+            {
+                root.Set(effect, At(effect + "Fx"));
+                pieces.Add(P(effect + "Fx").Inactive());
+            }
+            return pieces.ToArray();
+        }
+
+        private static string[] BossSkillEffects(Type boss)
+        {
+            if (boss == typeof(Boss_Hydra))
+            {
+                return new[] { "acid", "acidground" };
+            }
+            if (boss == typeof(Boss_Naga))
+            {
+                return new[] { "wave" };
+            }
+            if (boss == typeof(Boss_Tiny))
+            {
+                return new[] { "shock", "lfx", "rfx" };
+            }
+            return new string[0];
         }
 
         private static Piece[] DungeonMonster(int id, Type script)

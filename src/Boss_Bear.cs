@@ -201,7 +201,7 @@ public class Boss_Bear : BaseMonster
         {
             if (attackTargetList.ContainsKey(i) && attackTargetList[i] && attackTargetList[i].tag.Equals("Alive"))
             {
-                attackTargetList[i].SendMessage("HurtNoEffect", skilldamage);
+                attackTargetList[i].SendMessage("HurtNoEffect", (float)skilldamage);
             }
         }
 

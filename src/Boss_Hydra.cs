@@ -188,7 +188,7 @@ public class Boss_Hydra : BaseMonster
         for (int i = 0; i < attackTargetList.Count; i++)
         {
             if (attackTargetList[i] && attackTargetList[i].tag.Equals("Alive"))
-                attackTargetList[i].SendMessage("HurtNoEffect", skilldamage);
+                attackTargetList[i].SendMessage("HurtNoEffect", (float)skilldamage);
         }
         // Only the skill sets the melee count back to 0; Start and Reset set it to
         // initialMeleeCount.

@@ -174,7 +174,7 @@ public class Boss_Tiny : BaseMonster
         for (int i = 0; i < attackTargetList.Count; i++)
         {
             if (attackTargetList[i] && attackTargetList[i].tag.Equals("Alive"))
-                attackTargetList[i].SendMessage("HurtNoEffect", skilldamage);
+                attackTargetList[i].SendMessage("HurtNoEffect", (float)skilldamage);
         }
         MeleeAttackCount = 0;
     }

@@ -354,6 +354,66 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void BossesPastMonsterLevel60ChangeAtTheirHealthMarkAndTheirSkillFollowsTheirBlows()
+        {
+            using (new GameRun())
+            {
+                // The sea side's tenth stage (monster level 70) has the hydra; the naga and the giant are set beside it.
+                Veteran("bosses", 69);
+                GameObject follower = Run(70);
+                Vector3 ahead = Princess.SharedInstance.transform.position + new Vector3(10, 0, 0);
+                Boss_Hydra hydra = GameHost.Get("Monster_6(Clone)").GetComponent<Boss_Hydra>();
+                Boss_Naga naga = ((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("Monster_7"), ahead, Quaternion.identity)).GetComponent<Boss_Naga>();
+                Boss_Tiny tiny = ((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("Monster_8"), ahead, Quaternion.identity)).GetComponent<Boss_Tiny>();
+                hydra.transform.position = ahead;
+                GameHost.Step(2);
+
+                // Above its mark the hydra is overpowered: its blows grow by its skill value.
+                MonsterInfo hydraInfo = MonsterManager.SharedInstance.GetMonsterInfoByID(6);
+                float damage = (float)(hydraInfo.DamageBase + 70 * hydraInfo.DamageDelta);
+                Assert.True(hydra.BossBuffFX.activeSelf);
+                Assert.Equal(damage * hydraInfo.MonsterSkillValue, hydra.damage, 2);
+                Collider blastCollider = SkillBlast();
+                BlastBelowMark(hydra, blastCollider);
+                Assert.False(hydra.BossBuffFX.activeSelf);
+                Assert.Equal(damage, hydra.damage, 2);
+
+                // Below its mark the naga heals its skill value of its health each second.
+                BlastBelowMark(naga, blastCollider);
+                float hp = naga.curHP;
+                GameHost.Step(35);
+                Assert.Equal(hp + naga.maxHP * naga.MonsterSkillValue, naga.curHP, 1);
+
+                // Below its mark the giant rages: its blows come quicker.
+                double atkCD = tiny.atkCD;
+                BlastBelowMark(tiny, blastCollider);
+                GameHost.Step(1);
+                Assert.Equal(atkCD * (1 - tiny.MonsterSkillValue), tiny.atkCD, 3);
+
+                // The whole party in its reach, the hydra fights (kept beside the princess, who with no ground to stop
+                // on falls and is carried on); after its third blow it spits acid on the party and counts its blows anew.
+                Transform princess = Princess.SharedInstance.transform;
+                hydra.transform.position = princess.position;
+                hydra.gameObject.SendMessage("OnTriggerStay", PrincessBody());
+                hydra.gameObject.SendMessage("OnTriggerStay", follower.GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { hydra.transform.position = princess.position; return hydra.acid.activeSelf; }, 600), "the hydra's acid");
+                // (The acid's hurt reaches each hero; one carried after the falling princess takes none.)
+                Assert.Equal(0, hydra.MeleeAttackCount);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // Skill blasts on a boss until its health is at its skill's mark.
+        private static void BlastBelowMark(BaseMonster boss, Collider blast)
+        {
+            while (boss.curHP > boss.maxHP * boss.HPtoTriggerSkill)
+            {
+                boss.gameObject.SendMessage("OnTriggerEnter", blast);
+            }
+            GameHost.Step(1);
+        }
+
         // A stage started from the main menu, two frames into its run; its follower hero.
         private static GameObject Run(int stageId)
         {
