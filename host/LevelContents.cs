@@ -64,14 +64,16 @@ namespace Host
             Prefabs["HeroEggCreater"] = new[] { P("", typeof(HeroEggCreater)) };
             Prefabs["HeroEgg"] = new[] { P("", typeof(HeroEgg)) };
             // The obstacles of each scene (the scene's pool is the one they go back to in endless mode).
-            Prefabs["Forest_FallTree"] = new[] { P("", typeof(FallTree)).Set("belongedScene", BelongedScene.Forest) };
-            Prefabs["Forest_WoodStick"] = new[] { P("", typeof(WoodStick)).Set("belongedScene", BelongedScene.Forest) };
-            Prefabs["Castle_DowningWall"] = new[] { P("", typeof(DowningWall)).Set("belongedScene", BelongedScene.Castle) };
+            // The falling and rolling ones hurt the party through a child collider (Obstruct_Collider); the wall, the
+            // saw and the iron ball through their own. The damage levels (1 to 3) are the host's choice.
+            Prefabs["Forest_FallTree"] = Obstacle(typeof(FallTree), BelongedScene.Forest, "hurtColider");
+            Prefabs["Forest_WoodStick"] = Obstacle(typeof(WoodStick), BelongedScene.Forest, null);
+            Prefabs["Castle_DowningWall"] = new[] { P("", typeof(DowningWall)).Set("belongedScene", BelongedScene.Castle).Set("damagelevel", 2) };
             Prefabs["Castle_Saw"] = new[] { P("", typeof(Saw)).Set("belongedScene", BelongedScene.Castle) };
-            Prefabs["Desert_FallStone"] = new[] { P("", typeof(FallStone)).Set("belongedScene", BelongedScene.Desert) };
-            Prefabs["Desert_RockTower"] = new[] { P("", typeof(RockTower)).Set("belongedScene", BelongedScene.Desert) };
+            Prefabs["Desert_FallStone"] = Obstacle(typeof(FallStone), BelongedScene.Desert, "hurtColider");
+            Prefabs["Desert_RockTower"] = Obstacle(typeof(RockTower), BelongedScene.Desert, "hurtColider");
             Prefabs["SeaSide_Ironball"] = new[] { P("", typeof(Ironball)).Set("belongedScene", BelongedScene.SeaSide) };
-            Prefabs["SeaSide_ShakeAxe"] = new[] { P("", typeof(ShakeAxe)).Set("belongedScene", BelongedScene.SeaSide) };
+            Prefabs["SeaSide_ShakeAxe"] = Obstacle(typeof(ShakeAxe), BelongedScene.SeaSide, null);
             for (int pet = 1; pet <= 3; pet++)
             {
                 // The menu's show script and the run's follower; each scene switches off the one it does not use.
@@ -80,6 +82,17 @@ namespace Host
                     P("", typeof(PetShow), typeof(FlyPet)).Set("PetID", pet),
                 };
             }
+        }
+
+        // An obstacle whose child collider hurts the party (linked by the script's field where it has one).
+        private static Piece[] Obstacle(Type script, BelongedScene scene, string hurtField)
+        {
+            Piece root = P("", script).Set("belongedScene", scene);
+            if (hurtField != null)
+            {
+                root.Set(hurtField, At("HurtCollider"));
+            }
+            return new[] { root, P("HurtCollider", typeof(Obstruct_Collider), typeof(BoxCollider)).Set("damagelevel", 2) };
         }
 
         // A monster of MonsterInfo's id: its script (from the common bundle), the tint material its Reset sets, and

@@ -1,5 +1,6 @@
 // The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -412,6 +413,47 @@ namespace Game.Tests
                 boss.gameObject.SendMessage("OnTriggerEnter", blast);
             }
             GameHost.Step(1);
+        }
+
+        [Fact]
+        public void ObstaclesHurtTheHeroesTheyMeetAndBreakUnderABlast()
+        {
+            using (new GameRun())
+            {
+                // The forest's first stage has a falling tree and a rolling stick; the other scenes' six are set ahead.
+                Veteran("obstacles", 0);
+                GameObject follower = Run(1);
+                GameObject princess = Princess.SharedInstance.gameObject;
+                List<GameObject> obstacles = new List<GameObject> { GameHost.Get("Forest_FallTree(Clone)"), GameHost.Get("Forest_WoodStick(Clone)") };
+                foreach (string name in new[] { "Castle_DowningWall", "Castle_Saw", "Desert_FallStone", "Desert_RockTower", "SeaSide_Ironball", "SeaSide_ShakeAxe" })
+                {
+                    obstacles.Add((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset(name), princess.transform.position + new Vector3(10, 0, 0), Quaternion.identity));
+                }
+                GameHost.Step(1);
+
+                // The wall and the saw meet the princess, the iron ball and the tree's falling trunk the follower.
+                float hp = HP(princess);
+                obstacles[2].SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the wall hurts");
+                hp = HP(princess);
+                obstacles[3].SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the saw hurts");
+                hp = HP(follower);
+                obstacles[6].SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the iron ball hurts");
+                hp = HP(follower);
+                obstacles[0].transform.Find("HurtCollider").gameObject.SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the trunk hurts");
+
+                // A blast breaks each; once broken, it is gone.
+                Collider blastCollider = SkillBlast();
+                foreach (GameObject obstacle in obstacles)
+                {
+                    obstacle.SendMessage("OnTriggerEnter", blastCollider);
+                }
+                Assert.True(GameHost.RunUntil(delegate { return obstacles.TrueForAll(delegate (GameObject o) { return o == null; }); }, 90), "all broken");
+                Assert.Empty(HeadlessEngine.Errors);
+            }
         }
 
         // A stage started from the main menu, two frames into its run; its follower hero.
