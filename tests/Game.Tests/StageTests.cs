@@ -456,6 +456,32 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AHeroEggLaidNearThePrincessHatchesTheNextHeroOfTheLineUpWhenPickedUp()
+        {
+            using (new GameRun())
+            {
+                Veteran("hatcher", 0);
+                // The player has a third hero in the line-up.
+                HeroManager.SharedInstance.AllHeroInfo[2].UnlockHero();
+                Run(1);
+                Assert.Equal(2, GameHeroManager.SharedInstance.curHeroCount);
+                // The princess comes near the layout's egg layer: it lays an egg of the next hero.
+                Transform princess = Princess.SharedInstance.transform;
+                GameHost.Get("HeroEggCreater(Clone)").transform.position = princess.position + new Vector3(5, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("HeroEgg(Clone)") != null; }, 30), "an egg");
+                Assert.Equal(2, GameHost.Get("HeroEgg(Clone)").GetComponent<HeroEgg>().heroID);
+
+                // Her pick-up collider meets it: the hero hatches and joins the party; the egg is gone.
+                GameHost.Get("HeroEgg(Clone)").SendMessage("OnTriggerEnter", GameHost.Get(GameHost.PathOf(princess.gameObject) + "/CoinCollector").GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("HeroEgg(Clone)") == null; }, 30), "hatched");
+                Assert.Equal(3, GameHeroManager.SharedInstance.curHeroCount);
+                Assert.Contains(2, GameHeroManager.SharedInstance.curHeroIDList);
+                Assert.True(GameHost.Get("Hero_2(Clone)").GetComponent<FollowHero>().enabled);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // A stage started from the main menu, two frames into its run; its follower hero.
         private static GameObject Run(int stageId)
         {
