@@ -482,6 +482,30 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AGoldChestSwellsAtEachKnockAndOpensAtTheThird()
+        {
+            using (new GameRun())
+            {
+                // The forest's first stage has a gold chest among its coins; the princess's pick-up collider knocks it.
+                Veteran("chest", 0);
+                Run(1);
+                GameObject chest = GameHost.Get("CoinStorage(Clone)");
+                Collider pickUp = GameHost.Get(GameHost.PathOf(Princess.SharedInstance.gameObject) + "/CoinCollector").GetComponent<Collider>();
+                float size = chest.transform.localScale.x;
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                GameHost.Step(1);
+                Assert.NotNull(GameHost.Find("CoinStorage(Clone)"));
+                Assert.Equal(size + 0.3f, chest.transform.localScale.x, 3);
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                GameHost.Step(2);
+                Assert.Null(GameHost.Find("CoinStorage(Clone)"));
+                Assert.Equal(((int)(500 * GameStateManager.scoreRate)).ToString(), Label("GameMenuManager/scoreL"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
         // A stage started from the main menu, two frames into its run; its follower hero.
         private static GameObject Run(int stageId)
         {
