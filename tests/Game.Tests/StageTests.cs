@@ -309,10 +309,10 @@ namespace Game.Tests
         {
             using (new GameRun())
             {
-                // The castle's first stage: a flying mage.
+                // The castle's third stage: a flying mage and an archer.
                 Veteran("shot", 60);
                 Collider blastCollider = SkillBlast();
-                GameObject follower = Run(21);
+                GameObject follower = Run(23);
                 // Come near, the mage shoots: its bullet hurts the hero it meets; a blast kills it.
                 FlyShootMonster mage = GameHost.Get("Monster_9(Clone)").GetComponent<FlyShootMonster>();
                 mage.transform.position = Princess.SharedInstance.transform.position + new Vector3(10, 0, 0);
@@ -322,6 +322,16 @@ namespace Game.Tests
                 Assert.True(HP(follower) < hp, "the bullet hurts");
                 mage.gameObject.SendMessage("OnTriggerEnter", blastCollider);
                 Assert.True(mage.isDie);
+                // So does the archer's, shot from farther off.
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") == null; }, 60), "the bullet burst");
+                NormalShootMonster archer = GameHost.Get("Monster_4(Clone)").GetComponent<NormalShootMonster>();
+                archer.transform.position = Princess.SharedInstance.transform.position + new Vector3(16, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 60), "the archer shoots");
+                hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the arrow hurts");
+                archer.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(archer.isDie);
                 GameMenuManager.SharedInstance.BackToMenu(null);
                 Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
 
