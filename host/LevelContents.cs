@@ -64,14 +64,16 @@ namespace Host
             Prefabs["HeroEggCreater"] = new[] { P("", typeof(HeroEggCreater)) };
             Prefabs["HeroEgg"] = new[] { P("", typeof(HeroEgg)) };
             // The obstacles of each scene (the scene's pool is the one they go back to in endless mode).
-            Prefabs["Forest_FallTree"] = new[] { P("", typeof(FallTree)).Set("belongedScene", BelongedScene.Forest) };
-            Prefabs["Forest_WoodStick"] = new[] { P("", typeof(WoodStick)).Set("belongedScene", BelongedScene.Forest) };
-            Prefabs["Castle_DowningWall"] = new[] { P("", typeof(DowningWall)).Set("belongedScene", BelongedScene.Castle) };
+            // The falling and rolling ones hurt the party through a child collider (Obstruct_Collider); the wall, the
+            // saw and the iron ball through their own. The damage levels (1 to 3) are the host's choice.
+            Prefabs["Forest_FallTree"] = Obstacle(typeof(FallTree), BelongedScene.Forest, "hurtColider");
+            Prefabs["Forest_WoodStick"] = Obstacle(typeof(WoodStick), BelongedScene.Forest, null);
+            Prefabs["Castle_DowningWall"] = new[] { P("", typeof(DowningWall)).Set("belongedScene", BelongedScene.Castle).Set("damagelevel", 2) };
             Prefabs["Castle_Saw"] = new[] { P("", typeof(Saw)).Set("belongedScene", BelongedScene.Castle) };
-            Prefabs["Desert_FallStone"] = new[] { P("", typeof(FallStone)).Set("belongedScene", BelongedScene.Desert) };
-            Prefabs["Desert_RockTower"] = new[] { P("", typeof(RockTower)).Set("belongedScene", BelongedScene.Desert) };
+            Prefabs["Desert_FallStone"] = Obstacle(typeof(FallStone), BelongedScene.Desert, "hurtColider");
+            Prefabs["Desert_RockTower"] = Obstacle(typeof(RockTower), BelongedScene.Desert, "hurtColider");
             Prefabs["SeaSide_Ironball"] = new[] { P("", typeof(Ironball)).Set("belongedScene", BelongedScene.SeaSide) };
-            Prefabs["SeaSide_ShakeAxe"] = new[] { P("", typeof(ShakeAxe)).Set("belongedScene", BelongedScene.SeaSide) };
+            Prefabs["SeaSide_ShakeAxe"] = Obstacle(typeof(ShakeAxe), BelongedScene.SeaSide, null);
             for (int pet = 1; pet <= 3; pet++)
             {
                 // The menu's show script and the run's follower; each scene switches off the one it does not use.
@@ -80,6 +82,17 @@ namespace Host
                     P("", typeof(PetShow), typeof(FlyPet)).Set("PetID", pet),
                 };
             }
+        }
+
+        // An obstacle whose child collider hurts the party (linked by the script's field where it has one).
+        private static Piece[] Obstacle(Type script, BelongedScene scene, string hurtField)
+        {
+            Piece root = P("", script).Set("belongedScene", scene);
+            if (hurtField != null)
+            {
+                root.Set(hurtField, At("HurtCollider"));
+            }
+            return new[] { root, P("HurtCollider", typeof(Obstruct_Collider), typeof(BoxCollider)).Set("damagelevel", 2) };
         }
 
         // A monster of MonsterInfo's id: its script (from the common bundle), the tint material its Reset sets, and
@@ -96,7 +109,44 @@ namespace Host
                 // Where in its attack clip the blow lands, and how near it comes to fight.
                 root.Set("isBoss", boss).Set("aniHitPoint", 0.5f).Set("fightDistance", 1.5f);
             }
-            return new[] { root, P("Trigger").OnLayer(MonsterLayer) };
+            if (script == typeof(NormalShootMonster) || script == typeof(FlyShootMonster) || script == typeof(GroupShootMonster))
+            {
+                // The shooter's bullet (copied and switched on at each shot): the group shooter throws at its target.
+                root.Set("bullet", At("Shot"));
+                return new[]
+                {
+                    root, P("Trigger").OnLayer(MonsterLayer),
+                    P("Shot", script == typeof(GroupShootMonster) ? typeof(ThrowBullet) : typeof(Bullet), typeof(SphereCollider)).Inactive()
+                        .Set("bullet", At("Shot/Body")).Set("explodefx", At("Shot/Explode")),
+                    P("Shot/Body"), P("Shot/Explode"),
+                };
+            }
+            List<Piece> pieces = new List<Piece> { root, P("Trigger").OnLayer(MonsterLayer) };
+            // A boss's skill effects are hidden until its skill shows them (only the pool's respawn hides them again).
+            string[] effects = BossSkillEffects(script);
+            foreach (string effect in effects)
+            {
+                root.Set(effect, At(effect + "Fx"));
+                pieces.Add(P(effect + "Fx").Inactive());
+            }
+            return pieces.ToArray();
+        }
+
+        private static string[] BossSkillEffects(Type boss)
+        {
+            if (boss == typeof(Boss_Hydra))
+            {
+                return new[] { "acid", "acidground" };
+            }
+            if (boss == typeof(Boss_Naga))
+            {
+                return new[] { "wave" };
+            }
+            if (boss == typeof(Boss_Tiny))
+            {
+                return new[] { "shock", "lfx", "rfx" };
+            }
+            return new string[0];
         }
 
         private static Piece[] DungeonMonster(int id, Type script)

@@ -1,5 +1,6 @@
 // The world map, a stage's play and sweeping: from the main menu's map button to the pre-stage page and on.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -301,6 +302,234 @@ namespace Game.Tests
                 Assert.Equal(kills + 1, User.Me.TotalMonsterKill);
                 Assert.Empty(HeadlessEngine.Errors);
             }
+        }
+
+        [Fact]
+        public void FlyingAndShootingMonstersHurtThePartyAndDieOfItsBlows()
+        {
+            using (new GameRun())
+            {
+                // The castle's third stage: a flying mage and an archer.
+                Veteran("shot", 60);
+                Collider blastCollider = SkillBlast();
+                GameObject follower = Run(23);
+                // Come near, the mage shoots: its bullet hurts the hero it meets; a blast kills it.
+                FlyShootMonster mage = GameHost.Get("Monster_9(Clone)").GetComponent<FlyShootMonster>();
+                mage.transform.position = Princess.SharedInstance.transform.position + new Vector3(10, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 200), "the mage shoots");
+                float hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the bullet hurts");
+                mage.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(mage.isDie);
+                // So does the archer's, shot from farther off.
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") == null; }, 60), "the bullet burst");
+                NormalShootMonster archer = GameHost.Get("Monster_4(Clone)").GetComponent<NormalShootMonster>();
+                archer.transform.position = Princess.SharedInstance.transform.position + new Vector3(16, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 60), "the archer shoots");
+                hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the arrow hurts");
+                archer.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(archer.isDie);
+                GameMenuManager.SharedInstance.BackToMenu(null);
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
+
+                // The sea side's first stage: a bat and a stone-throwing goblin.
+                follower = Run(61);
+                GameObject princess = Princess.SharedInstance.gameObject;
+                // The bat dives into the princess: she loses blood; a blast kills it.
+                FlyMonster bat = GameHost.Get("Monster_3(Clone)").GetComponent<FlyMonster>();
+                hp = HP(princess);
+                bat.gameObject.SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the bat's dive hurts");
+                bat.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(bat.isDie);
+
+                // The goblin throws once the whole party is in its reach (the follower takes its place in the party
+                // half a second after the princess joins); its stone hurts the hero it meets (the follower: with no
+                // ground the princess is ever falling, or shielded after her rescue, and takes no hits).
+                GameHost.Step(20);
+                GroupShootMonster goblin = GameHost.Get("Monster_10(Clone)").GetComponent<GroupShootMonster>();
+                goblin.transform.position = princess.transform.position + new Vector3(6, 0, 0);
+                goblin.gameObject.SendMessage("OnTriggerStay", PrincessBody());
+                goblin.gameObject.SendMessage("OnTriggerStay", follower.GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("Shot(Clone)") != null; }, 200), "the goblin throws");
+                Assert.NotNull(goblin.attackTarget);
+                hp = HP(follower);
+                GameHost.Get("Shot(Clone)").SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the stone hurts");
+                goblin.gameObject.SendMessage("OnTriggerEnter", blastCollider);
+                Assert.True(goblin.isDie);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void BossesPastMonsterLevel60ChangeAtTheirHealthMarkAndTheirSkillFollowsTheirBlows()
+        {
+            using (new GameRun())
+            {
+                // The sea side's tenth stage (monster level 70) has the hydra; the naga and the giant are set beside it.
+                Veteran("bosses", 69);
+                GameObject follower = Run(70);
+                Vector3 ahead = Princess.SharedInstance.transform.position + new Vector3(10, 0, 0);
+                Boss_Hydra hydra = GameHost.Get("Monster_6(Clone)").GetComponent<Boss_Hydra>();
+                Boss_Naga naga = ((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("Monster_7"), ahead, Quaternion.identity)).GetComponent<Boss_Naga>();
+                Boss_Tiny tiny = ((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset("Monster_8"), ahead, Quaternion.identity)).GetComponent<Boss_Tiny>();
+                hydra.transform.position = ahead;
+                GameHost.Step(2);
+
+                // Above its mark the hydra is overpowered: its blows grow by its skill value.
+                MonsterInfo hydraInfo = MonsterManager.SharedInstance.GetMonsterInfoByID(6);
+                float damage = (float)(hydraInfo.DamageBase + 70 * hydraInfo.DamageDelta);
+                Assert.True(hydra.BossBuffFX.activeSelf);
+                Assert.Equal(damage * hydraInfo.MonsterSkillValue, hydra.damage, 2);
+                Collider blastCollider = SkillBlast();
+                BlastBelowMark(hydra, blastCollider);
+                Assert.False(hydra.BossBuffFX.activeSelf);
+                Assert.Equal(damage, hydra.damage, 2);
+
+                // Below its mark the naga heals its skill value of its health each second.
+                BlastBelowMark(naga, blastCollider);
+                float hp = naga.curHP;
+                GameHost.Step(35);
+                Assert.Equal(hp + naga.maxHP * naga.MonsterSkillValue, naga.curHP, 1);
+
+                // Below its mark the giant rages: its blows come quicker.
+                double atkCD = tiny.atkCD;
+                BlastBelowMark(tiny, blastCollider);
+                GameHost.Step(1);
+                Assert.Equal(atkCD * (1 - tiny.MonsterSkillValue), tiny.atkCD, 3);
+
+                // The whole party in its reach, the hydra fights (kept beside the princess, who with no ground to stop
+                // on falls and is carried on); after its third blow it spits acid on the party and counts its blows anew.
+                Transform princess = Princess.SharedInstance.transform;
+                hydra.transform.position = princess.position;
+                hydra.gameObject.SendMessage("OnTriggerStay", PrincessBody());
+                hydra.gameObject.SendMessage("OnTriggerStay", follower.GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { hydra.transform.position = princess.position; return hydra.acid.activeSelf; }, 600), "the hydra's acid");
+                // (The acid's hurt reaches each hero; one carried after the falling princess takes none.)
+                Assert.Equal(0, hydra.MeleeAttackCount);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // Skill blasts on a boss until its health is at its skill's mark.
+        private static void BlastBelowMark(BaseMonster boss, Collider blast)
+        {
+            while (boss.curHP > boss.maxHP * boss.HPtoTriggerSkill)
+            {
+                boss.gameObject.SendMessage("OnTriggerEnter", blast);
+            }
+            GameHost.Step(1);
+        }
+
+        [Fact]
+        public void ObstaclesHurtTheHeroesTheyMeetAndBreakUnderABlast()
+        {
+            using (new GameRun())
+            {
+                // The forest's first stage has a falling tree and a rolling stick; the other scenes' six are set ahead.
+                Veteran("obstacles", 0);
+                GameObject follower = Run(1);
+                GameObject princess = Princess.SharedInstance.gameObject;
+                List<GameObject> obstacles = new List<GameObject> { GameHost.Get("Forest_FallTree(Clone)"), GameHost.Get("Forest_WoodStick(Clone)") };
+                foreach (string name in new[] { "Castle_DowningWall", "Castle_Saw", "Desert_FallStone", "Desert_RockTower", "SeaSide_Ironball", "SeaSide_ShakeAxe" })
+                {
+                    obstacles.Add((GameObject)UnityEngine.Object.Instantiate(HeadlessEngine.CreatePlaceholderAsset(name), princess.transform.position + new Vector3(10, 0, 0), Quaternion.identity));
+                }
+                GameHost.Step(1);
+
+                // The wall and the saw meet the princess, the iron ball and the tree's falling trunk the follower.
+                float hp = HP(princess);
+                obstacles[2].SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the wall hurts");
+                hp = HP(princess);
+                obstacles[3].SendMessage("OnTriggerEnter", PrincessBody());
+                Assert.True(HP(princess) < hp, "the saw hurts");
+                hp = HP(follower);
+                obstacles[6].SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the iron ball hurts");
+                hp = HP(follower);
+                obstacles[0].transform.Find("HurtCollider").gameObject.SendMessage("OnTriggerEnter", follower.GetComponent<Collider>());
+                Assert.True(HP(follower) < hp, "the trunk hurts");
+
+                // A blast breaks each; once broken, it is gone.
+                Collider blastCollider = SkillBlast();
+                foreach (GameObject obstacle in obstacles)
+                {
+                    obstacle.SendMessage("OnTriggerEnter", blastCollider);
+                }
+                Assert.True(GameHost.RunUntil(delegate { return obstacles.TrueForAll(delegate (GameObject o) { return o == null; }); }, 90), "all broken");
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void AHeroEggLaidNearThePrincessHatchesTheNextHeroOfTheLineUpWhenPickedUp()
+        {
+            using (new GameRun())
+            {
+                Veteran("hatcher", 0);
+                // The player has a third hero in the line-up.
+                HeroManager.SharedInstance.AllHeroInfo[2].UnlockHero();
+                Run(1);
+                Assert.Equal(2, GameHeroManager.SharedInstance.curHeroCount);
+                // The princess comes near the layout's egg layer: it lays an egg of the next hero.
+                Transform princess = Princess.SharedInstance.transform;
+                GameHost.Get("HeroEggCreater(Clone)").transform.position = princess.position + new Vector3(5, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("HeroEgg(Clone)") != null; }, 30), "an egg");
+                Assert.Equal(2, GameHost.Get("HeroEgg(Clone)").GetComponent<HeroEgg>().heroID);
+
+                // Her pick-up collider meets it: the hero hatches and joins the party; the egg is gone.
+                GameHost.Get("HeroEgg(Clone)").SendMessage("OnTriggerEnter", GameHost.Get(GameHost.PathOf(princess.gameObject) + "/CoinCollector").GetComponent<Collider>());
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("HeroEgg(Clone)") == null; }, 30), "hatched");
+                Assert.Equal(3, GameHeroManager.SharedInstance.curHeroCount);
+                Assert.Contains(2, GameHeroManager.SharedInstance.curHeroIDList);
+                Assert.True(GameHost.Get("Hero_2(Clone)").GetComponent<FollowHero>().enabled);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void AGoldChestSwellsAtEachKnockAndOpensAtTheThird()
+        {
+            using (new GameRun())
+            {
+                // The forest's first stage has a gold chest among its coins; the princess's pick-up collider knocks it.
+                Veteran("chest", 0);
+                Run(1);
+                GameObject chest = GameHost.Get("CoinStorage(Clone)");
+                Collider pickUp = GameHost.Get(GameHost.PathOf(Princess.SharedInstance.gameObject) + "/CoinCollector").GetComponent<Collider>();
+                float size = chest.transform.localScale.x;
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                GameHost.Step(1);
+                Assert.NotNull(GameHost.Find("CoinStorage(Clone)"));
+                Assert.Equal(size + 0.3f, chest.transform.localScale.x, 3);
+                chest.SendMessage("OnTriggerEnter", pickUp);
+                GameHost.Step(2);
+                Assert.Null(GameHost.Find("CoinStorage(Clone)"));
+                Assert.Equal(((int)(500 * GameStateManager.scoreRate)).ToString(), Label("GameMenuManager/scoreL"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        // A stage started from the main menu, two frames into its run; its follower hero.
+        private static GameObject Run(int stageId)
+        {
+            StartStage(stageId);
+            Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "LevelModeScene" && GameStateManager.gameStarted; }, 3000), "run started");
+            GameHost.Step(2);
+            return GameHost.Get("Hero_1(Clone)");
+        }
+
+        // A hero's blood (BasicHero keeps it to itself).
+        private static float HP(GameObject hero)
+        {
+            FieldInfo hp = typeof(BasicHero).GetField("curHP", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (float)hp.GetValue(hero.GetComponent<BasicHero>());
         }
 
         // From the main menu: the map, the stage's theme, the stage, its start button.
