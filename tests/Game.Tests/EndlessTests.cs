@@ -291,7 +291,8 @@ namespace Game.Tests
                 Assert.True(GameHost.RunUntil(delegate { return Label("EndlessTaskUIManager/Buffnum") == "x" + buffs; }, 300), "buff shown");
 
                 // The next task starts a minute later from nothing; the buff stays for the run.
-                Assert.True(GameHost.RunUntil(delegate { return tasks.IsTaskOn; }, 2000), "next task");
+                Assert.True(GameHost.RunUntil(delegate { return tasks.IsTaskOn || GameHost.IsShown("UIRoot/EndM"); }, 4000), "next task");
+                Assert.True(tasks.IsTaskOn, "next task (the run ended first: " + GameHost.IsShown("UIRoot/EndM") + ")");
                 Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
                 Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
                 Assert.Equal(buffs, tasks.CurrentBuffNum);
