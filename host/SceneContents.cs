@@ -536,6 +536,9 @@ namespace Host
                     // The victory, defeat, revive and pause windows open when the run gets there.
                     P("EndM").Inactive(),
                     P("EndM/EndButtons").Inactive(),
+                    // Back to the main menu (the guides' last step in a level points at it and sends its tap on to
+                    // GameMenuManager.BackToMenu).
+                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton)),
                     P("DieM").Inactive(),
                     P("RebornM").Inactive(),
                     P("PauseM").Inactive(),

@@ -1,5 +1,5 @@
-// Tutorials: a feature tutorial's steps are shown in order over the main menu, each tap on what it points at
-// acts and moves it on, and the tutorial is saved as done.
+// Tutorials: a tutorial's steps are shown in order over the page, each tap on what it points at acts and moves it
+// on, and the tutorial is saved as done (a feature tutorial; the sequence tutorials after the first stage).
 using Host;
 using UnityEngine;
 using Xunit;
@@ -42,6 +42,89 @@ namespace Game.Tests
                 Assert.Null(GameHost.Find("UIGuider(Clone)"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
+        }
+
+        [Fact]
+        public void SequenceTutorialsAfterTheFirstStageAreTappedThroughInOrderAndSavedAsDone()
+        {
+            using (new GameRun())
+            {
+                // A player back from the first stage (its guide done) logs in: the chest's guide starts.
+                ReturningPlayer.LogIn("pupil", null, delegate
+                {
+                    TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1");
+                    TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(4);
+                    StageManager.SharedInstance.PassStage(1, 3);
+                });
+                TutorialManager tutorials = TutorialManager.SharedInstance;
+
+                // Chest: the wish well, its free gold chest, the new hero shown, the well closed.
+                Step("Chest", 1, "UIGuider(Clone)/ChestButton");
+                Assert.True(GameHost.IsShown("UIRoot/TreasureBoxUI"), "wish well");
+                Step("Chest", 2, "UIGuider(Clone)/GoldOnce");
+                Step("Chest", 3, "UIGuider(Clone)/Mask");
+                Step("Chest", 4, "UIGuider(Clone)/closeButton");
+                Assert.True(HeroManager.SharedInstance.AllHeroInfo[3].IsUnlocked, "new hero");
+                Assert.False(GameHost.IsShown("UIRoot/TreasureBoxUI"), "wish well closed");
+                Assert.Contains("Chest", tutorials.FinishedTutorialTags);
+
+                // FightList: the line-up; the new hero held and dragged a card to the front (the step has no button,
+                // only its text); the team's power pointed at; the line-up closed (and so saved).
+                Step("FightList", 1, "UIGuider(Clone)/GroupButton");
+                Assert.True(GameHost.IsShown("UIRoot/FightUI"), "line-up");
+                Assert.Equal("把新伙伴加入队伍", Ui.Label("UIGuider(Clone)/BottomLeftAnchor/guiderSprite(Clone)/textBg/Label"));
+                GameObject card = GameHost.Get("UIRoot/FightUI/heropanel/herolist/h2");
+                Vector3 start = GameHost.Get("UIRoot/UICamera").GetComponent<Camera>().WorldToScreenPoint(card.transform.position);
+                HeadlessEngine.MousePosition = start;
+                card.SendMessage("OnPress", true);
+                GameHost.Step(15);
+                HeadlessEngine.MousePosition = start + new Vector3(200f, 0f, 0f);
+                GameHost.Step(5);
+                card.SendMessage("OnPress", false);
+                Step("FightList", 3, "UIGuider(Clone)/Totalcapa");
+                Assert.Contains("FightList", tutorials.FinishedTutorialTags);
+                Ui.Tap("UIRoot/FightUI/Game/closeButton");
+                Assert.Equal(new[] { 0, 3, 1 }, HeroManager.SharedInstance.CurrentFightIDArray);
+
+                // Stage2: the map; the second stage is played; its end screen's way back to the menu.
+                Step("Stage2", 1, "UIGuider(Clone)/NormalModeButton");
+                Assert.True(GameHost.IsShown("UIRoot/BigMapUI"), "map");
+                Press(GameHost.Get("UIRoot/BigMapUI/Level1"));
+                Ui.Tap("BigMapUI/StageList/List/BetterGrid/Stage2");
+                Ui.Tap("BigMapUI/BeforeStartPage/startButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, Player.FrameBudget), "stage 2 started");
+                Assert.Equal(2, LevelModeResourceManager.levelID);
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<CharacterController>());
+                Step("Stage2", 2, "UIGuider(Clone)/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, Player.FrameBudget), "main menu");
+                Assert.False(tutorials.IsInTutorialState);
+                Assert.Empty(HeadlessEngine.Errors);
+
+                // Saved: the next start has the three done and the sequence at the second stage's guide.
+                ReturningPlayer.LogInAgain("pupil");
+                Assert.Equal(new[] { "Name", "FirstBattle", "Zodiac", "Stage1", "Chest", "FightList", "Stage2" }, tutorials.FinishedTutorialTags);
+                Assert.Equal(7, tutorials.CurrentSequenceTutorialID);
+                Assert.True(HeroManager.SharedInstance.AllHeroInfo[3].IsUnlocked, "new hero kept");
+                Assert.Equal(new[] { 0, 3, 1 }, HeroManager.SharedInstance.CurrentFightIDArray);
+            }
+        }
+
+        // The guide's step of a tutorial is shown over the page; a tap (as NGUI delivers it) on what it points at.
+        private static void Step(string tag, int step, string widget)
+        {
+            Assert.True(GameHost.RunUntil(delegate { return GameHost.Find(widget) != null; }, 300), tag + " step " + step + " shown");
+            TutorialManager tutorials = TutorialManager.SharedInstance;
+            Assert.Equal(tag, tutorials.CurrentTutorial[1].Tag);
+            Assert.Equal(step + 1, tutorials.NextStepID);
+            Press(GameHost.Get(widget));
+        }
+
+        // A tap as NGUI delivers it: down, up, then the click.
+        private static void Press(GameObject widget)
+        {
+            widget.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            widget.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            Ui.Tap(widget);
         }
     }
 }
