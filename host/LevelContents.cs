@@ -164,12 +164,22 @@ namespace Host
             };
         }
 
+        // Each hero's skill type, as SkillInfo.csv gives its skill (the skill whose OwnerID is the hero).
+        private static readonly SkillType[] HeroSkillTypes =
+        {
+            SkillType.PassiveSkill, SkillType.DirectAutoSkill, SkillType.ActiveSkill, SkillType.ActiveSkill, SkillType.ActiveSkill,
+            SkillType.PassiveSkill, SkillType.ActiveSkill, SkillType.ActiveSkill, SkillType.ActiveSkill, SkillType.PassiveSkill,
+            SkillType.PassiveSkill, SkillType.PassiveSkill, SkillType.ActiveSkill,
+        };
+
         // A hero model: the menu's show script and the run's script (the princess, hero 0, leads), both switched on
-        // by the scene that uses them; BasicHero.Awake reads the second of its materials.
+        // by the scene that uses them; BasicHero.Awake reads the second of its materials; its head's skill is of the
+        // hero's skill type.
         private static Piece[] Hero(int hero)
         {
             Piece root = P("", typeof(HeroShow), hero == 0 ? typeof(Princess) : typeof(FollowHero)).Disabled().OnLayer(HeroLayer)
                 .Set("heroID", hero)
+                .Set("_skillType", HeroSkillTypes[hero])
                 .Set("myMaterials", new[] { new Material(), new Material() });
             if (hero == 0)
             {

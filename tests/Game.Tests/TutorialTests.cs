@@ -1,5 +1,6 @@
 // Tutorials: a tutorial's steps are shown in order over the page, each tap on what it points at acts and moves it
-// on, and the tutorial is saved as done (a feature tutorial; the sequence tutorials after the first stage).
+// on, and the tutorial is saved as done (a feature tutorial; the first stage's guide from the opening through the
+// stage; the sequence tutorials after the first stage).
 using Host;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,58 @@ namespace Game.Tests
                 Assert.Contains("Store", TutorialManager.SharedInstance.FinishedTutorialTags);
                 Assert.Null(GameHost.Find("UIGuider(Clone)"));
                 Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void FirstStageGuideLeadsFromTheOpeningThroughTheStageBackToTheMenuAndIsSavedAsDone()
+        {
+            using (new GameRun())
+            {
+                Assert.True(Player.StartToLoginScreen() && Player.Register("novice", ReturningPlayer.Password), "main menu");
+                Assert.True(Player.PlayOpening(), "opening played");
+                TutorialManager tutorials = TutorialManager.SharedInstance;
+
+                // The map, the forest, the first stage, the team's power, the start.
+                Step("Stage1", 1, "UIGuider(Clone)/NormalModeButton");
+                Step("Stage1", 2, "UIGuider(Clone)/Level1");
+                Step("Stage1", 3, "UIGuider(Clone)/Stage1");
+                Step("Stage1", 4, "UIGuider(Clone)/teamPower");
+                Step("Stage1", 5, "UIGuider(Clone)/startButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, Player.FrameBudget), "stage 1 started");
+                Assert.Equal(1, LevelModeResourceManager.levelID);
+
+                // Her pick-up collider meets the egg the layout's egg layer lays (brought near her: there is no ground
+                // to run on): the third hero (an active skill) joins.
+                Transform princess = Princess.SharedInstance.transform;
+                GameHost.Get("HeroEggCreater(Clone)").transform.position = princess.position + new Vector3(5, 0, 0);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("HeroEgg(Clone)") != null; }, 30), "an egg");
+                GameHost.Get("HeroEgg(Clone)").SendMessage("OnTriggerEnter", GameHost.Get(GameHost.PathOf(princess.gameObject) + "/CoinCollector").GetComponent<Collider>());
+
+                // A hero's skill is ready: the game stops and the hint is shown; the tap on the head uses the skill.
+                Assert.True(GameHost.RunUntil(delegate { return Time.timeScale == 0f; }, Player.FrameBudget), "skill hint");
+                Assert.Equal("英雄的技能准备好了 点击头像释放技能", Ui.Label("UIGuider(Clone)/BottomLeftAnchor/guiderSprite(Clone)/textBg/Label"));
+                Assert.Equal(7, tutorials.NextStepID);
+                GameObject head = GameObject.Find("Heads/HeroHead2");
+                Assert.True(head.GetComponent<Collider>().enabled, "head takes a touch");
+                head.SendMessage("OnPress", true);
+                head.SendMessage("OnPress", false);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.False(head.GetComponent<Collider>().enabled, "skill used, cooling down");
+
+                // The level's end: victory, and the end screen's way back to the menu.
+                GameHost.Get("LevelEndTrigger(Clone)").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<CharacterController>());
+                Step("Stage1", 7, "UIGuider(Clone)/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, Player.FrameBudget), "main menu");
+                Assert.Contains("Stage1", tutorials.FinishedTutorialTags);
+                Assert.Equal("Chest", tutorials.CurrentTutorial[1].Tag);
+                Assert.True(StageManager.SharedInstance.AllStages[1].CurrentStar > 0, "stage 1 passed");
+                Assert.Empty(HeadlessEngine.Errors);
+
+                // Saved: the next start has it done and the chest's guide next.
+                ReturningPlayer.LogInAgain("novice");
+                Assert.Equal(new[] { "Name", "FirstBattle", "Zodiac", "Stage1" }, TutorialManager.SharedInstance.FinishedTutorialTags);
+                Assert.Equal("Chest", TutorialManager.SharedInstance.CurrentTutorial[1].Tag);
             }
         }
 
