@@ -510,7 +510,9 @@ namespace Host
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).
                     P("GameTutorialControl", typeof(GameTutorialControl))
                         .Set("tutorials1", At("Tutorials1"))
-                        .Set("action2", At("StoryActionDirector2")),
+                        .Set("action2", At("StoryActionDirector2"))
+                        .Set("tutorials3", At("Tutorials3"))
+                        .Set("action3", At("StoryActionDirector3")),
                     // The guide level's tutorial zones (a hero's contact): its first dialog; the jump and stand hints,
                     // the game held until the user jumps or stands; then the rescue scene.
                     P("Tutorials1/FirstBattle", typeof(TutorialTrigger)).LocalPosition(5, 0, 0)
@@ -523,6 +525,10 @@ namespace Host
                         .Set("triggerMessage", "StartStoryAction2").Set("messageOnly", true),
                     // The rescue scene: the team frees a caged hero and leaves for the main menu.
                     P("StoryActionDirector2", typeof(TutorialDirectorAction2)),
+                    // Level 10's zone (a hero's contact) starts its dialog story with the demon, which ends in victory.
+                    P("Tutorials3/ThirdBattle", typeof(TutorialTrigger)).LocalPosition(300, 0, 0)
+                        .Set("triggerMessage", "StartStoryAction3").Set("messageOnly", true),
+                    P("StoryActionDirector3", typeof(TutorialDirectorAction3)),
                 }
             },
             { "LevelModeUIRoot", new[]
