@@ -1,6 +1,6 @@
 // Tutorials: a tutorial's steps are shown in order over the page, each tap on what it points at acts and moves it
 // on, and the tutorial is saved as done (a feature tutorial; the first stage's guide from the opening through the
-// stage; the sequence tutorials after the first stage).
+// stage; the sequence tutorials after the first stage; the tenth stage's story and the way back to the menu).
 using Host;
 using UnityEngine;
 using Xunit;
@@ -159,6 +159,43 @@ namespace Game.Tests
                 Assert.Equal(7, tutorials.CurrentSequenceTutorialID);
                 Assert.True(HeroManager.SharedInstance.AllHeroInfo[3].IsUnlocked, "new hero kept");
                 Assert.Equal(new[] { 0, 3, 1 }, HeroManager.SharedInstance.CurrentFightIDArray);
+            }
+        }
+
+        [Fact]
+        public void TenthStagesStoryPlaysToItsEndAndTheBackToMenuGuideLeadsHome()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayer.LogIn("third", null, delegate
+                {
+                    TutorialManager.SharedInstance.ResolveFinishSequenceData("Name,FirstBattle,Zodiac,Stage1,Chest,FightList,Stage2,Hero,Equipment");
+                    TutorialManager.SharedInstance.SetCurrentSequenceTutorialID(8);
+                    for (int i = 1; i <= 9; i++)
+                    {
+                        StageManager.SharedInstance.PassStage(i, 3);
+                    }
+                });
+                Ui.Tap("UIRoot/MainMenuUI/NormalModeButton");
+                StageInfo stage = StageManager.SharedInstance.AllStages[10];
+                Press(GameHost.Get("UIRoot/BigMapUI/Level" + stage.BelongedThemeID));
+                Ui.Tap("BigMapUI/StageList/List/BetterGrid/Stage" + stage.StageIDInLevel);
+                Ui.Tap("BigMapUI/BeforeStartPage/startButton");
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "LevelModeScene" && GameStateManager.gameStarted; }, 3000), "run started");
+                Assert.Equal(10, LevelModeResourceManager.levelID);
+
+                // The princess reaches the story's zone; touches move its dialogs on to the quick victory.
+                GameHost.Get("Tutorials3/ThirdBattle").SendMessage("OnTriggerEnter", Princess.SharedInstance.GetComponent<Collider>());
+                Assert.True(Player.TouchUntil(delegate { return TutorialManager.SharedInstance.FinishedTutorialTags.Contains("ThirdBattle"); }), "story done");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("UIGuider(Clone)/BackToMenuButton") != null; }, 3000), "back to menu guide");
+                Assert.Equal("BackToMenu", TutorialManager.SharedInstance.CurrentTutorial[1].Tag);
+                Press(GameHost.Get("UIGuider(Clone)/BackToMenuButton"));
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, Player.FrameBudget), "main menu");
+
+                ReturningPlayer.LogInAgain("third");
+                Assert.Contains("ThirdBattle", TutorialManager.SharedInstance.FinishedTutorialTags);
+                Assert.Contains("BackToMenu", TutorialManager.SharedInstance.FinishedTutorialTags);
+                Assert.Empty(HeadlessEngine.Errors);
             }
         }
 
