@@ -190,7 +190,6 @@ namespace Host
                         .Set("messageBoxPage", At("InBox"))
                         .Set("rankPage", At("RankList"))
                         .Set("bigMapPage", At("BigMapUI")),
-
                     // The heroes page: hero heads, and the hero panel with its equipment slots.
                     P("HeroInfoUIManager", typeof(HeroInfoUIManager)).Inactive()
                         .Set("princessUI", At("HeroInfoUIManager/PrincessUI"))
