@@ -504,6 +504,22 @@ namespace Host
                 }
             },
             { "DropEquip", new[] { P("", typeof(DropEquipUI)) } },
+            // The message windows MessageBox copies under UIRoot: a text and a button that closes the window with
+            // CommonUIEffect (the reload message's then saves again, or does what its caller gave).
+            { "ReloadMessage", new[]
+                {
+                    Popup("", typeof(ReloadMessage))
+                        .Set("reloadButton", At("reloadButton"))
+                        .Set("content", At("content")),
+                }
+            },
+            { "NormalMessage", new[]
+                {
+                    Popup("", typeof(NormalMessage))
+                        .Set("confirmButton", At("confirmButton"))
+                        .Set("content", At("content")),
+                }
+            },
             { "LevelModeTutorials", new[]
                 {
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).

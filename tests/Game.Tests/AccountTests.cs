@@ -180,6 +180,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMainMenuSaveThatFailsOfflineIsSavedAgainByItsReloadMessageWhichCloses()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayer.LogIn("bob");
+                // The line-up saves on closing.
+                Environment.SetEnvironmentVariable("UNITY_OFFLINE", "1");
+                try
+                {
+                    Tap("UIRoot/MainMenuUI/GroupButton");
+                    Tap("UIRoot/FightUI/Game/closeButton");
+                    Assert.Equal("同步服务器失败！", Label("UIRoot/ReloadMessage(Clone)/content"));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("UNITY_OFFLINE", null);
+                }
+                Tap("UIRoot/ReloadMessage(Clone)/reloadButton");
+                Assert.True(GameHost.RunUntil(delegate { return !GameHost.IsShown("UIRoot/ReloadMessage(Clone)"); }, 100), "closed");
+                Assert.True(GameHost.RunUntil(delegate { return !ServerDataManager.SharedInstance.IsSaving; }, 100), "saved");
+                Assert.False(GameHost.IsShown("UIRoot/ReloadMessage(Clone)"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void RegisterStopsAtTheFirstFailedCheckAndTheServerRefusesATakenName()
         {
             using (new GameRun())
@@ -210,6 +236,8 @@ namespace Game.Tests
                 GameHost.Type(GameHost.Get("UIRoot/RegisterPage/ConfirmPassword"), "secret99");
                 Tap("UIRoot/RegisterPage/SubmitButton");
                 Assert.Equal("该用户名已被注册", Label("UIRoot/NormalMessage(Clone)/content"));
+                Tap("UIRoot/NormalMessage(Clone)/confirmButton");
+                Assert.True(GameHost.RunUntil(delegate { return !GameHost.IsShown("UIRoot/NormalMessage(Clone)"); }, 100), "message closed");
                 Assert.Equal(0, User.Me.UserID);
                 Assert.False(UserManager.SharedInstance.hasLogin);
             }
