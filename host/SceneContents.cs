@@ -421,7 +421,13 @@ namespace Host
                     // The toggles flip their own sprites on a tap (the control mode's on a press); the head icon choice.
                     P("SettingPage/Sound", typeof(settingpic)),
                     P("SettingPage/ControlModel", typeof(settingpic2)),
-                    P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive(),
+                    P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive()
+                        .Set("CHQuitButton", At("SettingPage/ChangeHead/CHQuitButton")),
+                    // The icon page's quit button: SelectIconUIManager hides the page, and its message reaches
+                    // SettingUImanager.QuitChangeHead, which saves the choice.
+                    P("SettingPage/ChangeHead/CHQuitButton", typeof(UIButtonMessage))
+                        .Set("target", At("SettingPage"))
+                        .Set("functionName", "QuitChangeHead"),
                     P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
                         .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
                         .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))

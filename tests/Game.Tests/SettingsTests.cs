@@ -39,11 +39,15 @@ namespace Game.Tests
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1"));
                 Assert.Equal(1, User.Me.HeadIconID);
                 Assert.NotNull(GameHost.Find("UIRoot/SettingPage/ChangeHead/Iconlistbg/hero1/Hook"));
+                // The icon page's quit button closes it and saves the choice.
+                GameHost.Tap(GameHost.Get("UIRoot/SettingPage/ChangeHead/CHQuitButton"));
+                Assert.False(GameHost.IsShown("UIRoot/SettingPage/ChangeHead"));
 
                 GameHost.Tap(GameHost.Get("UIRoot/SettingPage/Closebutton"));
                 ReturningPlayer.LogInAgain("veteran");
                 Assert.True(SettingManager.SharedInstance.Sound);
                 Assert.True(SettingManager.SharedInstance.ControlModel);
+                Assert.Equal(1, User.Me.HeadIconID);
                 OpenSettings();
                 Assert.Equal("UI_m_1_2", GameHost.Get("UIRoot/SettingPage/Sound").GetComponent<UISprite>().spriteName);
                 Assert.Empty(HeadlessEngine.Errors);
