@@ -459,11 +459,12 @@ namespace Host
                     // The gift code window: the code typed in its field is sent to the server.
                     P("ChangeCode", typeof(ChangeCodeManager)).Inactive()
                         .Set("inputCode", At("ChangeCode/Input/Label"))
-                        .Set("RewardUI", At("ChangeCode/RewardUI")),
+                        .Set("RewardUI", At("RewardUI")),
                     P("ChangeCode/Input", typeof(UIInput)),
                     P("ChangeCode/Input/Label", typeof(UILabel)),
-                    // Shows the gift and gives it (its soul stone row has its own label).
-                    P("ChangeCode/RewardUI", typeof(CommonRewardUI)).Inactive(),
+                    // Shows the gift and gives it (its soul stone row has its own label); beside the window, which
+                    // closes as it opens.
+                    P("RewardUI", typeof(CommonRewardUI)).Inactive(),
                     // NGUI's camera (drags read the pointer through it).
                     P("UICamera", typeof(Camera)),
                     // A hero's artifact slot: its debris, and on a tap the artifact's panel (unlock, level up).

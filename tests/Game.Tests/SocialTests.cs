@@ -162,12 +162,23 @@ namespace Game.Tests
             {
                 Newcomer("dan", 0);
                 LogIn("dan");
+                // The activities page's code button opens the gift code window.
+                Tap("UIRoot/MainMenuUI/Activity");
                 for (int i = 0; i < 2; i++)
                 {
-                    // Nothing in the code opens the gift code window: a prefab button does.
-                    Get("UIRoot/ChangeCode").SetActive(true);
+                    Tap("SuperActivityUI/CodeButton");
                     GameHost.Type(Get("ChangeCode/Input"), "WELCOME2026");
                     Tap("ChangeCode/ChangeButton");
+                    if (i == 0)
+                    {
+                        // The window closes; the gift's window stays, and its messages follow one another.
+                        Assert.False(GameHost.IsShown("UIRoot/ChangeCode"));
+                        Assert.Equal("新手礼包", Label("UIRoot/RewardUI/titleL"));
+                        Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("ShortMessage(Clone)") && Label("ShortMessage(Clone)/content") == "已获得钻石x50!"; }, 100), "diamonds message");
+                        Assert.True(GameHost.RunUntil(delegate { return Label("ShortMessage(Clone)/content") == "已获得金币x1000!"; }, 100), "gold message");
+                        Tap("UIRoot/RewardUI/Quitbutton");
+                        Assert.False(GameHost.IsShown("UIRoot/RewardUI"));
+                    }
                 }
                 Assert.Equal(1000d, User.Me.CurrentGold);
                 Assert.Equal(50d, User.Me.CurrentDiamond);
