@@ -302,8 +302,10 @@ namespace Host
                         .Set("heroframe", At("TreasureBoxUI/rewardmanager/heroframe")),
                     P("TreasureBoxUI/rewardmanager/RewardResult").Inactive(),
                     P("TreasureBoxUI/rewardmanager/silvereffect", typeof(WishWellSoundControl)).Inactive(),
-                    // A new hero's card.
-                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive(),
+                    // A new hero's card; its share button (shown once the card has grown) shares a screenshot.
+                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive()
+                        .Set("share", At("TreasureBoxUI/rewardmanager/heroframe/share")),
+                    P("TreasureBoxUI/rewardmanager/heroframe/share", typeof(TreasureShare)),
                     // The purchase buttons (lives, gold, diamonds) and their pages; found by name from the guides.
                     P("PurchaseUIManager", typeof(PurchaseUIManager))
                         .Set("medalPage", At("PurchaseLifeUI"))

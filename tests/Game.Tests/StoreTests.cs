@@ -1,4 +1,5 @@
 // Store, wish well and purchases: a player past the tutorials opens them from the main menu and buys.
+using System.IO;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -100,6 +101,30 @@ namespace Game.Tests
                 Assert.Equal(0d, User.Me.CurrentDiamond);
                 Assert.Equal("GoldOnce", chest.ThisChestType_s);
                 Assert.Single(chest.TheChestRewardList);
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
+        public void WishWellsNewHeroCardSharesTheHero()
+        {
+            using (new GameRun())
+            {
+                // Past stage 15 with one priest: the gold pull gives another priest, shown on the new hero's card.
+                ReturningPlayer.LogIn("veteran", "Store", delegate
+                {
+                    HeroManager.SharedInstance.AllHeroInfo[2].UnlockHero();
+                    StageManager.SharedInstance.SetCurrentStage(16);
+                });
+                Tap("MainMenuUI/ChestButton");
+                Tap("TreasureBoxUI/GoldOnce");
+                const string share = "TreasureBoxUI/rewardmanager/heroframe/share";
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown(share); }, 300), "the card's share button");
+                // Tapped in a frame after the one that showed it.
+                GameHost.Step(1);
+                Tap(share);
+                Assert.Equal(1, TaskManager.SharedInstance.ShareTimes);
+                Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, ShareManager.STATISTIC_SCREENSHOT)));
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
