@@ -449,7 +449,10 @@ namespace Host
                         .Set("friendPage", At("FriendUIManager/MyFriend"))
                         .Set("searchPage", At("FriendUIManager/RecomFriend")),
                     P("FriendUIManager/MyFriend", typeof(MyFriendUI)),
-                    P("FriendUIManager/RecomFriend", typeof(RecomFriendUI)).Inactive(),
+                    P("FriendUIManager/RecomFriend", typeof(RecomFriendUI)).Inactive()
+                        .Set("findFriendPage", At("FriendUIManager/RecomFriend/findFriendPage")),
+                    // The found player's page slides in when a search finds one.
+                    P("FriendUIManager/RecomFriend/findFriendPage", typeof(FindFriendUI), typeof(TweenPosition)).Inactive(),
                     // Found by its name; its tabs are told apart by theirs.
                     P("InBox", typeof(InBoxUI), typeof(TweenPosition)).Inactive()
                         .Set("friendMessageButton", At("InBox/FriendMessageButton"))

@@ -23,8 +23,11 @@ namespace Game.Tests
                 Tap("UIRoot/MainMenuUI/FriendButton");
                 Tap("FriendUIManager/SearchButton");
                 Assert.Equal("bob", Label("recomfFriendList/BetterGrid/recomFriendItemPrefab(Clone)/userName"));
+                // The found player's page comes with a search.
+                Assert.False(GameHost.IsShown("RecomFriend/findFriendPage"));
                 GameHost.Type(Get("RecomFriend/inputID"), "10001");
                 Tap("RecomFriend/searchButton");
+                Assert.True(GameHost.IsShown("RecomFriend/findFriendPage"));
                 Assert.Equal("bob", Label("findFriendPage/nameLabel"));
                 Tap("findFriendPage/addFriendButton");
 
