@@ -363,9 +363,10 @@ namespace Host
                         .Set("DailyRewardBg", At("DailyRegisterUI/Days"))
                         .Set("LoginButton", At("DailyRegisterUI/LoginButton"))
                         .Set("RegisterDCloseButton", At("DailyRegisterUI/CloseButton")),
-                    // Templates stay hidden; their copies are shown where the code puts them.
+                    // Templates stay hidden; their copies are shown where the code puts them. A cell takes no tap
+                    // until it is today's (DailyRegesterUI.SetActive turns its collider on).
                     P("DailyRegisterUI/Templates").Inactive(),
-                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
+                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)).ColliderOff(),
                     // The event banner shown on entering the main menu (found by the name "Activity"; made before the
                     // menu's Activity button, so it is the one found): Go opens the event's page, Quit the calendar.
                     P("Activity", typeof(ActivityUIManager))

@@ -20,6 +20,10 @@ namespace Game.Tests
             {
                 ReturningPlayer.LogIn(Name, "Task");
                 Tap("UIRoot/MainMenuUI/Daily");
+                // A later day's cell takes no tap.
+                Transform days = GameHost.Get("UIRoot/DailyRegisterUI/Days").transform;
+                Assert.Throws<InvalidOperationException>(() => Tap(days.GetChild(1).gameObject));
+                Assert.Equal(0d, User.Me.CurrentGold);
                 Tap("UIRoot/DailyRegisterUI/LoginButton");
                 Assert.Equal(1000d, User.Me.CurrentGold);
                 Assert.Equal("1", Label("UIRoot/DailyRegisterUI/RegisterDay"));
