@@ -443,6 +443,16 @@ namespace Host
                         .Set("extraExp", At("EndlessModeStartPage/ExtraExp"))
                         .Set("extraGold", At("EndlessModeStartPage/ExtraGold"))
                         .Set("FriendHeroList", At("EndlessModeStartPage/FriendHeroList")),
+                    // A bonus item's card: its bought mark shows once the item is bought.
+                    P("EndlessModeStartPage/RandomChest", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/RandomChest/purchasedLabel")),
+                    P("EndlessModeStartPage/RandomChest/purchasedLabel").Inactive(),
+                    P("EndlessModeStartPage/ExtraExp", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/ExtraExp/purchasedLabel")),
+                    P("EndlessModeStartPage/ExtraExp/purchasedLabel").Inactive(),
+                    P("EndlessModeStartPage/ExtraGold", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/ExtraGold/purchasedLabel")),
+                    P("EndlessModeStartPage/ExtraGold/purchasedLabel").Inactive(),
                     // Found by its name; its two tabs are told apart by theirs. The friend list shows first.
                     P("FriendUIManager", typeof(FriendUIManager), typeof(TweenPosition)).Inactive()
                         .Set("friendButton", At("FriendUIManager/FriendButton"))

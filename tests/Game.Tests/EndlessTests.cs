@@ -45,10 +45,15 @@ namespace Game.Tests
             {
                 ReturningPlayerPastStage10(5000);
                 string lentHero = PickTheLendersHero().HeroName;
+                Assert.False(GameHost.IsShown("EndlessModeStartPage/ExtraGold/purchasedLabel"), "not bought yet");
                 Tap(GameHost.Get("EndlessModeStartPage/ExtraGold/purchaseButton"));
                 Tap(GameHost.Get("EndlessModeStartPage/RandomChest/purchaseButton"));
                 Assert.Equal(5000d - 800 - 500, User.Me.CurrentGold);
                 Assert.False(GameHost.IsShown("EndlessModeStartPage/ExtraGold/purchaseButton"));
+                Assert.True(GameHost.IsShown("EndlessModeStartPage/ExtraGold/purchasedLabel"), "bought");
+                // The random chest can be bought again.
+                Assert.False(GameHost.IsShown("EndlessModeStartPage/RandomChest/purchasedLabel"));
+                Assert.False(GameHost.IsShown("EndlessModeStartPage/ExtraExp/purchasedLabel"));
                 Assert.Equal(EndlessModeManager.SharedInstance.CurrentRandomRewardInfo.Description,
                     Label("EndlessModeStartPage/RandomChest/randomRewardDes"));
 
