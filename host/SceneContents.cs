@@ -481,6 +481,15 @@ namespace Host
                     // Shows the gift and gives it (its soul stone row has its own label); beside the window, which
                     // closes as it opens.
                     P("RewardUI", typeof(CommonRewardUI)).Inactive(),
+                    // The pointers to the second stage (on the map button, the first theme and the stage's slot), shown
+                    // once the line-up's guide is done while the second stage is next and no guide runs.
+                    P("SpecialTutoialCompo", typeof(SpecialTutoialCompo))
+                        .Set("Stage2_PointerInMainMenu", At("MainMenuUI/NormalModeButton/Stage2_PointerInMainMenu"))
+                        .Set("Stage2_PointerInBigMap", At("BigMapUI/Level1/Stage2_PointerInBigMap"))
+                        .Set("Stage2_PointerInStageSelect", At("BigMapUI/StageList/List/BetterGrid/Stage2/Stage2_PointerInStageSelect")),
+                    P("MainMenuUI/NormalModeButton/Stage2_PointerInMainMenu").Inactive(),
+                    P("BigMapUI/Level1/Stage2_PointerInBigMap").Inactive(),
+                    P("BigMapUI/StageList/List/BetterGrid/Stage2/Stage2_PointerInStageSelect").Inactive(),
                     // NGUI's camera (drags read the pointer through it).
                     P("UICamera", typeof(Camera)),
                     // A hero's artifact slot: its debris, and on a tap the artifact's panel (unlock, level up).

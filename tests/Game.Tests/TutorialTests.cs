@@ -1,6 +1,7 @@
 // Tutorials: a tutorial's steps are shown in order over the page, each tap on what it points at acts and moves it
 // on, and the tutorial is saved as done (a feature tutorial; the first stage's guide from the opening through the
-// stage; the sequence tutorials after the first stage; the tenth stage's story and the way back to the menu).
+// stage; the sequence tutorials after the first stage; the second stage's pointers; the tenth stage's story and the
+// way back to the menu).
 using Host;
 using UnityEngine;
 using Xunit;
@@ -159,6 +160,23 @@ namespace Game.Tests
                 Assert.Equal(7, tutorials.CurrentSequenceTutorialID);
                 Assert.True(HeroManager.SharedInstance.AllHeroInfo[3].IsUnlocked, "new hero kept");
                 Assert.Equal(new[] { 0, 3, 1 }, HeroManager.SharedInstance.CurrentFightIDArray);
+            }
+        }
+
+        [Fact]
+        public void StageTwoPointersShowTheWayWhileNoGuideRuns()
+        {
+            using (new GameRun())
+            {
+                // Past the opening's guides with only the first stage passed: the pointers lead to the second.
+                ReturningPlayer.LogIn("pupil", null, delegate { StageManager.SharedInstance.PassStage(1, 3); });
+                Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
+                Assert.True(GameHost.IsShown("MainMenuUI/NormalModeButton/Stage2_PointerInMainMenu"), "main menu");
+                Ui.Tap("UIRoot/MainMenuUI/NormalModeButton");
+                Assert.True(GameHost.IsShown("BigMapUI/Level1/Stage2_PointerInBigMap"), "map");
+                Press(GameHost.Get("UIRoot/BigMapUI/Level1"));
+                Assert.True(GameHost.IsShown("BetterGrid/Stage2/Stage2_PointerInStageSelect"), "stage list");
+                Assert.Empty(HeadlessEngine.Errors);
             }
         }
 
