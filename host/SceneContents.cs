@@ -25,7 +25,13 @@ namespace Host
             },
             { "SplashScene", new[]
                 {
-                    P("SplashScene", typeof(SplashScene)),
+                    P("SplashScene", typeof(SplashScene))
+                        .Set("mainCa", At("SplashCamera")),
+                    // The splash's camera (SplashScene removes it once the init scene is in) with its vignette, which
+                    // the effect of the second logo (MMLogo, which SplashScene shows last) lifts as the splash begins.
+                    P("SplashCamera", typeof(Camera), typeof(CC_FastVignette)),
+                    P("MMLogo", typeof(MMLogoEffect))
+                        .Set("_vignette", At("SplashCamera")),
                 }
             },
             { "NewLoginScene", new[]

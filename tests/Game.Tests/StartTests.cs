@@ -9,6 +9,28 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
+        public void TheSplashLiftsItsVignetteAndGoesOnToTheLoginScreen()
+        {
+            using (new GameRun())
+            {
+                GameHost.Start();
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.Find("SplashCamera") != null; }, 5), "splash");
+                CC_FastVignette vignette = GameHost.Get("SplashCamera").GetComponent<CC_FastVignette>();
+                float darkest = 0f;
+                Assert.True(GameHost.RunUntil(delegate
+                {
+                    darkest = Mathf.Max(darkest, vignette.darkness);
+                    return !vignette.enabled;
+                }, 30), "vignette lifted");
+                Assert.True(darkest > 30f, "dark at first");
+                Assert.True(vignette.darkness < 2f, "then clear");
+                Assert.True(GameHost.RunUntil(delegate { return Player.AtLoginScreen; }, Player.FrameBudget), "login screen");
+                Assert.Null(GameHost.Find("SplashCamera"));
+                Assert.Empty(HeadlessEngine.Errors);
+            }
+        }
+
+        [Fact]
         public void NewAccountReachesTheMainMenu()
         {
             using (new GameRun())
