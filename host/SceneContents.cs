@@ -566,21 +566,60 @@ namespace Host
                         .Set("rankupM", At("RankupM"))
                         .Set("addFriendM", At("AddFriendM"))
                         .Set("bestS", At("EndM/BestS"))
-                        .Set("jumpB", At("JumpB")),
+                        .Set("endButtons", At("EndM/EndButtons"))
+                        .Set("jumpB", At("JumpB"))
+                        .Set("standB", At("StandB"))
+                        .Set("pauseB", At("PauseB"))
+                        .Set("pauseM", At("PauseM"))
+                        .Set("pauseL", At("PauseL"))
+                        .Set("_pauseL", At("PauseL"))
+                        .Set("musicOnB", At("MusicOnB"))
+                        .Set("musicOffB", At("MusicOffB")),
                     // The jump button: a tap reaches GameUIEventManager.CallJump (the princess jumps, or jumps again
                     // in the air); GameMenuManager hides it while the team is down.
                     P("JumpB", typeof(UIButton), typeof(BoxCollider))
                         .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
+                    // The stand button: the team stands (CallStandFormation); hidden and locked like the jump button.
+                    P("StandB", typeof(UIButton), typeof(BoxCollider))
+                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallStandFormation")),
                     P("GameUIEventManager", typeof(GameUIEventManager)),
-                    // The end of a run: the revive offer, the results (a new best marked), the rank change, the offer
-                    // to befriend the lender.
+                    // The pause button and its window: resume (after the 3-2-1 count of PauseL) or back to the menu.
+                    P("PauseB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "PauseGame")),
+                    P("PauseM").Inactive(),
+                    P("PauseM/ResumeButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ResumeGame")),
+                    P("PauseM/BackToMenuButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    P("PauseL", typeof(UILabel)).Inactive(),
+                    // The music buttons: the one shown switches the sound on or off (GameMenuManager shows the other).
+                    P("MusicOnB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOn")),
+                    P("MusicOffB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOff")),
+                    // The end of a run: the revive offer (diamonds, or the end screen when its countdown runs out),
+                    // the results (a new best marked; back to the menu or another run for an apple), the rank
+                    // change, the offer to befriend the lender.
                     P("RebornM").Inactive(),
+                    P("RebornM/RebornButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "Reborn")),
                     P("EndM").Inactive(),
                     P("EndM/BestS").Inactive(),
+                    P("EndM/EndButtons").Inactive(),
+                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    P("EndM/EndButtons/ReplayButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
                     P("RankupM", typeof(EndlessModeRankupM)).Inactive(),
+                    P("RankupM/CloseButton", typeof(UIButton))
+                        .Set("onClick", new Call("RankupM", typeof(EndlessModeRankupM), "Close")),
                     P("AddFriendM", typeof(EndlessAddFriendM)).Inactive()
                         .Set("_fHead", At("AddFriendM/FriendHead")),
                     P("AddFriendM/FriendHead", typeof(FriendHeroHead)),
+                    P("AddFriendM/AddButton", typeof(UIButton))
+                        .Set("onClick", new Call("AddFriendM", typeof(EndlessAddFriendM), "AddFriend")),
+                    P("AddFriendM/CloseButton", typeof(UIButton))
+                        .Set("onClick", new Call("AddFriendM", typeof(EndlessAddFriendM), "Close")),
                     // The run's task panel (EndlessModeTaskManager shows its tasks there).
                     P("EndlessTaskUIManager", typeof(EndlessTaskUIManager)),
                 }

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// A callback kept in a list (a tween's onFinished, a button's onClick...): either a delegate, or a
-/// method named on a MonoBehaviour and found by reflection (public or not).
+/// method named on a MonoBehaviour and found by reflection (public or not). A method with parameters gets
+/// their editor-set values, which are left empty here (null).
 /// </summary>
 [Serializable]
 public class EventDelegate
@@ -71,7 +72,7 @@ public class EventDelegate
             Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
             return false;
         }
-        mMethod.Invoke(mTarget, null);
+        mMethod.Invoke(mTarget, new object[mMethod.GetParameters().Length]);
         return true;
     }
 
@@ -80,7 +81,7 @@ public class EventDelegate
         const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
         for (Type t = type; t != null; t = t.BaseType)
         {
-            MethodInfo method = t.GetMethod(name, flags, null, Type.EmptyTypes, null);
+            MethodInfo method = t.GetMethod(name, flags, null, Type.EmptyTypes, null) ?? t.GetMethod(name, flags);
             if (method != null)
             {
                 return method;

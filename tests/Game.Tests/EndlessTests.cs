@@ -141,8 +141,8 @@ namespace Game.Tests
                     Assert.Equal(gold - price, User.Me.CurrentGold);
                     Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
                     Assert.True(GameHeroManager.SharedInstance.curHeroIDList.Contains(-lent.HeroID), "the friend's hero runs");
-                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
-                    GameMenuManager.SharedInstance.BackToMenu(null);
+                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 1500), "end of the run");
+                    Tap("UIRoot/EndM/EndButtons/BackToMenuButton");
                     Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
                 }
                 Assert.Equal(2, User.Me.LendHeroTimeToday);
@@ -174,11 +174,20 @@ namespace Game.Tests
                 double gold = User.Me.CurrentGold;
 
                 // The party runs (and, with no ground here, falls until it is down); the princess's collector
-                // takes the coins it touches.
+                // takes the coins it touches. Short of diamonds, the revive offer is refused and its countdown leads
+                // on to the end screen.
                 GameObject collector = GameHost.Get("Hero_0(Clone)/CoinCollector");
+                bool refused = false;
                 for (int frame = 0; frame < 1500 && !GameHost.IsShown("UIRoot/RankupM"); frame++)
                 {
                     GameHost.Step(1);
+                    if (!refused && GameHost.IsShown("UIRoot/RebornM"))
+                    {
+                        GameHost.Tap(GameHost.Get("UIRoot/RebornM/RebornButton"));
+                        refused = GameHost.Describe(GameHost.Get("UIRoot")).Contains("钻石不足");
+                        Assert.True(refused, "refused");
+                        Assert.True(GameHost.IsShown("UIRoot/RebornM") && Princess.SharedInstance.isDie, "still down");
+                    }
                     foreach (GameObject coin in GameHost.FindAll("SilverCoin(Clone)"))
                     {
                         if (coin.activeInHierarchy && Vector3.Distance(coin.transform.position, collector.transform.position) < 1.5f)
@@ -197,13 +206,58 @@ namespace Game.Tests
                 Assert.Equal("1", Label("UIRoot/RankupM/newRankL"));
                 Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), Label("UIRoot/RankupM/rewardL"));
 
-                GameHost.Get("UIRoot/RankupM").SendMessage("Close");
+                Assert.True(refused, "revive offered");
+                Assert.False(GameHost.IsShown("UIRoot/RebornM"));
+
+                Tap("UIRoot/RankupM/CloseButton");
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/AddFriendM"); }, 60), "befriend offer");
                 Assert.Equal("lender", Label("UIRoot/AddFriendM/friendName"));
-                GameHost.Get("UIRoot/AddFriendM").SendMessage("AddFriend");
+                Tap("UIRoot/AddFriendM/AddButton");
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.Describe(GameHost.Get("UIRoot")).Contains("发送好友申请成功!"); }, 60), "request sent");
                 Assert.False(EndlessModeManager.SharedInstance.HasLendHero);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end buttons");
+                Tap("UIRoot/EndM/EndButtons/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
                 Assert.True(HeadlessEngine.Errors.Count == 0, string.Join("\n", HeadlessEngine.Errors));
+            }
+        }
+
+        [Fact]
+        public void TheRunsButtonsStandPauseResumeSwitchTheMusicAndLeadBackToTheMenu()
+        {
+            using (new GameRun())
+            {
+                ReturningPlayerPastStage10(0);
+                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
+                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
+                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
+
+                GameHost.Tap(GameHost.Get("UIRoot/StandB"));
+                Assert.Equal(Princess.TeamState.Stand, Princess._teamState);
+
+                // Paused, the game stands still and the controls take no taps; resumed, it counts 3, 2, 1 first.
+                GameHost.Tap(GameHost.Get("UIRoot/PauseB"));
+                Assert.Equal(0f, Time.timeScale);
+                Assert.Throws<InvalidOperationException>(delegate { GameHost.Tap(GameHost.Get("UIRoot/JumpB")); });
+                Tap("UIRoot/PauseM/ResumeButton");
+                Assert.False(GameHost.IsShown("UIRoot/PauseM"));
+                Assert.Equal("3", Label("UIRoot/PauseL"));
+                Assert.True(GameHost.RunUntil(delegate { return Time.timeScale == 1f; }, 200), "resumed");
+                Assert.False(GameHost.IsShown("UIRoot/PauseL"));
+                GameHost.Tap(GameHost.Get("UIRoot/JumpB"));
+
+                // The music goes off and on again, kept in the settings.
+                Tap("UIRoot/MusicOffB");
+                Assert.True(AudioListener.pause && SettingManager.SharedInstance.Sound);
+                Assert.False(GameHost.IsShown("UIRoot/MusicOffB"));
+                Tap("UIRoot/MusicOnB");
+                Assert.False(AudioListener.pause || SettingManager.SharedInstance.Sound);
+                Assert.True(GameHost.IsShown("UIRoot/MusicOffB"));
+
+                Tap("UIRoot/PauseB");
+                Tap("UIRoot/PauseM/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
+                Assert.Equal(1f, Time.timeScale);
             }
         }
 
@@ -217,15 +271,23 @@ namespace Game.Tests
                 Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
 
-                // The player takes the revive offers (diamonds) until the run's first task (after 20 s) is over.
+                // The player takes the revive offers (diamonds: the party is back) until the run's first task (after
+                // 20 s) is over.
                 EndlessModeTaskManager tasks = EndlessModeTaskManager.SharedInstance;
                 bool taskShown = false;
+                int revives = 0;
                 for (int frame = 0; frame < 3000 && !(taskShown && !tasks.IsTaskOn); frame++)
                 {
                     GameHost.Step(1);
                     if (GameHost.IsShown("UIRoot/RebornM"))
                     {
-                        GameMenuManager.SharedInstance.Reborn(null);
+                        double diamonds = User.Me.CurrentDiamond;
+                        GameHost.Tap(GameHost.Get("UIRoot/RebornM/RebornButton"));
+                        revives++;
+                        Assert.False(GameHost.IsShown("UIRoot/RebornM"));
+                        Assert.False(Princess.SharedInstance.isDie);
+                        Assert.True(GameStateManager.isGamePlaying);
+                        Assert.Equal(diamonds - GameSceneSetting.RebornPrice, User.Me.CurrentDiamond);
                     }
                     if (tasks.IsTaskOn && !taskShown)
                     {
@@ -240,8 +302,10 @@ namespace Game.Tests
                 Assert.Equal("UI_battle_4_4_2", GameHost.Get("EndlessTaskUIManager/Complete").GetComponent<UISprite>().spriteName);
 
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM"); }, 1500), "end of the run");
+                Assert.True(revives > 0, "revived");
                 int medals = User.Me.CurrentMedal;
-                GameMenuManager.SharedInstance.ReloadLevel(null);
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end buttons");
+                Tap("UIRoot/EndM/EndButtons/ReplayButton");
                 Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "second run started");
                 Assert.Equal(medals - 1, User.Me.CurrentMedal);
                 Assert.False(tasks.IsTaskOn);
