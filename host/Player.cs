@@ -85,9 +85,14 @@ namespace Host
                 return false;
             }
             Enter("Tutorials1/Jump");
-            GameHost.Get("GameUIEventManager").SendMessage("CallJump");
+            Tap("JumpB");
+            // The game, held at the hint, goes on once she jumps.
+            if (Time.timeScale == 0f)
+            {
+                return false;
+            }
             Enter("Tutorials1/Stand");
-            GameHost.Get("GameUIEventManager").SendMessage("CallStandFormation");
+            Tap("StandB");
             Enter("Tutorials1/Rescue");
             if (!TouchUntil(delegate { return GameHost.IsShown("popupListUI(Clone)"); }))
             {

@@ -536,20 +536,53 @@ namespace Host
                     P("GameUIEventManager", typeof(GameUIEventManager)),
                     // The level's HUD: starts the run, counts the score, ends the level.
                     P("GameMenuManager", typeof(GameMenuManager))
+                        .Set("jumpB", At("JumpB"))
+                        .Set("standB", At("StandB"))
+                        .Set("pauseB", At("PauseB"))
+                        .Set("musicOnB", At("PauseM/MusicOnB"))
+                        .Set("musicOffB", At("PauseM/MusicOffB"))
                         .Set("endM", At("EndM"))
                         .Set("endButtons", At("EndM/EndButtons"))
                         .Set("dieM", At("DieM"))
                         .Set("rebornM", At("RebornM"))
                         .Set("pauseM", At("PauseM")),
-                    // The victory, defeat, revive and pause windows open when the run gets there.
+                    // The HUD's buttons: jump (again in the air) and stand in a line reach GameUIEventManager (the guide
+                    // level shows them when its hints ask), pause reaches GameMenuManager, which hides them while the
+                    // team is down and turns the jump and stand colliders off while paused.
+                    P("JumpB", typeof(UIButton), typeof(BoxCollider))
+                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
+                    P("StandB", typeof(UIButton), typeof(BoxCollider))
+                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallStandFormation")),
+                    P("PauseB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "PauseGame")),
+                    // The pause window: resume (after a count of three), back to the menu, music off and on (one of the
+                    // two shown at a time).
+                    P("PauseM").Inactive(),
+                    P("PauseM/ResumeButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ResumeGame")),
+                    P("PauseM/BackToMenuButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    P("PauseM/MusicOnB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOn")),
+                    P("PauseM/MusicOffB", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOff")),
+                    // The victory window: its buttons, once the rewards are shown, lead back to the menu (the guides'
+                    // last step in a level points at it), on to the next stage, or to this stage again.
                     P("EndM").Inactive(),
                     P("EndM/EndButtons").Inactive(),
-                    // Back to the main menu (the guides' last step in a level points at it and sends its tap on to
-                    // GameMenuManager.BackToMenu).
-                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton)),
+                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    P("EndM/EndButtons/NextLevelButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "LoadNextLevel")),
+                    P("EndM/EndButtons/ReplayButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
+                    // The defeat window: back to the menu, or this stage again.
                     P("DieM").Inactive(),
+                    P("DieM/BackToMenuButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    P("DieM/ReplayButton", typeof(UIButton))
+                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
                     P("RebornM").Inactive(),
-                    P("PauseM").Inactive(),
                 }
             },
             { "endlessRoadPart", new[]

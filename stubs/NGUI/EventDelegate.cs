@@ -71,7 +71,8 @@ public class EventDelegate
             Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
             return false;
         }
-        mMethod.Invoke(mTarget, null);
+        // Parameters that no editor field sets are passed as null, as NGUI passes them.
+        mMethod.Invoke(mTarget, new object[mMethod.GetParameters().Length]);
         return true;
     }
 
@@ -84,6 +85,13 @@ public class EventDelegate
             if (method != null)
             {
                 return method;
+            }
+            foreach (MethodInfo withParameters in t.GetMethods(flags))
+            {
+                if (withParameters.Name == name)
+                {
+                    return withParameters;
+                }
             }
         }
         return null;

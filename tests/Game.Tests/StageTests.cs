@@ -75,16 +75,58 @@ namespace Game.Tests
                 Assert.InRange(stage.CurrentStar, 1, 3);
                 Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
                 Assert.True(StageManager.SharedInstance.AllStages[2].IsUnlocked);
+
+                // On to the next stage.
+                int stars = stage.CurrentStar;
+                Princess first = Princess.SharedInstance;
+                Ui.Tap("UIRoot/EndM/EndButtons/NextLevelButton");
+                Assert.True(GameHost.RunUntil(delegate { return first == null && GameStateManager.gameStarted; }, 3000), "next run started");
+                Assert.Equal(2, LevelModeResourceManager.levelID);
                 Assert.Empty(HeadlessEngine.Errors);
 
                 // Saved: the next start finds it all.
-                int stars = stage.CurrentStar;
-                GameHost.Step(30);
                 Assert.True(Player.StartToLoginScreen() && Player.LogIn("runner", "secret12"), "main menu again");
                 Assert.Equal(2, StageManager.SharedInstance.CurrentStage);
                 Assert.Equal(stars, StageManager.SharedInstance.AllStages[1].CurrentStar);
                 Assert.Equal((double)stage.GoldGet, User.Me.CurrentGold);
                 Assert.Equal(exp + stage.ExpGet, User.Me.TotalExp);
+            }
+        }
+
+        [Fact]
+        public void APausedStageHoldsUntilACountOfThreeAfterResumingAndItsMusicSwitches()
+        {
+            using (new GameRun())
+            {
+                Veteran("pauser", 0);
+                Run(1);
+                Collider jump = GameHost.Get("JumpB").GetComponent<Collider>();
+                Ui.Tap("PauseB");
+                Assert.Equal(0f, Time.timeScale);
+                Assert.True(GameHost.IsShown("UIRoot/PauseM"));
+                Assert.False(jump.enabled, "no jumps while paused");
+
+                // The music off, then on again (the setting's Sound is true while it is off).
+                Ui.Tap("PauseM/MusicOffB");
+                Assert.True(AudioListener.pause);
+                Assert.True(SettingManager.SharedInstance.Sound);
+                Assert.False(GameHost.IsShown("PauseM/MusicOffB"));
+                Ui.Tap("PauseM/MusicOnB");
+                Assert.False(AudioListener.pause);
+                Assert.False(SettingManager.SharedInstance.Sound);
+
+                // Resumed: the window closes, and after a count of three the game runs and takes jumps again.
+                Ui.Tap("PauseM/ResumeButton");
+                Assert.False(GameHost.IsShown("UIRoot/PauseM"));
+                Assert.Equal(0f, Time.timeScale);
+                Assert.True(GameHost.RunUntil(delegate { return Time.timeScale == 1f; }, 100), "resumed");
+                Assert.True(jump.enabled);
+
+                // Paused again, the window leads back to the menu.
+                Ui.Tap("PauseB");
+                Ui.Tap("PauseM/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
+                Assert.Empty(HeadlessEngine.Errors);
             }
         }
 
@@ -182,7 +224,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADefeatedPartyCanReviveForDiamondsOrLeaveWithoutRewards()
+        public void ADefeatedPartyCanPlayTheStageAgainOrLeaveWithoutRewards()
         {
             using (new GameRun())
             {
@@ -195,18 +237,16 @@ namespace Game.Tests
                 Assert.True(Princess.SharedInstance.isDie);
                 Assert.True(GameStateManager.levelModeFailed);
 
-                // Revive: it costs diamonds.
-                GameMenuManager menu = GameMenuManager.SharedInstance;
-                menu.Reborn(null);
-                Assert.True(Princess.SharedInstance.isDie, "no diamonds, no revival");
-                User.Me.AddDiamond(10);
-                menu.Reborn(null);
-                Assert.False(Princess.SharedInstance.isDie);
-                Assert.True(GameStateManager.isGamePlaying);
-                Assert.Equal(10d - GameSceneSetting.RebornPrice, User.Me.CurrentDiamond);
+                // Again: the stage starts anew.
+                Princess fallen = Princess.SharedInstance;
+                Ui.Tap("UIRoot/DieM/ReplayButton");
+                Assert.True(GameHost.RunUntil(delegate { return fallen == null && GameStateManager.gameStarted; }, 3000), "run started again");
+                Assert.Equal(1, LevelModeResourceManager.levelID);
+                Assert.False(GameHost.IsShown("UIRoot/DieM"));
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/DieM"); }, 3000), "defeat again");
 
                 // Leave: back at the main menu, nothing settled.
-                menu.BackToMenu(null);
+                Ui.Tap("UIRoot/DieM/BackToMenuButton");
                 Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
                 Assert.Equal(1, StageManager.SharedInstance.CurrentStage);
                 Assert.Equal(0, StageManager.SharedInstance.AllStages[1].CurrentStar);
@@ -300,6 +340,10 @@ namespace Game.Tests
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end screen");
                 Assert.Equal(score.ToString(), Label("GameMenuManager/end_scoreL"));
                 Assert.Equal(kills + 1, User.Me.TotalMonsterKill);
+
+                // Back to the menu.
+                Ui.Tap("UIRoot/EndM/EndButtons/BackToMenuButton");
+                Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
@@ -332,7 +376,8 @@ namespace Game.Tests
                 Assert.True(HP(follower) < hp, "the arrow hurts");
                 archer.gameObject.SendMessage("OnTriggerEnter", blastCollider);
                 Assert.True(archer.isDie);
-                GameMenuManager.SharedInstance.BackToMenu(null);
+                Ui.Tap("PauseB");
+                Ui.Tap("PauseM/BackToMenuButton");
                 Assert.True(GameHost.RunUntil(delegate { return Application.loadedLevelName == "NewMainMenu" && Player.InMainMenu; }, 3000), "main menu");
 
                 // The sea side's first stage: a bat and a stone-throwing goblin.
