@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Paid rename dialog: checks the input, charges diamonds, then asks the server to rename.
+/// Paid rename dialog: checks the input and the diamonds, asks the server to rename, then charges the diamonds.
 /// </summary>
 public class ChangeNameUIManager : MonoBehaviour 
 {
@@ -109,12 +109,14 @@ public class ChangeNameUIManager : MonoBehaviour
 			return;
 		}
 		
-		// Diamonds are spent locally before the server rename is requested.
+		// Diamonds are spent only once the server has taken the new name.
 		if(User.Me.CurrentDiamond>=SettingManager.SharedInstance.ChangeNameCost)
 		{
-			User.Me.SpendDiamond(SettingManager.SharedInstance.ChangeNameCost);
-			DataAnalysisManager.SharedInstance.OnUseDiamond(SettingManager.SharedInstance.ChangeNameCost, "花钻石改名");
-			UserManager.SharedInstance.ChangeDisplayName(name, RefreshUI);
+			UserManager.SharedInstance.ChangeDisplayName(name, () => {
+				User.Me.SpendDiamond(SettingManager.SharedInstance.ChangeNameCost);
+				DataAnalysisManager.SharedInstance.OnUseDiamond(SettingManager.SharedInstance.ChangeNameCost, "花钻石改名");
+				RefreshUI();
+			});
 		}
 		else
 		{

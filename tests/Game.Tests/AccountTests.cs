@@ -128,6 +128,10 @@ namespace Game.Tests
                 ReturningPlayer.LogIn("bob", null, Diamonds(60));
                 Tap("UIRoot/MainMenuUI/UserInfoButton");
                 Tap("UIRoot/SettingPage/ChangeNameButton");
+                GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), name);
+                Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
+                Assert.Equal("该昵称已存在", Label("UIRoot/NormalMessage(Clone)/content"));
+                Assert.Equal(60d, User.Me.CurrentDiamond);
                 GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), "Alicia");
                 Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
                 Assert.Equal("Alicia", User.Me.UserName);
