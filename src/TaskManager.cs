@@ -383,13 +383,13 @@ public class TaskManager : MonoBehaviour {
         SetTaskCurrentValue(SumFight(), 3);
         SetTaskCurrentValue(GiveLifeTimes, 4);
         SetTaskCurrentValue(ReceiveLifeTimes, 5);
-        // The minus 1 on the hero and friend counts leaves one entry out of the count.
+        // The minus 1 on the hero count leaves one entry out of the count.
         SetTaskCurrentValue(HeroManager.SharedInstance.GetSortedHeroList(false).Count-1, 6);
         SetTaskCurrentValue(User.Me.EndlessModeHighScore, 7);
         SetTaskCurrentValue(User.Me.TotalMonsterKill, 8);
         SetTaskCurrentValue(PetManager.SharedInstance.UnlockedPetNumber,9);
         SetTaskCurrentValue(ArtifactManager.SharedInstance.UnlockedArtifactNumber, 10);
-        SetTaskCurrentValue(FriendsManager.SharedInstance.MyFriendList.Count-1, 11);
+        SetTaskCurrentValue(FriendsManager.SharedInstance.MyFriendList.Count, 11);
         SetTaskCurrentValue(DailyRegesterManager.SharedInstance.GetRewardDay, 12);
         SetTaskCurrentValue(ShareTimes, 13);
         SetTaskCurrentValue(User.Me.EndlessModeHighRank, 14);

@@ -87,10 +87,11 @@ namespace Game.Tests
                 Tap("UIRoot/DailyRegisterUI/CloseButton");
                 Tap("UIRoot/MainMenuUI/TaskButton");
 
-                // Main tasks: sign-in days counted; a new player's pet completes "unlock a pet", whose claim pays
-                // 20 diamonds and moves the task on to its next level.
+                // Main tasks: sign-in days and friends (none) counted; a new player's pet completes "unlock a pet",
+                // whose claim pays 20 diamonds and moves the task on to its next level.
                 const string main = "UIRoot/TaskUI/mainbg/List/";
                 Assert.Equal("任务进度(1/7)", Label(main + "task12/GetLabel"));
+                Assert.Equal("任务进度(0/3)", Label(main + "task11/GetLabel"));
                 Assert.Equal("任务进度(1/1)", Label(main + "task9/GetLabel"));
                 Tap(main + "task9/GetButton");
                 Assert.Equal(20d, User.Me.CurrentDiamond);

@@ -45,6 +45,10 @@ namespace Game.Tests
                 Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
                 Assert.Equal(apples + 2, User.Me.CurrentMedal);
                 Assert.Empty(InBoxManager.SharedInstance.FriendsMessages);
+                // The main task "广交好友" counts the one friend.
+                Tap("InBox/closeButton");
+                Tap("UIRoot/MainMenuUI/TaskButton");
+                Assert.Equal("任务进度(1/3)", Label("UIRoot/TaskUI/mainbg/List/task11/GetLabel"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
