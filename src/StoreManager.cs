@@ -114,8 +114,7 @@ public class StoreManager : MonoBehaviour {
 		}
 		else if(daydiff==1)			//隔天的话，需要再判断Hour
 		{
-			// Strictly after hour 8, so at exactly 8 o'clock the next day no refresh occurs yet.
-			if(currenthour>8)
+			if(currenthour>=8)
 			{
 				RefreshAvailableItem();
 				UpdateLastRefreshHour();

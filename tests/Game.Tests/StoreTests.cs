@@ -1,4 +1,5 @@
 // Store, wish well and purchases: a player past the tutorials opens them from the main menu and buys.
+using System;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -55,7 +56,14 @@ namespace Game.Tests
         [Fact]
         public void StoreRefusesWithoutGoldAndRestocksFreeOnlyInANewPeriod()
         {
+            // The player's clock reads 8:xx: the game reads the server's time in the device's time zone, here the
+            // one where it is 8 o'clock now.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            int offset = (8 - DateTime.UtcNow.Hour + 36) % 24 - 12;
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset <= 0 ? "+" : "-") + Math.Abs(offset));
+            TimeZoneInfo.ClearCachedData();
             using (new GameRun())
+            try
             {
                 ReturningPlayer.LogIn("veteran", "Store");
                 StoreManager store = StoreManager.SharedInstance;
@@ -74,7 +82,18 @@ namespace Game.Tests
                 ReturnToTheGame();
                 Assert.NotSame(equip, store.CurrentStoreEquip[0]);
                 Assert.Equal(ServerManager.SharedInstance.CurrentServerTime.Date, store.LastFreeRefreshTime.Date);
+                // Last restocked yesterday evening: the 8 o'clock restock.
+                equip = store.CurrentStoreEquip[0];
+                store.SetLastFreeRefreshTime(ServerManager.SharedInstance.CurrentServerTime.Date.AddHours(-5).ToString());
+                ReturnToTheGame();
+                Assert.Equal(8, ServerManager.SharedInstance.CurrentServerTime.Hour);
+                Assert.NotSame(equip, store.CurrentStoreEquip[0]);
                 Assert.Empty(HeadlessEngine.Errors);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
             }
         }
 
