@@ -12,7 +12,8 @@ namespace GameServer
         private const int GoldPerPlace = 10;
 
         // {Uri, HeroNumber, DisplayName, HighScore, TeamPower, AreaName, Zodiac, UserID, HeadIcon} ->
-        // {isSuccess, oldRankNum (-1 when the player had no score), newRankNum, rewardGold}. The stored score only grows.
+        // {isSuccess, oldRankNum (-1 when the player had no score), newRankNum, rewardGold}. The stored score only grows;
+        // a reward is paid into the player's inbox (the Uri's) as a system message with that gold, claimed there.
         internal static string UploadScore(string callerId, JsonObject argument)
         {
             string bucket = KiiStore.AppBucket(argument.GetString("AreaName") + "Rank");
@@ -22,6 +23,19 @@ namespace GameServer
             ServerData.Put(bucket, row == null ? null : row.Id, score);
             int newRank = Rank(bucket, score.GetInt("HighScore"));
             int reward = oldRank == -1 || newRank >= oldRank ? 0 : (oldRank - newRank) * GoldPerPlace;
+            if (reward > 0)
+            {
+                string uri = argument.GetString("Uri");
+                ServerData.Put(KiiStore.UserBucket(uri.Substring(uri.LastIndexOf('/') + 1), "InBox"), null, new JsonObject()
+                    .Put("Type", "System")
+                    .Put("Title", "排名提升奖励")
+                    .Put("Content", "你的排名从第" + oldRank + "名升到第" + newRank + "名，获得金币" + reward)
+                    .Put("SendTime", ServerData.Now())
+                    .Put("Attachment", true)
+                    .Put("Special", false)
+                    .Put("Gold", reward)
+                    .Put("Diamond", 0));
+            }
             return new JsonObject().Put("isSuccess", true).Put("oldRankNum", oldRank).Put("newRankNum", newRank)
                 .Put("rewardGold", reward).ToString();
         }
