@@ -204,7 +204,9 @@ namespace Game.Tests
                 Assert.Equal(1, User.Me.EndlessModeHighRank);
                 Assert.Equal("2", Label("UIRoot/RankupM/oldRankL"));
                 Assert.Equal("1", Label("UIRoot/RankupM/newRankL"));
-                Assert.Equal(RankManager.SharedInstance.GoldReward.ToString(), Label("UIRoot/RankupM/rewardL"));
+                int reward = RankManager.SharedInstance.GoldReward;
+                Assert.True(reward > 0, "reward");
+                Assert.Equal(reward.ToString(), Label("UIRoot/RankupM/rewardL"));
 
                 Assert.True(refused, "revive offered");
                 Assert.False(GameHost.IsShown("UIRoot/RebornM"));
@@ -218,6 +220,19 @@ namespace Game.Tests
                 Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/EndM/EndButtons"); }, 300), "end buttons");
                 Tap("UIRoot/EndM/EndButtons/BackToMenuButton");
                 Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, 600), "main menu");
+
+                // The server has put the rank-up reward into the inbox as a system gift: claimed there, kept after a
+                // new start.
+                ReturningPlayer.LogInAgain("tester");
+                gold = User.Me.CurrentGold;
+                Tap("UIRoot/MainMenuUI/InBoxButton");
+                Tap("InBox/SystemMessageButton");
+                Transform row = GameHost.Get("InBox/systemMessages").transform.GetChild(0);
+                Assert.Equal("x " + reward, row.Find("gold/Label").GetComponent<UILabel>().text);
+                Tap(row.Find("getRewardButton").gameObject);
+                Assert.Equal(gold + reward, User.Me.CurrentGold);
+                ReturningPlayer.LogInAgain("tester");
+                Assert.Equal(gold + reward, User.Me.CurrentGold);
                 Assert.True(HeadlessEngine.Errors.Count == 0, string.Join("\n", HeadlessEngine.Errors));
             }
         }
@@ -360,52 +375,6 @@ namespace Game.Tests
                 Assert.Equal(0d, tasks.CurrentEndlessModeTask.TaskCurrentNum);
                 Assert.False(tasks.CurrentEndlessModeTask.IsTaskFailed);
                 Assert.Equal(buffs, tasks.CurrentBuffNum);
-                Assert.Empty(HeadlessEngine.Errors);
-            }
-        }
-
-        [Fact]
-        public void TheRankUpRewardComesToTheInboxAndIsClaimedThere()
-        {
-            using (new GameRun())
-            {
-                // The player's score (0) is on the rank list, one place under a robot's; a run's coins lift it above.
-                ReturningPlayerPastStage10(0);
-                bool uploaded = false;
-                RankManager.SharedInstance.RobotUploadNewHighScore(1, "robot", 1, 100, KiiUser.CurrentUser.GetString("areaName"), 0, "robot1", 0, delegate { });
-                RankManager.SharedInstance.UploadNewHighScore(delegate { uploaded = true; });
-                Assert.True(GameHost.RunUntil(delegate { return uploaded; }, 300), "score uploaded");
-                Tap(GameHost.Get("UIRoot/MainMenuUI/EndlessModeButton"));
-                Tap(GameHost.Get("EndlessModeStartPage/StartButton"));
-                Assert.True(GameHost.RunUntil(delegate { return GameStateManager.gameStarted; }, 600), "run started");
-                GameObject collector = GameHost.Get("Hero_0(Clone)/CoinCollector");
-                for (int frame = 0; frame < 1500 && !GameHost.IsShown("UIRoot/RankupM"); frame++)
-                {
-                    GameHost.Step(1);
-                    foreach (GameObject coin in GameHost.FindAll("SilverCoin(Clone)"))
-                    {
-                        if (coin.activeInHierarchy && Vector3.Distance(coin.transform.position, collector.transform.position) < 1.5f)
-                        {
-                            coin.SendMessage("OnTriggerEnter", collector.GetComponent<Collider>());
-                        }
-                    }
-                }
-                Assert.True(GameHost.IsShown("UIRoot/RankupM"), "rank up");
-                int reward = RankManager.SharedInstance.GoldReward;
-                Assert.True(reward > 0, "reward");
-                Assert.Equal(reward.ToString(), Label("UIRoot/RankupM/rewardL"));
-
-                // The server has put the reward into the inbox as a system gift: claimed there, kept after a new start.
-                ReturningPlayer.LogInAgain("tester");
-                double gold = User.Me.CurrentGold;
-                Tap(GameHost.Get("UIRoot/MainMenuUI/InBoxButton"));
-                Tap(GameHost.Get("InBox/SystemMessageButton"));
-                Transform row = GameHost.Get("InBox/systemMessages").transform.GetChild(0);
-                Assert.Equal("x " + reward, row.Find("gold/Label").GetComponent<UILabel>().text);
-                Tap(row.Find("getRewardButton").gameObject);
-                Assert.Equal(gold + reward, User.Me.CurrentGold);
-                ReturningPlayer.LogInAgain("tester");
-                Assert.Equal(gold + reward, User.Me.CurrentGold);
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
