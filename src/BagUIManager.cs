@@ -83,6 +83,7 @@ public class BagUIManager : MonoBehaviour
         {
             ItemSellEvent(equip);
         }
+        ServerDataManager.SharedInstance.SaveGameData();
     }
 
     public void OnStuffEquipSelect()
@@ -113,6 +114,7 @@ public class BagUIManager : MonoBehaviour
         // notify stuff to remove
         upgradeStuffList.GetComponent<BagUpgradeStuffUI>().Reposition();
         bagItemList.GetComponent<BagItemList>().ResetCurrentItemList();
+        ServerDataManager.SharedInstance.SaveGameData();
     }
 
     public void OnStoneSelect(SoulStoneInfo stone)
@@ -130,6 +132,7 @@ public class BagUIManager : MonoBehaviour
         double gold = SoulStoneManager.SharedInstance.AllSoulStoneList[id].SellPrice;
         User.Me.AddGold(gold * number);
         DataAnalysisManager.SharedInstance.OnReward(gold * number, "出售魂石");
+        ServerDataManager.SharedInstance.SaveGameData();
 
         if (SellSoulStoneEvent != null)
         {

@@ -1,4 +1,5 @@
 // Equipment, bag and soul stones: a player's items worn, fed, sold and browsed through the game's pages.
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -146,6 +147,11 @@ namespace Game.Tests
                 Assert.Empty(Shown(Bag + "ItemList/List", "BagEquipmentItem(Clone)"));
                 Assert.False(GameHost.IsShown(Detail + "sellButton"));
                 Assert.Empty(HeadlessEngine.Errors);
+
+                // The sale is kept after a new start.
+                ReturningPlayer.LogInAgain("tester");
+                Assert.Equal(250d, User.Me.CurrentGold);
+                Assert.Equal(new[] { 6, 7 }, User.Me.AllEquipmentList.ConvertAll(e => e.EquipmentID).OrderBy(id => id));
             }
         }
 
@@ -181,6 +187,11 @@ namespace Game.Tests
                 Assert.True(GameHost.IsShown(Slots));
                 Assert.Equal(2, GameHost.Get(Slots).GetComponent<HeroInfoUI>().ThisHeroInfo.HeroID);
                 Assert.Empty(HeadlessEngine.Errors);
+
+                // The sale is kept after a new start.
+                ReturningPlayer.LogInAgain("tester");
+                Assert.Equal(2000d, User.Me.CurrentGold);
+                Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(2));
             }
         }
 
@@ -232,6 +243,11 @@ namespace Game.Tests
                 Assert.True(GameHost.Get(Detail).GetComponent<BagEquipDetailUI>().SelectEquipment.ReachMaxLevel);
                 Assert.Equal(2, User.Me.AllEquipmentList.Count);
                 Assert.Empty(HeadlessEngine.Errors);
+
+                // The upgrade is kept after a new start.
+                ReturningPlayer.LogInAgain("tester");
+                Assert.Equal(2, User.Me.AllEquipmentList.Count);
+                Assert.Contains(User.Me.AllEquipmentList, e => e.ReachMaxLevel);
             }
         }
 
