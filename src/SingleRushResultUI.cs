@@ -98,5 +98,6 @@ public class SingleRushResultUI : MonoBehaviour {
         User.Me.AddExp(exp);
         User.Me.AddGold(gold);
         DataAnalysisManager.SharedInstance.OnReward(gold, "扫荡");
+        ServerDataManager.SharedInstance.SaveGameData();
     }
 }

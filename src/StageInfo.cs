@@ -249,15 +249,11 @@ public class StageInfo {
 	public void OnRushOnce(){
 		ConsumePlayTimes(1);
 		User.Me.CostMedal(MedalCost,true);
-		ServerDataManager.SharedInstance.SaveGameData();
 	}
 	public void OnRush5Times(){
 		ConsumePlayTimes(5);
 		
 		User.Me.CostMedal(MedalCost*5,true);
-		
-
-		ServerDataManager.SharedInstance.SaveGameData();
 	}
 	public void ConsumePlayTimes(int number){
 		// All or nothing: with 3 plays left a 5-times sweep consumes none.

@@ -123,6 +123,16 @@ namespace Game.Tests
                 Assert.Equal(6, stage.PlayedTimeToday);
                 AssertDropsShownWereGranted(equipment, soulStones);
                 Assert.Empty(HeadlessEngine.Errors);
+
+                // The sweeps and all their rewards are kept after a new start.
+                equipment = User.Me.AllEquipmentList.Count;
+                soulStones = SoulStones();
+                ReturningPlayer.LogInAgain("sweeper");
+                Assert.Equal(6, StageManager.SharedInstance.AllStages[1].PlayedTimeToday);
+                Assert.Equal(6d * stage.GoldGet, User.Me.CurrentGold);
+                Assert.Equal(exp + 6 * stage.ExpGet, User.Me.TotalExp);
+                Assert.Equal(equipment, User.Me.AllEquipmentList.Count);
+                Assert.Equal(soulStones, SoulStones());
             }
         }
 
