@@ -48,13 +48,14 @@ public class PetFoundSthUI : MonoBehaviour
         if (FoundItem is EquipmentInfo)
         {
             EquipmentInfo foundEquip = FoundItem as EquipmentInfo;
-            User.Me.AddNewEquipment(foundEquip);
+            User.Me.AddNewEquipment(foundEquip.Copy());
         }
         else
         {
             SoulStoneInfo foundStone = FoundItem as SoulStoneInfo;
             User.Me.AddSoulStone(foundStone.SoulStoneID, 1);
         }
+        ServerDataManager.SharedInstance.SaveGameData();
         gameObject.SetActive(false);
         // During the pet tutorial, confirming advances the tutorial one step.
         if (TutorialManager.SharedInstance.IsInTutorialState && TutorialManager.SharedInstance.CurrentTutorial[1].Tag == "Pet")

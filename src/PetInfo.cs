@@ -517,6 +517,7 @@ public class PetInfo{
         {
             Debuger.Log("A pet cannot be purchased before it is available");
         }
+        ServerDataManager.SharedInstance.SaveGameData();
 	}
 
 	public void TestUnlock()
@@ -548,6 +549,7 @@ public class PetInfo{
         if (IsPetUnlocked)
         {
             PetManager.SharedInstance.SelectPet(PetID);
+            ServerDataManager.SharedInstance.SaveGameData();
         }
 	}
 
@@ -591,6 +593,7 @@ public class PetInfo{
 		{
 			MessageBox.SharedInstance.ShowShortMessage("已达到最大等级");
 		}
+		ServerDataManager.SharedInstance.SaveGameData();
 
 	}
 

@@ -1,6 +1,8 @@
 // Heroes, team, pets and artifacts: a player past the tutorials opens each page from the main menu by tapping
 // and acts there as a user would.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -184,6 +186,13 @@ namespace Game.Tests
                 Assert.Equal(10000 - dragon.PetPurchaseCost - dragon.PetLevelUpBaseCost, User.Me.CurrentGold);
                 Assert.Equal(2, PetManager.SharedInstance.CurrentSelectPetID);
                 Assert.Equal("2", Label("UIRoot/PetUIManager/PetInfoUI/level"));
+                // Kept after a new start.
+                ReturningPlayer.LogInAgain("tester");
+                kitten = PetManager.SharedInstance.AllPetInfo[1];
+                dragon = PetManager.SharedInstance.AllPetInfo[2];
+                Assert.Equal(2, dragon.PetLevel);
+                Assert.Equal(2, PetManager.SharedInstance.CurrentSelectPetID);
+                Tap("UIRoot/MainMenuUI/PetButton");
 
                 // The kitten's two-hour hunt ends: its bag brings one item, and a new hunt starts.
                 Tap("UIRoot/PetUIManager/petHeadParentTransfrom/petHead1");
@@ -202,6 +211,24 @@ namespace Game.Tests
                 Assert.Equal(items + 2, ItemCount());
                 Assert.False(dragon.IsAlreadyGathered);
                 Assert.True(kitten.IsAlreadyGathered);
+
+                // The kitten's finds until one equipment piece comes a second time: each find is one more item.
+                Tap("UIRoot/PetUIManager/petHeadParentTransfrom/petHead1");
+                List<int> pieces = new List<int>();
+                for (int find = 0; find < 40 && pieces.Count == pieces.Distinct().Count(); find++)
+                {
+                    items = ItemCount();
+                    OpenBagAndConfirm();
+                    Assert.Equal(items + 1, ItemCount());
+                    EquipmentInfo piece = GameHost.Get("UIRoot/PetUIManager/PetFoundSthUI").GetComponent<PetFoundSthUI>().FoundItem as EquipmentInfo;
+                    if (piece != null) pieces.Add(piece.EquipmentID);
+                    PassHours(2f);
+                }
+                Assert.NotEqual(pieces.Count, pieces.Distinct().Count());
+                // All the finds are kept after a new start.
+                items = ItemCount();
+                ReturningPlayer.LogInAgain("tester");
+                Assert.Equal(items, ItemCount());
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
