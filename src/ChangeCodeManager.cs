@@ -129,6 +129,7 @@ public class ChangeCodeManager : MonoBehaviour {
         RewardUI.GetComponent<CommonRewardUI>().SetSoulStoneReward(heroID, amount);
         RewardUI.GetComponent<CommonRewardUI>().SetReward(gold, diamond);
         RewardUI.GetComponent<CommonRewardUI>().GetReward();
+        ServerDataManager.SharedInstance.SaveGameData();
         ClosePage();
     }
 }

@@ -172,6 +172,11 @@ namespace Game.Tests
                 Assert.Equal(1000d, User.Me.CurrentGold);
                 Assert.Equal(50d, User.Me.CurrentDiamond);
                 Assert.Equal(5, User.Me.GetSoulStoneNumberByHeroID(2));
+                // The gift is kept after a new start.
+                LogIn("dan");
+                Assert.Equal(1000d, User.Me.CurrentGold);
+                Assert.Equal(50d, User.Me.CurrentDiamond);
+                Assert.Equal(5, User.Me.GetSoulStoneNumberByHeroID(2));
 
                 Tap("UIRoot/MainMenuUI/RankButton");
                 Tap("RankList/ShareButton");
