@@ -83,6 +83,7 @@ public KiiObject ThisMessage{ get; private set; }
 				GameObject.Destroy(this.gameObject);
 				InBoxUI.SharedInstance.RefreshFriendMessage();
 				User.Me.AddGold(FileHelper.ParseDouble(obj.GetString("RewardPrice")));
+				ServerDataManager.SharedInstance.SaveGameData();
 			};
 			break;
 		case GameMessageType.MedalSend:

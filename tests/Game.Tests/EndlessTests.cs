@@ -154,6 +154,9 @@ namespace Game.Tests
                 Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
                 Assert.Equal(lendersGold + Math.Round(lent.CurrentPower, MidpointRounding.AwayFromZero), User.Me.CurrentGold);
                 Assert.Empty(HeadlessEngine.Errors);
+                // The reward is kept after a new start.
+                ReturningPlayer.LogInAgain("lender");
+                Assert.Equal(lendersGold + Math.Round(lent.CurrentPower, MidpointRounding.AwayFromZero), User.Me.CurrentGold);
             }
         }
 
