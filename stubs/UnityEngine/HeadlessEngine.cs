@@ -31,6 +31,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<InvokeTimer> timers = new List<InvokeTimer>();
         private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        private static readonly List<Action> nextFrame = new List<Action>();
 
         internal static bool inFrame;
         internal static bool atEndOfFrame;
@@ -42,8 +43,8 @@ namespace UnityEngine
             set { frameTime = value; }
         }
 
-        // One frame: scene loads asked for, Start, Update, coroutines, Invoke timers, LateUpdate,
-        // WaitForEndOfFrame coroutines, then Destroy.
+        // One frame: scene loads asked for, Start, what the device did outside the game (AtNextFrame), Update,
+        // coroutines, Invoke timers, LateUpdate, WaitForEndOfFrame coroutines, then Destroy.
         public static void Step()
         {
             if (inFrame)
@@ -56,6 +57,7 @@ namespace UnityEngine
                 Time.Advance();
                 Application.RunPendingLoads();
                 RunStarts();
+                RunNextFrame();
                 RunMessage("Update");
                 ResumeCoroutines(false);
                 RunTimers();
@@ -116,6 +118,7 @@ namespace UnityEngine
             coroutines.Clear();
             timers.Clear();
             pendingDestroys.Clear();
+            nextFrame.Clear();
             Application.ResetScenes();
             Time.Reset();
             PlayerPrefs.ResetCache();
@@ -157,6 +160,30 @@ namespace UnityEngine
                 if (Object.IsAlive(behaviour) && behaviour.gameObject.activeInHierarchy)
                 {
                     Messages.Call(behaviour, "OnApplicationFocus", true, focus);
+                }
+            }
+        }
+
+        // Done at the next frame, before Update, as the device's own doings outside the game (an SDK's screen
+        // opening, answering, closing) reach the game; one asked for while these run waits for the frame after.
+        public static void AtNextFrame(Action action)
+        {
+            nextFrame.Add(action);
+        }
+
+        private static void RunNextFrame()
+        {
+            Action[] due = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    LogException(e, null, "HeadlessEngine.AtNextFrame");
                 }
             }
         }

@@ -73,8 +73,7 @@ namespace Game.Tests
                 GameHost.Start();
                 GameHost.RunUntil(delegate { return GameHost.Find("UIRoot/LoginUIManager") != null; }, Player.FrameBudget);
                 SDKMessageManager.SharedInstance.IsMiLogin = true;
-                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/LoginButtons/SDKLoginButton"); }, Player.FrameBudget));
-                Tap("UIRoot/LoginButtons/SDKLoginButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/LoginButtons/AndroidLoginButton"); }, Player.FrameBudget), "enter-game button");
                 Tap("UIRoot/LoginButtons/AndroidLoginButton");
                 Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, Player.FrameBudget), "SDK login");
                 Assert.Equal(SDKMessageManager.SharedInstance.AndroidUsername, KiiUser.CurrentUser.Username);

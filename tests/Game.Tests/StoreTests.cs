@@ -164,6 +164,10 @@ namespace Game.Tests
                 Assert.Equal(1, pack.BuyTimes);
                 Assert.False(PurchaseManager.SharedInstance.IsFirstBuy);
                 Assert.Empty(HeadlessEngine.Errors);
+                // The purchase is kept after a new start.
+                ReturningPlayer.LogInAgain("veteran");
+                Assert.Equal(first, User.Me.CurrentDiamond);
+                Assert.False(PurchaseManager.SharedInstance.IsFirstBuy);
             }
         }
 
@@ -277,6 +281,13 @@ namespace Game.Tests
                 GameServer.Shop.SetPaidOrder(card.GetPurchaseString(), null);
                 Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardPurchase");
                 Assert.Equal(diamonds + 300, User.Me.CurrentDiamond);
+                // The card is kept after a new start.
+                ReturningPlayer.LogInAgain("veteran");
+                card = MonthCardManager.SharedInstance;
+                Assert.True(card.IsMonthCardPurchase);
+                Assert.Equal(diamonds + 300, User.Me.CurrentDiamond);
+                Tap("MainMenuUI/Activity");
+                Tap("UIRoot/SuperActivityUI/TitleUI/MonthCard");
                 Tap("UIRoot/SuperActivityUI/MonthCardUI/MonthCardGet");
                 Assert.Equal(diamonds + 400, User.Me.CurrentDiamond);
                 Assert.Equal("剩余可领29天", Label("UIRoot/SuperActivityUI/MonthCardUI/LeftDays"));

@@ -3,9 +3,12 @@
 // SDKBridge reaches it through AndroidJavaClass("com.unity3d.player.UnityPlayer")
 // .GetStatic<AndroidJavaObject>("currentActivity").Call("_FromUnity_X", args): the start puts an
 // instance in HeadlessEngine.AndroidActivity and the engine calls these methods by name.
-// Each SDK answers at once through the receiver the game registered, as
+// Each SDK answers through the receiver the game registered, as
 // GameObject.Find(obj).SendMessage(method, json), with the JSON that SDKMessageManager reads
-// ({"ReturnType": "Login" | "SimCard" | "Pay" | "OneKeyShare", ...}):
+// ({"ReturnType": "Login" | "SimCard" | "Pay" | "OneKeyShare", ...}). The SIM card type is answered
+// at once; login, payment and share open the SDK's own screen, as on a device: at the next frame the
+// game loses its focus (OnApplicationFocus(false)), and a frame later the SDK answers and gives the
+// focus back (OnApplicationFocus(true)).
 // - Login: a logged-in account; AccountUID is a number derived from SystemInfo.deviceUniqueIdentifier.
 // - GetSimCardType: "Unknown" (the device has no SIM card of a known carrier).
 // - OneKeyShare: success.
@@ -39,7 +42,7 @@ public class UnityPlayerActivity
 
     public void _FromUnity_Login(string parameters)
     {
-        Answer(receiverObject, receiverMethod,
+        AnswerOnItsScreen(receiverObject, receiverMethod,
             "{\"ReturnType\":\"Login\",\"Success\":true,\"AccountUID\":" + AccountUid() + "}");
     }
 
@@ -57,17 +60,31 @@ public class UnityPlayerActivity
             : "{\"ReturnType\":\"Pay\",\"Success\":false,\"ErrorDesc\":\"cancelled\"}";
         if (chinaMobileObject != null)
         {
-            Answer(chinaMobileObject, chinaMobileMethod, message);
+            AnswerOnItsScreen(chinaMobileObject, chinaMobileMethod, message);
         }
         else
         {
-            Answer(receiverObject, receiverMethod, message);
+            AnswerOnItsScreen(receiverObject, receiverMethod, message);
         }
     }
 
     public void _FromUnity_OneKeyShare(string parameters)
     {
-        Answer(receiverObject, receiverMethod, "{\"ReturnType\":\"OneKeyShare\",\"Success\":true}");
+        AnswerOnItsScreen(receiverObject, receiverMethod, "{\"ReturnType\":\"OneKeyShare\",\"Success\":true}");
+    }
+
+    // The SDK's screen opens at the next frame (the game loses its focus); it answers and closes a frame later.
+    private static void AnswerOnItsScreen(string obj, string method, string message)
+    {
+        HeadlessEngine.AtNextFrame(delegate
+        {
+            HeadlessEngine.SendApplicationFocus(false);
+            HeadlessEngine.AtNextFrame(delegate
+            {
+                Answer(obj, method, message);
+                HeadlessEngine.SendApplicationFocus(true);
+            });
+        });
     }
 
     private static void Answer(string obj, string method, string message)
