@@ -73,8 +73,7 @@ namespace Game.Tests
                 GameHost.Start();
                 GameHost.RunUntil(delegate { return GameHost.Find("UIRoot/LoginUIManager") != null; }, Player.FrameBudget);
                 SDKMessageManager.SharedInstance.IsMiLogin = true;
-                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/LoginButtons/SDKLoginButton"); }, Player.FrameBudget));
-                Tap("UIRoot/LoginButtons/SDKLoginButton");
+                Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/LoginButtons/AndroidLoginButton"); }, Player.FrameBudget), "enter-game button");
                 Tap("UIRoot/LoginButtons/AndroidLoginButton");
                 Assert.True(GameHost.RunUntil(delegate { return Player.InMainMenu; }, Player.FrameBudget), "SDK login");
                 Assert.Equal(SDKMessageManager.SharedInstance.AndroidUsername, KiiUser.CurrentUser.Username);
@@ -128,6 +127,10 @@ namespace Game.Tests
                 ReturningPlayer.LogIn("bob", null, Diamonds(60));
                 Tap("UIRoot/MainMenuUI/UserInfoButton");
                 Tap("UIRoot/SettingPage/ChangeNameButton");
+                GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), name);
+                Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
+                Assert.Equal("该昵称已存在", Label("UIRoot/NormalMessage(Clone)/content"));
+                Assert.Equal(60d, User.Me.CurrentDiamond);
                 GameHost.Type(GameHost.Get("UIRoot/SettingPage/ChangeNameBg/NewNameInput"), "Alicia");
                 Tap("UIRoot/SettingPage/ChangeNameBg/SwapButton");
                 Assert.Equal("Alicia", User.Me.UserName);

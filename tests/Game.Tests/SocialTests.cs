@@ -48,6 +48,10 @@ namespace Game.Tests
                 Tap("friendMessages/friendsMessagePrefab(Clone)/acceptButton");
                 Assert.Equal(apples + 2, User.Me.CurrentMedal);
                 Assert.Empty(InBoxManager.SharedInstance.FriendsMessages);
+                // The main task "广交好友" counts the one friend.
+                Tap("InBox/closeButton");
+                Tap("UIRoot/MainMenuUI/TaskButton");
+                Assert.Equal("任务进度(1/3)", Label("UIRoot/TaskUI/mainbg/List/task11/GetLabel"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
         }
@@ -183,6 +187,11 @@ namespace Game.Tests
                         Assert.False(GameHost.IsShown("UIRoot/RewardUI"));
                     }
                 }
+                Assert.Equal(1000d, User.Me.CurrentGold);
+                Assert.Equal(50d, User.Me.CurrentDiamond);
+                Assert.Equal(5, User.Me.GetSoulStoneNumberByHeroID(2));
+                // The gift is kept after a new start.
+                LogIn("dan");
                 Assert.Equal(1000d, User.Me.CurrentGold);
                 Assert.Equal(50d, User.Me.CurrentDiamond);
                 Assert.Equal(5, User.Me.GetSoulStoneNumberByHeroID(2));
