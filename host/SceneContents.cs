@@ -25,7 +25,13 @@ namespace Host
             },
             { "SplashScene", new[]
                 {
-                    P("SplashScene", typeof(SplashScene)),
+                    P("SplashScene", typeof(SplashScene))
+                        .Set("mainCa", At("SplashCamera")),
+                    // The splash's camera (SplashScene removes it once the init scene is in) with its vignette, which
+                    // the effect of the second logo (MMLogo, which SplashScene shows last) lifts as the splash begins.
+                    P("SplashCamera", typeof(Camera), typeof(CC_FastVignette)),
+                    P("MMLogo", typeof(MMLogoEffect))
+                        .Set("_vignette", At("SplashCamera")),
                 }
             },
             { "NewLoginScene", new[]
@@ -302,8 +308,10 @@ namespace Host
                         .Set("heroframe", At("TreasureBoxUI/rewardmanager/heroframe")),
                     P("TreasureBoxUI/rewardmanager/RewardResult").Inactive(),
                     P("TreasureBoxUI/rewardmanager/silvereffect", typeof(WishWellSoundControl)).Inactive(),
-                    // A new hero's card.
-                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive(),
+                    // A new hero's card; its share button (shown once the card has grown) shares a screenshot.
+                    P("TreasureBoxUI/rewardmanager/heroframe", typeof(UIcontrol1), typeof(TweenScale)).Inactive()
+                        .Set("share", At("TreasureBoxUI/rewardmanager/heroframe/share")),
+                    P("TreasureBoxUI/rewardmanager/heroframe/share", typeof(TreasureShare)),
                     // The purchase buttons (lives, gold, diamonds) and their pages; found by name from the guides.
                     P("PurchaseUIManager", typeof(PurchaseUIManager))
                         .Set("medalPage", At("PurchaseLifeUI"))
@@ -361,9 +369,10 @@ namespace Host
                         .Set("DailyRewardBg", At("DailyRegisterUI/Days"))
                         .Set("LoginButton", At("DailyRegisterUI/LoginButton"))
                         .Set("RegisterDCloseButton", At("DailyRegisterUI/CloseButton")),
-                    // Templates stay hidden; their copies are shown where the code puts them.
+                    // Templates stay hidden; their copies are shown where the code puts them. A cell takes no tap
+                    // until it is today's (DailyRegesterUI.SetActive turns its collider on).
                     P("DailyRegisterUI/Templates").Inactive(),
-                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)),
+                    P("DailyRegisterUI/Templates/Day", typeof(DailyRegesterUI), typeof(BoxCollider)).ColliderOff(),
                     // The event banner shown on entering the main menu (found by the name "Activity"; made before the
                     // menu's Activity button, so it is the one found): Go opens the event's page, Quit the calendar.
                     P("Activity", typeof(ActivityUIManager))
@@ -421,7 +430,13 @@ namespace Host
                     // The toggles flip their own sprites on a tap (the control mode's on a press); the head icon choice.
                     P("SettingPage/Sound", typeof(settingpic)),
                     P("SettingPage/ControlModel", typeof(settingpic2)),
-                    P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive(),
+                    P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive()
+                        .Set("CHQuitButton", At("SettingPage/ChangeHead/CHQuitButton")),
+                    // The icon page's quit button: SelectIconUIManager hides the page, and its message reaches
+                    // SettingUImanager.QuitChangeHead, which saves the choice.
+                    P("SettingPage/ChangeHead/CHQuitButton", typeof(UIButtonMessage))
+                        .Set("target", At("SettingPage"))
+                        .Set("functionName", "QuitChangeHead"),
                     P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
                         .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
                         .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))
@@ -434,6 +449,16 @@ namespace Host
                         .Set("extraExp", At("EndlessModeStartPage/ExtraExp"))
                         .Set("extraGold", At("EndlessModeStartPage/ExtraGold"))
                         .Set("FriendHeroList", At("EndlessModeStartPage/FriendHeroList")),
+                    // A bonus item's card: its bought mark shows once the item is bought.
+                    P("EndlessModeStartPage/RandomChest", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/RandomChest/purchasedLabel")),
+                    P("EndlessModeStartPage/RandomChest/purchasedLabel").Inactive(),
+                    P("EndlessModeStartPage/ExtraExp", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/ExtraExp/purchasedLabel")),
+                    P("EndlessModeStartPage/ExtraExp/purchasedLabel").Inactive(),
+                    P("EndlessModeStartPage/ExtraGold", typeof(EndlessModeBonusItemUI))
+                        .Set("purchasedLabel", At("EndlessModeStartPage/ExtraGold/purchasedLabel")),
+                    P("EndlessModeStartPage/ExtraGold/purchasedLabel").Inactive(),
                     // Found by its name; its two tabs are told apart by theirs. The friend list shows first.
                     P("FriendUIManager", typeof(FriendUIManager), typeof(TweenPosition)).Inactive()
                         .Set("friendButton", At("FriendUIManager/FriendButton"))
@@ -441,7 +466,10 @@ namespace Host
                         .Set("friendPage", At("FriendUIManager/MyFriend"))
                         .Set("searchPage", At("FriendUIManager/RecomFriend")),
                     P("FriendUIManager/MyFriend", typeof(MyFriendUI)),
-                    P("FriendUIManager/RecomFriend", typeof(RecomFriendUI)).Inactive(),
+                    P("FriendUIManager/RecomFriend", typeof(RecomFriendUI)).Inactive()
+                        .Set("findFriendPage", At("FriendUIManager/RecomFriend/findFriendPage")),
+                    // The found player's page slides in when a search finds one.
+                    P("FriendUIManager/RecomFriend/findFriendPage", typeof(FindFriendUI), typeof(TweenPosition)).Inactive(),
                     // Found by its name; its tabs are told apart by theirs.
                     P("InBox", typeof(InBoxUI), typeof(TweenPosition)).Inactive()
                         .Set("friendMessageButton", At("InBox/FriendMessageButton"))
@@ -453,11 +481,21 @@ namespace Host
                     // The gift code window: the code typed in its field is sent to the server.
                     P("ChangeCode", typeof(ChangeCodeManager)).Inactive()
                         .Set("inputCode", At("ChangeCode/Input/Label"))
-                        .Set("RewardUI", At("ChangeCode/RewardUI")),
+                        .Set("RewardUI", At("RewardUI")),
                     P("ChangeCode/Input", typeof(UIInput)),
                     P("ChangeCode/Input/Label", typeof(UILabel)),
-                    // Shows the gift and gives it (its soul stone row has its own label).
-                    P("ChangeCode/RewardUI", typeof(CommonRewardUI)).Inactive(),
+                    // Shows the gift and gives it (its soul stone row has its own label); beside the window, which
+                    // closes as it opens.
+                    P("RewardUI", typeof(CommonRewardUI)).Inactive(),
+                    // The pointers to the second stage (on the map button, the first theme and the stage's slot), shown
+                    // once the line-up's guide is done while the second stage is next and no guide runs.
+                    P("SpecialTutoialCompo", typeof(SpecialTutoialCompo))
+                        .Set("Stage2_PointerInMainMenu", At("MainMenuUI/NormalModeButton/Stage2_PointerInMainMenu"))
+                        .Set("Stage2_PointerInBigMap", At("BigMapUI/Level1/Stage2_PointerInBigMap"))
+                        .Set("Stage2_PointerInStageSelect", At("BigMapUI/StageList/List/BetterGrid/Stage2/Stage2_PointerInStageSelect")),
+                    P("MainMenuUI/NormalModeButton/Stage2_PointerInMainMenu").Inactive(),
+                    P("BigMapUI/Level1/Stage2_PointerInBigMap").Inactive(),
+                    P("BigMapUI/StageList/List/BetterGrid/Stage2/Stage2_PointerInStageSelect").Inactive(),
                     // NGUI's camera (drags read the pointer through it).
                     P("UICamera", typeof(Camera)),
                     // A hero's artifact slot: its debris, and on a tap the artifact's panel (unlock, level up).
@@ -504,6 +542,22 @@ namespace Host
                 }
             },
             { "DropEquip", new[] { P("", typeof(DropEquipUI)) } },
+            // The message windows MessageBox copies under UIRoot: a text and a button that closes the window with
+            // CommonUIEffect (the reload message's then saves again, or does what its caller gave).
+            { "ReloadMessage", new[]
+                {
+                    Popup("", typeof(ReloadMessage))
+                        .Set("reloadButton", At("reloadButton"))
+                        .Set("content", At("content")),
+                }
+            },
+            { "NormalMessage", new[]
+                {
+                    Popup("", typeof(NormalMessage))
+                        .Set("confirmButton", At("confirmButton"))
+                        .Set("content", At("content")),
+                }
+            },
             { "LevelModeTutorials", new[]
                 {
                     // Its Awake keeps only the tutorial objects of this level (LevelModeResourceManager.levelID).
