@@ -432,11 +432,10 @@ namespace Host
                     P("SettingPage/ControlModel", typeof(settingpic2)),
                     P("SettingPage/ChangeHead", typeof(SelectIconUIManager)).Inactive()
                         .Set("CHQuitButton", At("SettingPage/ChangeHead/CHQuitButton")),
-                    // The icon page's quit button: SelectIconUIManager hides the page, and its message reaches
+                    // The icon page's quit button: SelectIconUIManager hides the page, and its tap reaches
                     // SettingUImanager.QuitChangeHead, which saves the choice.
-                    P("SettingPage/ChangeHead/CHQuitButton", typeof(UIButtonMessage))
-                        .Set("target", At("SettingPage"))
-                        .Set("functionName", "QuitChangeHead"),
+                    P("SettingPage/ChangeHead/CHQuitButton", typeof(UIButton))
+                        .Set("onClick", new Call("SettingPage", typeof(SettingUImanager), "QuitChangeHead")),
                     P("SettingPage/ChangeNameBg", typeof(ChangeNameUIManager)).Inactive()
                         .Set("ChangeNameBg", At("SettingPage/ChangeNameBg"))
                         .Set("SwapButton", At("SettingPage/ChangeNameBg/SwapButton"))
