@@ -585,58 +585,19 @@ namespace Host
             },
             { "LevelModeUIRoot", new[]
                 {
-                    // What the HUD's jump and stand buttons call.
-                    P("GameUIEventManager", typeof(GameUIEventManager)),
                     // The level's HUD: starts the run, counts the score, ends the level.
-                    P("GameMenuManager", typeof(GameMenuManager))
-                        .Set("jumpB", At("JumpB"))
-                        .Set("standB", At("StandB"))
-                        .Set("pauseB", At("PauseB"))
-                        .Set("musicOnB", At("PauseM/MusicOnB"))
-                        .Set("musicOffB", At("PauseM/MusicOffB"))
-                        .Set("endM", At("EndM"))
-                        .Set("endButtons", At("EndM/EndButtons"))
-                        .Set("dieM", At("DieM"))
-                        .Set("rebornM", At("RebornM"))
-                        .Set("pauseM", At("PauseM")),
-                    // The HUD's buttons: jump (again in the air) and stand in a line reach GameUIEventManager (the guide
-                    // level shows them when its hints ask), pause reaches GameMenuManager, which hides them while the
-                    // team is down and turns the jump and stand colliders off while paused.
-                    P("JumpB", typeof(UIButton), typeof(BoxCollider))
-                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
-                    P("StandB", typeof(UIButton), typeof(BoxCollider))
-                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallStandFormation")),
-                    P("PauseB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "PauseGame")),
-                    // The pause window: resume (after a count of three), back to the menu, music off and on (one of the
-                    // two shown at a time).
-                    P("PauseM").Inactive(),
-                    P("PauseM/ResumeButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ResumeGame")),
-                    P("PauseM/BackToMenuButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
-                    P("PauseM/MusicOnB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOn")),
-                    P("PauseM/MusicOffB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOff")),
-                    // The victory window: its buttons, once the rewards are shown, lead back to the menu (the guides'
-                    // last step in a level points at it), on to the next stage, or to this stage again.
-                    P("EndM").Inactive(),
-                    P("EndM/EndButtons").Inactive(),
-                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                    RunHudLinks(P("GameMenuManager", typeof(GameMenuManager)))
+                        .Set("dieM", At("DieM")),
+                    // The victory window's button on to the next stage.
                     P("EndM/EndButtons/NextLevelButton", typeof(UIButton))
                         .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "LoadNextLevel")),
-                    P("EndM/EndButtons/ReplayButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
                     // The defeat window: back to the menu, or this stage again.
                     P("DieM").Inactive(),
                     P("DieM/BackToMenuButton", typeof(UIButton))
                         .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
                     P("DieM/ReplayButton", typeof(UIButton))
                         .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
-                    P("RebornM").Inactive(),
-                }
+                }.Concat(RunHud()).ToArray()
             },
             { "endlessRoadPart", new[]
                 {
@@ -646,56 +607,15 @@ namespace Host
             },
             { "EndlessModeUIRoot", new[]
                 {
-                    P("GameMenuManager", typeof(GameMenuManager))
-                        .Set("rebornM", At("RebornM"))
-                        .Set("endM", At("EndM"))
+                    RunHudLinks(P("GameMenuManager", typeof(GameMenuManager)))
                         .Set("rankupM", At("RankupM"))
                         .Set("addFriendM", At("AddFriendM"))
-                        .Set("bestS", At("EndM/BestS"))
-                        .Set("endButtons", At("EndM/EndButtons"))
-                        .Set("jumpB", At("JumpB"))
-                        .Set("standB", At("StandB"))
-                        .Set("pauseB", At("PauseB"))
-                        .Set("pauseM", At("PauseM"))
-                        .Set("pauseL", At("PauseL"))
-                        .Set("_pauseL", At("PauseL"))
-                        .Set("musicOnB", At("MusicOnB"))
-                        .Set("musicOffB", At("MusicOffB")),
-                    // The jump button: a tap reaches GameUIEventManager.CallJump (the princess jumps, or jumps again
-                    // in the air); GameMenuManager hides it while the team is down.
-                    P("JumpB", typeof(UIButton), typeof(BoxCollider))
-                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
-                    // The stand button: the team stands (CallStandFormation); hidden and locked like the jump button.
-                    P("StandB", typeof(UIButton), typeof(BoxCollider))
-                        .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallStandFormation")),
-                    P("GameUIEventManager", typeof(GameUIEventManager)),
-                    // The pause button and its window: resume (after the 3-2-1 count of PauseL) or back to the menu.
-                    P("PauseB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "PauseGame")),
-                    P("PauseM").Inactive(),
-                    P("PauseM/ResumeButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ResumeGame")),
-                    P("PauseM/BackToMenuButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
-                    P("PauseL", typeof(UILabel)).Inactive(),
-                    // The music buttons: the one shown switches the sound on or off (GameMenuManager shows the other).
-                    P("MusicOnB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOn")),
-                    P("MusicOffB", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOff")),
+                        .Set("bestS", At("EndM/BestS")),
                     // The end of a run: the revive offer (diamonds, or the end screen when its countdown runs out),
-                    // the results (a new best marked; back to the menu or another run for an apple), the rank
-                    // change, the offer to befriend the lender.
-                    P("RebornM").Inactive(),
+                    // the results (a new best marked), the rank change, the offer to befriend the lender.
                     P("RebornM/RebornButton", typeof(UIButton))
                         .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "Reborn")),
-                    P("EndM").Inactive(),
                     P("EndM/BestS").Inactive(),
-                    P("EndM/EndButtons").Inactive(),
-                    P("EndM/EndButtons/BackToMenuButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
-                    P("EndM/EndButtons/ReplayButton", typeof(UIButton))
-                        .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
                     P("RankupM", typeof(EndlessModeRankupM)).Inactive(),
                     P("RankupM/CloseButton", typeof(UIButton))
                         .Set("onClick", new Call("RankupM", typeof(EndlessModeRankupM), "Close")),
@@ -708,7 +628,7 @@ namespace Host
                         .Set("onClick", new Call("AddFriendM", typeof(EndlessAddFriendM), "Close")),
                     // The run's task panel (EndlessModeTaskManager shows its tasks there).
                     P("EndlessTaskUIManager", typeof(EndlessTaskUIManager)),
-                }
+                }.Concat(RunHud()).ToArray()
             },
             { "TutorialSceneUIRoot", new[]
                 {
@@ -796,6 +716,59 @@ namespace Host
                     .Set("stars", Slots(grid + "/Stage" + i + "/Star", 3)));
             }
             return pieces.ToArray();
+        }
+
+        // The HUD and windows that a level and an endless run share: jump and stand reach GameUIEventManager (the
+        // guide level shows them when its hints ask; GameMenuManager hides them while the team is down and turns
+        // their colliders off while paused); pause and its window (resume after the 3-2-1 count of PauseL, or back to
+        // the menu); the music buttons, one shown at a time; the end screen's buttons, once the results are shown:
+        // back to the menu (the guides' last step in a level points at it) or this run again; the revive window.
+        private static Piece[] RunHud()
+        {
+            return new[]
+            {
+                P("GameUIEventManager", typeof(GameUIEventManager)),
+                P("JumpB", typeof(UIButton), typeof(BoxCollider))
+                    .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallJump")),
+                P("StandB", typeof(UIButton), typeof(BoxCollider))
+                    .Set("onClick", new Call("GameUIEventManager", typeof(GameUIEventManager), "CallStandFormation")),
+                P("PauseB", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "PauseGame")),
+                P("PauseM").Inactive(),
+                P("PauseM/ResumeButton", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ResumeGame")),
+                P("PauseM/BackToMenuButton", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                P("PauseL", typeof(UILabel)).Inactive(),
+                P("MusicOnB", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOn")),
+                P("MusicOffB", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "MusicOff")),
+                P("EndM").Inactive(),
+                P("EndM/EndButtons").Inactive(),
+                P("EndM/EndButtons/BackToMenuButton", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "BackToMenu")),
+                P("EndM/EndButtons/ReplayButton", typeof(UIButton))
+                    .Set("onClick", new Call("GameMenuManager", typeof(GameMenuManager), "ReloadLevel")),
+                P("RebornM").Inactive(),
+            };
+        }
+
+        // GameMenuManager's links to the shared HUD and windows (RunHud).
+        private static Piece RunHudLinks(Piece menu)
+        {
+            return menu
+                .Set("jumpB", At("JumpB"))
+                .Set("standB", At("StandB"))
+                .Set("pauseB", At("PauseB"))
+                .Set("pauseM", At("PauseM"))
+                .Set("pauseL", At("PauseL"))
+                .Set("_pauseL", At("PauseL"))
+                .Set("musicOnB", At("MusicOnB"))
+                .Set("musicOffB", At("MusicOffB"))
+                .Set("endM", At("EndM"))
+                .Set("endButtons", At("EndM/EndButtons"))
+                .Set("rebornM", At("RebornM"));
         }
 
         // Links to count numbered objects "<path><n>", n from 1.

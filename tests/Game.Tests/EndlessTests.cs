@@ -246,7 +246,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRunsButtonsStandPauseResumeSwitchTheMusicAndLeadBackToTheMenu()
+        public void TheRunsButtonsStandPauseResumeAndLeadBackToTheMenu()
         {
             using (new GameRun())
             {
@@ -268,14 +268,6 @@ namespace Game.Tests
                 Assert.True(GameHost.RunUntil(delegate { return Time.timeScale == 1f; }, 200), "resumed");
                 Assert.False(GameHost.IsShown("UIRoot/PauseL"));
                 GameHost.Tap(GameHost.Get("UIRoot/JumpB"));
-
-                // The music goes off and on again, kept in the settings.
-                Tap("UIRoot/MusicOffB");
-                Assert.True(AudioListener.pause && SettingManager.SharedInstance.Sound);
-                Assert.False(GameHost.IsShown("UIRoot/MusicOffB"));
-                Tap("UIRoot/MusicOnB");
-                Assert.False(AudioListener.pause || SettingManager.SharedInstance.Sound);
-                Assert.True(GameHost.IsShown("UIRoot/MusicOffB"));
 
                 Tap("UIRoot/PauseB");
                 Tap("UIRoot/PauseM/BackToMenuButton");

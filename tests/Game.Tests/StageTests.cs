@@ -107,11 +107,11 @@ namespace Game.Tests
                 Assert.False(jump.enabled, "no jumps while paused");
 
                 // The music off, then on again (the setting's Sound is true while it is off).
-                Ui.Tap("PauseM/MusicOffB");
+                Ui.Tap("MusicOffB");
                 Assert.True(AudioListener.pause);
                 Assert.True(SettingManager.SharedInstance.Sound);
-                Assert.False(GameHost.IsShown("PauseM/MusicOffB"));
-                Ui.Tap("PauseM/MusicOnB");
+                Assert.False(GameHost.IsShown("MusicOffB"));
+                Ui.Tap("MusicOnB");
                 Assert.False(AudioListener.pause);
                 Assert.False(SettingManager.SharedInstance.Sound);
 
