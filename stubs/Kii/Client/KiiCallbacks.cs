@@ -22,53 +22,16 @@ namespace KiiCorp.Cloud.Storage
 
     public delegate void KiiServerCodeEntryCallback(KiiServerCodeEntry entry, KiiServerCodeEntryArgument argument, KiiServerCodeExecResult result, Exception e);
 
-    // Hidden behaviour that hands the answers over in its Update; it lives on one DontDestroyOnLoad object.
-    // When that object is destroyed (HeadlessEngine.Reset), answers still waiting are dropped with it.
-    internal class KiiCallbackPump : MonoBehaviour
+    // Hands the answers over at the next frame (the engine's HeadlessEngine.AtNextFrame); answers still waiting
+    // when the engine is reset are dropped.
+    internal static class KiiCallbackPump
     {
-        private static KiiCallbackPump pump;
-        private static readonly List<Action> pending = new List<Action>();
-
         internal static void Post(Action callback)
         {
-            if (callback == null)
+            if (callback != null)
             {
-                return;
+                HeadlessEngine.AtNextFrame(callback);
             }
-            if (pump == null)
-            {
-                if (!ReferenceEquals(pump, null))
-                {
-                    pending.Clear();
-                }
-                GameObject host = new GameObject("KiiCallbacks");
-                DontDestroyOnLoad(host);
-                pump = host.AddComponent<KiiCallbackPump>();
-            }
-            pending.Add(callback);
-        }
-
-        // Answers posted while these run wait for the next frame.
-        internal static void RunPending()
-        {
-            Action[] batch = pending.ToArray();
-            pending.Clear();
-            foreach (Action callback in batch)
-            {
-                try
-                {
-                    callback();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-        }
-
-        private void Update()
-        {
-            RunPending();
         }
     }
 }
