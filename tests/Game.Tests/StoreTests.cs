@@ -1,5 +1,6 @@
 // Store, wish well and purchases: a player past the tutorials opens them from the main menu and buys.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Host;
@@ -58,11 +59,15 @@ namespace Game.Tests
         public void StoreRefusesWithoutGoldAndRestocksFreeOnlyInANewPeriod()
         {
             // The player's clock reads 8:xx: the game reads the server's time in the device's time zone, here the
-            // one where it is 8 o'clock now.
+            // one where it is 8 o'clock now (taken at least half a minute before the hour ends, so the run stays in it).
+            // CultureInfo's ClearCachedData drops the cached TimeZone.CurrentTimeZone that TimeHelper reads, besides
+            // TimeZoneInfo's cache.
             string zone = Environment.GetEnvironmentVariable("TZ");
+            if (DateTime.UtcNow.Minute == 59 && DateTime.UtcNow.Second >= 30)
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(61 - DateTime.UtcNow.Second));
             int offset = (8 - DateTime.UtcNow.Hour + 36) % 24 - 12;
             Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset <= 0 ? "+" : "-") + Math.Abs(offset));
-            TimeZoneInfo.ClearCachedData();
+            CultureInfo.CurrentCulture.ClearCachedData();
             using (new GameRun())
             try
             {
@@ -94,7 +99,7 @@ namespace Game.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("TZ", zone);
-                TimeZoneInfo.ClearCachedData();
+                CultureInfo.CurrentCulture.ClearCachedData();
             }
         }
 
