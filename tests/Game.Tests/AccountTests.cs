@@ -156,9 +156,11 @@ namespace Game.Tests
                 {
                     // The network goes away while the login's answer is on its way.
                     Environment.SetEnvironmentVariable("UNITY_OFFLINE", "1");
-                    GameHost.Step(10);
+                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/ReloadMessage(Clone)"); }, 150), "reload message");
                     Assert.True(GameHost.IsShown("UIRoot/OffLinePage"), "offline page");
                     Assert.Equal("获取服务器数据失败，请重试！", Label("UIRoot/ReloadMessage(Clone)/content"));
+                    // A reload tapped while still offline: the window closes, and comes back when the load fails again.
+                    ReloadOfflineAndSeeTheMessageBack();
                     Tap("UIRoot/OffLinePage/RetryButton");
                     Assert.True(GameHost.IsShown("UIRoot/OffLinePage"), "still offline");
                 }
@@ -194,6 +196,10 @@ namespace Game.Tests
                 {
                     Tap("UIRoot/MainMenuUI/GroupButton");
                     Tap("UIRoot/FightUI/Game/closeButton");
+                    Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/ReloadMessage(Clone)"); }, 150), "reload message");
+                    Assert.Equal("同步服务器失败！", Label("UIRoot/ReloadMessage(Clone)/content"));
+                    // A reload tapped while still offline: the save fails again and the window comes back.
+                    ReloadOfflineAndSeeTheMessageBack();
                     Assert.Equal("同步服务器失败！", Label("UIRoot/ReloadMessage(Clone)/content"));
                 }
                 finally
@@ -206,6 +212,13 @@ namespace Game.Tests
                 Assert.False(GameHost.IsShown("UIRoot/ReloadMessage(Clone)"));
                 Assert.Empty(HeadlessEngine.Errors);
             }
+        }
+
+        private static void ReloadOfflineAndSeeTheMessageBack()
+        {
+            Tap("UIRoot/ReloadMessage(Clone)/reloadButton");
+            Assert.True(GameHost.RunUntil(delegate { return !GameHost.IsShown("UIRoot/ReloadMessage(Clone)"); }, 60), "closed");
+            Assert.True(GameHost.RunUntil(delegate { return GameHost.IsShown("UIRoot/ReloadMessage(Clone)"); }, 150), "back");
         }
 
         [Fact]

@@ -33,5 +33,24 @@ namespace KiiCorp.Cloud.Storage
                 HeadlessEngine.AtNextFrame(callback);
             }
         }
+
+        // Hands the answer over at the first frame once the given seconds of the engine's time have passed.
+        internal static void PostAfter(float seconds, Action callback)
+        {
+            float due = Time.realtimeSinceStartup + seconds;
+            Action wait = null;
+            wait = delegate
+            {
+                if (Time.realtimeSinceStartup < due)
+                {
+                    HeadlessEngine.AtNextFrame(wait);
+                }
+                else
+                {
+                    callback();
+                }
+            };
+            HeadlessEngine.AtNextFrame(wait);
+        }
     }
 }

@@ -8,6 +8,8 @@ namespace KiiCorp.Cloud.Storage
 {
     public class KiiObject
     {
+        private const float OfflineTimeout = 3f;
+
         private Nodes.JsonObject fields = new Nodes.JsonObject();
         private long modified = -1;
 
@@ -184,14 +186,19 @@ namespace KiiCorp.Cloud.Storage
             return node;
         }
 
-        // Without the network a save or a read fails (the callback gets the error), as with the real client.
+        // Without the network a save or a read fails (the callback gets the error), as with the real client, once
+        // the device gives up on the request: OfflineTimeout seconds later, well after a window's closing tween.
         private bool Offline(KiiObjectCallback callback)
         {
             if (UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable)
             {
                 return false;
             }
-            Answer(callback, new CloudException(0, "network unreachable: " + Uri));
+            Exception error = new CloudException(0, "network unreachable: " + Uri);
+            if (callback != null)
+            {
+                KiiCallbackPump.PostAfter(OfflineTimeout, delegate { callback(this, error); });
+            }
             return true;
         }
 
