@@ -1252,7 +1252,7 @@ public class GameMenuManager : MonoBehaviour
             if (UnityEngine.Random.Range(100 + 100 * i, 200 + 100 * i) < cl[i])
             {
                 List<EquipmentInfo> ql = EquipmentManager.SharedInstance.GetEquipmentListByGrade(gl[i]);
-                EquipmentInfo q = ql[UnityEngine.Random.Range(0, ql.Count)];
+                EquipmentInfo q = ql[UnityEngine.Random.Range(0, ql.Count)].Copy();
                 this.equipBonusResult.Add(q);
                 break;
             }
