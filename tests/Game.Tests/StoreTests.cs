@@ -64,7 +64,9 @@ namespace Game.Tests
             // TimeZoneInfo's cache.
             string zone = Environment.GetEnvironmentVariable("TZ");
             if (DateTime.UtcNow.Minute == 59 && DateTime.UtcNow.Second >= 30)
+            {
                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(61 - DateTime.UtcNow.Second));
+            }
             int offset = (8 - DateTime.UtcNow.Hour + 36) % 24 - 12;
             Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (offset <= 0 ? "+" : "-") + Math.Abs(offset));
             CultureInfo.CurrentCulture.ClearCachedData();
