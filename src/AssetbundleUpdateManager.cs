@@ -163,7 +163,14 @@ public class AssetbundleUpdateManager : MonoBehaviour
 		//移除第一个
 		downloadNameList.Remove(downloadName);
 		//卸载木块
-		www.assetBundle.Unload(false);
+		if (string.IsNullOrEmpty(www.error) && www.assetBundle != null)
+		{
+			www.assetBundle.Unload(false);
+		}
+		else
+		{
+			Debuger.Log("Download assetbundle " + downloadName + " failed: " + www.error);
+		}
 		//销毁
 		www=null;
         if(downloadNameList != null && downloadNameList.size > 0)
