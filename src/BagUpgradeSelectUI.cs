@@ -133,7 +133,7 @@ public class BagUpgradeSelectUI : MonoBehaviour
         }
         else
         {
-            BagUpgradeStuffUI.ReachMax = false;
+            BagUpgradeStuffUI.ReachMax = BagUpgradeStuffUI.SelectExp != 0 && currentEquip.WillReachMaxLevel(BagUpgradeStuffUI.SelectExp);
         }
     }
 
