@@ -103,16 +103,18 @@ public class BagUpgradeStuffUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The template child named "StuffItem" is kept because new tiles are cloned from it; Destroy
-    /// is deferred, so counting children during the loop stays valid.
+    /// The template child named "StuffItem" is kept because new tiles are cloned from it; tiles
+    /// are detached before the deferred Destroy so the grid no longer lays them out, and the loop
+    /// runs backwards so detaching keeps the remaining indices valid.
     /// </summary>
     public void ClearCurrentList()
     {
-        for (var i = 0; i < stuffList.transform.childCount; i++)
+        for (var i = stuffList.transform.childCount - 1; i >= 0; i--)
         {
             var currentChild = stuffList.transform.GetChild(i).gameObject;
             if (currentChild.name != "StuffItem")
             {
+                currentChild.transform.SetParent(null);
                 Destroy(currentChild);
             }
         }
