@@ -426,10 +426,8 @@ public class BaseDungeonMonster : MonoBehaviour
 		Debuger.Log("attackTargetNum=" + attackTargetList.Count);
 		if(attackTargetList.Count > 0)
 		{
-			int targetCount = attackTargetList.Count;
-			// Scans keys from Count-1 down to 0, so a target under a key at or above Count is
-			// never picked.
-			for(int i = targetCount - 1; i >= 0; i-- )
+			// Scans slot keys from 4 down to 0, so the highest live slot is picked first.
+			for(int i = 4; i >= 0; i-- )
 			{
 				if(attackTargetList.ContainsKey(i) && IsTargetLive(attackTargetList[i]))
 				{
@@ -453,7 +451,7 @@ public class BaseDungeonMonster : MonoBehaviour
 		
 		while(!isDie && (attackTarget && IsTargetLive(attackTarget)))
 		{
-			if(!IsTargetLive(princess))
+			if(isStuned || !IsTargetLive(princess))
 			{
 				yield return new WaitForSeconds(Time.deltaTime);
 				continue;
@@ -464,14 +462,14 @@ public class BaseDungeonMonster : MonoBehaviour
 			isInAttackGap = true;
 			yield return new WaitForSeconds(0.1f);
 			isInAttackGap = false;
-			if(isDie)
+			if(isDie || isStuned)
 			{
 				continue;
 			}
 			
 			_animation.Play("atk1");
 			yield return new WaitForSeconds(aniHitPoint * (float)atkCD);
-			if(isDie)
+			if(isDie || isStuned)
 			{
 				continue;
 			}
