@@ -420,6 +420,12 @@ public class BaseMonster : MonoBehaviour
                         return;
                     }
                 }
+                if (attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
+                {
+                    attackTarget = attackTargetList[0];
+                    StartCoroutine("MeleeAttack");
+                    return;
+                }
             }
             else
             {
@@ -564,9 +570,8 @@ public class BaseMonster : MonoBehaviour
         Debuger.Log("attackTargetNum=" + attackTargetList.Count);
         if (attackTargetList.Count > 0)
         {
-            // Walks keys from Count-1 down to 0, so the highest-numbered slot is preferred; slots
-            // at or above Count are never checked.
-            for (int i = attackTargetList.Count - 1; i >= 0; i--)
+            // Walks slots from 4 down to 0, so the highest-numbered slot is preferred.
+            for (int i = 4; i >= 0; i--)
             {
                 if (attackTargetList.ContainsKey(i) && IsTargetLive(attackTargetList[i]))
                 {
