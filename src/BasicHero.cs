@@ -1293,7 +1293,7 @@ public class BasicHero : MonoBehaviour {
 				GameStateManager.monsterHurtRate += skillMainValue;
 				break;
 			case 16:
-				if(heroID == -16){//IF SPECIALHERO
+				if(heroID == -16 || isLendHero){//IF SPECIALHERO
 					GameStateManager.heroRebornEffectOn2 = true;
 					GameStateManager.heroRebornHPAmount2 = skillMainValue;
 				}else{
@@ -1317,10 +1317,10 @@ public class BasicHero : MonoBehaviour {
 				GameStateManager.shareDamageEffectOn = false;
 				break;
 			case 10:
-				GameStateManager.teamLifeStealRate -= 5;
+				GameStateManager.teamLifeStealRate -= skillMainValue;
 				break;
 			case 11:
-				GameStateManager.monsterHurtRate -= 0.2f;
+				GameStateManager.monsterHurtRate -= skillMainValue;
 				break;
 			case 16:
 				if(heroID == -16){
