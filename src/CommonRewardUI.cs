@@ -69,12 +69,17 @@ public class CommonRewardUI : MonoBehaviour {
 				}
 
 		//-------------- message box
-		SoulStoneInfo soulSInfo = SoulStoneManager.SharedInstance.AllSoulStoneList[soulStoneID];
-		string soulStoneString = "已获得" + soulSInfo.SoulStoneName.ToString () + "x" + soulStoneAmount.ToString () + "!";
+		string soulStoneString = null;
+		if (soulStoneAmount > 0) {
+			SoulStoneInfo soulSInfo = SoulStoneManager.SharedInstance.AllSoulStoneList[soulStoneID];
+			soulStoneString = "已获得" + soulSInfo.SoulStoneName.ToString () + "x" + soulStoneAmount.ToString () + "!";
+		}
 		
 		// The three messages are staggered at 1.0, 1.8 and 2.6 seconds so each short message is
 		// shown separately.
-		StartCoroutine(ShowRewardMessage(1.0f, soulStoneString));
+		if (soulStoneString != null) {
+			StartCoroutine(ShowRewardMessage(1.0f, soulStoneString));
+		}
 		StartCoroutine(ShowRewardMessage(1.8f, "已获得钻石x" + diamondAmount.ToString() + "!"));
 		StartCoroutine(ShowRewardMessage(2.6f, "已获得金币x" + goldAmount.ToString() + "!"));
 
