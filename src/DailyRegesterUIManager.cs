@@ -152,9 +152,8 @@ public class DailyRegesterUIManager : MonoBehaviour
         }
         else {
 
-            // Reads cell GetRewardDay + 1, so this needs at least GetRewardDay + 2 cells in the
-            // list, or the index is out of range.
-            DailyRewardBg.GetComponent<SpringPanel>().target =new Vector3(0, -RegisterUIList[DailyRegesterManager.SharedInstance.GetRewardDay+1].transform.localPosition.y + 190f, 0);
+            // Reads cell GetRewardDay + 1, or the last cell when today's cell is the last one.
+            DailyRewardBg.GetComponent<SpringPanel>().target =new Vector3(0, -RegisterUIList[Mathf.Min(DailyRegesterManager.SharedInstance.GetRewardDay+1, RegisterUIList.Count - 1)].transform.localPosition.y + 190f, 0);
         }
 
     }
