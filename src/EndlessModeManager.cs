@@ -134,12 +134,12 @@ public class EndlessModeManager {
 	{
 		int index = 1;
 		// Integer Random.Range excludes the upper bound, so rnd is 1 to 100. Each chest's chance,
-		// as a whole percent, is subtracted in ID order until rnd turns negative; chances 0.3,
-		// 0.5, 0.2 with rnd 30 end on ID 2. IDs must run from 1 without gaps and chances must add
+		// as a whole percent, is subtracted in ID order until rnd is no longer positive; chances 0.3,
+		// 0.5, 0.2 with rnd 30 end on ID 1. IDs must run from 1 without gaps and chances must add
 		// up to at least 1, or the loop walks past the last ID and throws.
 		int rnd = Random.Range(1,101);
 		rnd-=(int)(AllRandomChestItem[index].GetChance*100);
-		while(rnd>=0)
+		while(rnd>0)
 		{
 			index++;
 			rnd-=(int)(AllRandomChestItem[index].GetChance*100);
