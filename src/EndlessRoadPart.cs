@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 using PathologicalGames;
 
 /// <summary>
@@ -115,18 +116,18 @@ public class EndlessRoadPart : MonoBehaviour {
 			// Transforms apply only when position, rotation and scale are all present; otherwise
 			// the object keeps its spawn transform.
 			if( positionXmlNode != null && rotationXmlNode != null && scaleXmlNode != null  ) {
-				Vector3 localPostion = new Vector3( float.Parse( positionXmlNode.Attributes["x"].Value ),
-													float.Parse( positionXmlNode.Attributes["y"].Value ),
-													float.Parse( positionXmlNode.Attributes["z"].Value ) );
-				Vector3 localScale = new Vector3( float.Parse( scaleXmlNode.Attributes["x"].Value ),
-													float.Parse( scaleXmlNode.Attributes["y"].Value ),
-													float.Parse( scaleXmlNode.Attributes["z"].Value ) );
+				Vector3 localPostion = new Vector3( float.Parse( positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture ) );
+				Vector3 localScale = new Vector3( float.Parse( scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture ) );
 				// Position offsets from this part without rotation, rotation is set in world
 				// space, and scale multiplies by this part's scale per axis.
 				gameObject.transform.position = localPostion + transform.position;
-				gameObject.transform.rotation = Quaternion.Euler( new Vector3( float.Parse( rotationXmlNode.Attributes["x"].Value ),
-																				float.Parse( rotationXmlNode.Attributes["y"].Value ),
-																				float.Parse( rotationXmlNode.Attributes["z"].Value )));
+				gameObject.transform.rotation = Quaternion.Euler( new Vector3( float.Parse( rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+																				float.Parse( rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+																				float.Parse( rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture )));
 				gameObject.transform.localScale = new Vector3( localScale.x * this.transform.localScale.x, localScale.y * transform.localScale.y, localScale.z * transform.localScale.z );
 			}
 			// Only this path sets wall parameters from the script node; LoadRoad skips this step.
@@ -134,7 +135,7 @@ public class EndlessRoadPart : MonoBehaviour {
 				XmlNode scriptXmlNode = node.SelectSingleNode( "descendant::script" );
 				if( scriptXmlNode != null && gameObject.GetComponent<DowningWall>() != null ) {
 					gameObject.GetComponent<DowningWall>().finalHeightMode = int.Parse( scriptXmlNode.Attributes["value1"].Value );
-					gameObject.GetComponent<DowningWall>().heightToGoDown = float.Parse( scriptXmlNode.Attributes["value2"].Value );
+					gameObject.GetComponent<DowningWall>().heightToGoDown = float.Parse( scriptXmlNode.Attributes["value2"].Value, CultureInfo.InvariantCulture );
 				}
 			}
 			
@@ -179,16 +180,16 @@ public class EndlessRoadPart : MonoBehaviour {
 			XmlNode rotationXmlNode = node.SelectSingleNode( "descendant::rotation" );
 			XmlNode scaleXmlNode = node.SelectSingleNode( "descendant::scale" );
 			if( positionXmlNode != null && rotationXmlNode != null && scaleXmlNode != null  ) {
-				Vector3 localPostion = new Vector3( float.Parse( positionXmlNode.Attributes["x"].Value ),
-													float.Parse( positionXmlNode.Attributes["y"].Value ),
-													float.Parse( positionXmlNode.Attributes["z"].Value ) );
-				Vector3 localScale = new Vector3( float.Parse( scaleXmlNode.Attributes["x"].Value ),
-													float.Parse( scaleXmlNode.Attributes["y"].Value ),
-													float.Parse( scaleXmlNode.Attributes["z"].Value ) );
+				Vector3 localPostion = new Vector3( float.Parse( positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture ) );
+				Vector3 localScale = new Vector3( float.Parse( scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+													float.Parse( scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture ) );
 				gameObject.transform.position = localPostion + transform.position;
-				gameObject.transform.rotation = Quaternion.Euler( new Vector3( float.Parse( rotationXmlNode.Attributes["x"].Value ),
-																				float.Parse( rotationXmlNode.Attributes["y"].Value ),
-																				float.Parse( rotationXmlNode.Attributes["z"].Value )));
+				gameObject.transform.rotation = Quaternion.Euler( new Vector3( float.Parse( rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture ),
+																				float.Parse( rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture ),
+																				float.Parse( rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture )));
 				gameObject.transform.localScale = new Vector3( localScale.x * this.transform.localScale.x, localScale.y * transform.localScale.y, localScale.z * transform.localScale.z );
 			}
 			
