@@ -120,7 +120,7 @@ public class EquipmentCurrentUpgradeUI : MonoBehaviour {
 			currentProcess.fillAmount=1;
 			EquipmentStuffUI.ReachMax=true;
 		}else{
-			EquipmentStuffUI.ReachMax=false;
+			EquipmentStuffUI.ReachMax=EquipmentStuffUI.SelectExp != 0 && currentEquip.WillReachMaxLevel(EquipmentStuffUI.SelectExp);
 		}
 	}
 
