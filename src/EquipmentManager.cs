@@ -201,11 +201,10 @@ public class EquipmentManager : MonoBehaviour
 
     public EquipmentInfo GetRandomEquipment()
     {
-        // The integer Random.Range leaves out the upper bound, so this picks a key from 1 to Count
-        // and assumes ids run 1..Count with no gaps; unlike the other getters it returns the
-        // shared catalogue entry, not a copy.
-        int index = Random.Range(1, AllEquipmentInfo.Count +1);
-        return AllEquipmentInfo[index];
+        // The integer Random.Range leaves out the upper bound, so this picks a position from 0 to
+        // Count - 1 among the catalogue entries and returns a copy of that entry.
+        int index = Random.Range(0, AllEquipmentInfo.Count);
+        return (EquipmentInfo)new List<EquipmentInfo>(AllEquipmentInfo.Values)[index].Copy();
     }
     /// <summary>
     /// These lists hold shared catalogue entries, not copies, so changes made by callers reach the
