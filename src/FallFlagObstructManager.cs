@@ -109,6 +109,7 @@ public class FallFlagObstructManager : MonoBehaviour {
 
 	void Broke()
 	{
+		flagfalledflag = true;
 		_ani.Play("broke");
 		// Unlike the other obstacles, removal waits a fixed 1 second.
 		Invoke("Die", 1f);
