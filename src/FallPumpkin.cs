@@ -114,6 +114,7 @@ public class FallPumpkin : MonoBehaviour {
 	
 	
 	void Broke(){
+		towerfalledflag = true;
 		_ani.Play("broke");
 		Invoke("Die",0.7f);
 		// Hides the effect at once while the fixed 0.7 second delay runs out.
