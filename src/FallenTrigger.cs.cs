@@ -14,8 +14,7 @@ public class FallenTrigger : MonoBehaviour {
 	}
 	
 	private Transform FindNearestRescuePostion(GameObject[] rePos){
-		// Picks the closest rescue point strictly ahead in x; returns null when none is ahead, and
-		// the caller then dereferences it.
+		// Picks the closest rescue point strictly ahead in x; returns null when none is ahead.
 		float minDistance = 100000;
     	Transform tar = null;
     	foreach (GameObject go in rePos){
@@ -36,12 +35,13 @@ public class FallenTrigger : MonoBehaviour {
 			rescuePo = FindNearestRescuePostion(rePos);
 			// Raises the chosen rescue point by 0.5 plus 0.5 per extra hero, e.g. three heroes
 			// lift it by 1.5, and the shift stays on that object for later falls.
-			rescuePo.position += new Vector3(0, 0.5f+(GameHeroManager.SharedInstance.curHeroCount-1)*0.5f,0);
+			if(rescuePo != null)
+				rescuePo.position += new Vector3(0, 0.5f+(GameHeroManager.SharedInstance.curHeroCount-1)*0.5f,0);
 			
 			other.gameObject.SendMessage("Fallen");
 			// Every fallen object on layer 8 gets "Fallen", but only an object whose name contains
 			// "Hero_0" is sent to the rescue point.
-			if(other.gameObject.name.Contains("Hero_0"))
+			if(rescuePo != null && other.gameObject.name.Contains("Hero_0"))
 				other.gameObject.SendMessage("StartRescue", rescuePo);
 		}
 	}
