@@ -161,6 +161,7 @@ public class FlyMonster : MonoBehaviour
         body.SetActive(true);
         _myMaterial.SetColor("_TintColor", new Color(0.5F, 0.5F, 0.5F, 0.5F));
         myTrigger.SetActive(true);
+        GetComponent<BoxCollider>().enabled = true;
         NGUITools.SetActive(bloodBar, true);
         bloodBar.SendMessage("Ini");
         // Assigned after InitializeData, which has already set curHP to the scaled maxHP.
@@ -187,13 +188,6 @@ public class FlyMonster : MonoBehaviour
             isInitialized = true;
             princess = GameRefrenceManager.SharedInstance.GetRefrence("Princess").gameObject;
 
-            //Stun
-            if (isStuned)
-            {
-            if (stunCD > 0) stunCD -= Time.deltaTime;
-            else
-                StunedEnd();
-            }
             //Default Death
             if (!isVanish)
             {
@@ -205,6 +199,14 @@ public class FlyMonster : MonoBehaviour
 
         }
 
+
+        //Stun
+        if (isStuned)
+        {
+        if (stunCD > 0) stunCD -= Time.deltaTime;
+        else
+            StunedEnd();
+        }
 
         if (isInitialized)
         {
