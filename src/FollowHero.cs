@@ -99,6 +99,19 @@ public class FollowHero : BasicHero {
 
     private void OnDespawned(SpawnPool pool)
     {
+        GameHeroManager.ReorderHeroEvent -= ReOrder;
+        Princess.JumpEvent -= JumpEvent;
+        Princess.DoubleJumpEvent -= DoubleJumpEvent;
+        Princess.GoAttackEvent -= PreGoAttack;
+        Princess.BounceEvent -= BounceEvent;
+        Princess.SlideEvent -= SlideEvent;
+        Princess.StartDragUpEvent -= StartDragUp;
+        Princess.PutDownEvent -= PutDown;
+        Princess.AttackEndEvent -= AttackEndEvent;
+        Princess.VictoryEvent -= CelebrateVictory;
+        Princess.DieEvent -= PrincessDie;
+        Princess.PrincessRebornEvent -= PrincessReborn;
+        Princess.PrincessFallenEvent -= PrincessFallen;
     }
 
     private void OnDestroy()
