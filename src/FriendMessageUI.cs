@@ -99,8 +99,8 @@ public KiiObject ThisMessage{ get; private set; }
 		default:
 			break;
 		}
-		// This uses +=, so each RefreshUI call on the same object adds another accept handler.
-		UIEventListener.Get (acceptButton).onClick += delegate(GameObject button) {
+		// This uses =, so repeated RefreshUI calls on the same object keep a single accept handler.
+		UIEventListener.Get (acceptButton).onClick = delegate(GameObject button) {
 			GameSoundManager.SharedInstance.GetSound("BtnClick").Play();
 			InBoxManager.SharedInstance.HandleMessage (obj, callBack);
 		};
