@@ -42,6 +42,8 @@ public class FundUI : MonoBehaviour {
 
 			}
 			GetComponent<UISprite>().spriteName = spriteName;
+			Shadow.gameObject.SetActive(false);
+			GetComponent<BoxCollider>().enabled = true;
 		}
 
 		FundInfo info = SuperActivityManager.SharedInstance.TheFundList[ID-1];
