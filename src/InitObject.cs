@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class InitObject : MonoBehaviour
 {
@@ -27,9 +28,9 @@ public class InitObject : MonoBehaviour
                     XmlNode scalenode = node.SelectSingleNode("descendant::scale");
                     if (positionnode != null && rotationnode != null && scalenode != null)
                     {
-                        gobj.transform.position = new Vector3(float.Parse(positionnode.Attributes["x"].Value), float.Parse(positionnode.Attributes["y"].Value), float.Parse(positionnode.Attributes["z"].Value));
-                        gobj.transform.rotation = Quaternion.Euler(new Vector3(float.Parse(rotationnode.Attributes["x"].Value), float.Parse(rotationnode.Attributes["y"].Value), float.Parse(rotationnode.Attributes["z"].Value)));
-                        gobj.transform.localScale = new Vector3(float.Parse(scalenode.Attributes["x"].Value), float.Parse(scalenode.Attributes["y"].Value), float.Parse(scalenode.Attributes["z"].Value));
+                        gobj.transform.position = new Vector3(float.Parse(positionnode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(positionnode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(positionnode.Attributes["z"].Value, CultureInfo.InvariantCulture));
+                        gobj.transform.rotation = Quaternion.Euler(new Vector3(float.Parse(rotationnode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(rotationnode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(rotationnode.Attributes["z"].Value, CultureInfo.InvariantCulture)));
+                        gobj.transform.localScale = new Vector3(float.Parse(scalenode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(scalenode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(scalenode.Attributes["z"].Value, CultureInfo.InvariantCulture));
                     }
                 }
                 bundle.Unload(false);
