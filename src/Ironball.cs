@@ -81,9 +81,9 @@ public class Ironball : MonoBehaviour {
 		if(isInitialized){
 			if(this.transform.position.x - princess.transform.position.x < 12f){
 				
-				// Translate and Rotate both act in local space, so the spin about z also turns the
-				// move direction unless the ball's visible roll is on a child object.
-				this.transform.Translate (-moveSpeed*Time.deltaTime, 0, 0);
+				// Translate acts in world space and Rotate in local space, so the spin about z does
+				// not turn the move direction.
+				this.transform.Translate (-moveSpeed*Time.deltaTime, 0, 0, Space.World);
 				this.transform.Rotate(0, 0, rollSpeed * Time.deltaTime);
 				
 			}

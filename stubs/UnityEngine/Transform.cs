@@ -202,6 +202,18 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z));
         }
 
+        public void Translate(float x, float y, float z, Space relativeTo)
+        {
+            if (relativeTo == Space.World)
+            {
+                position = position + new Vector3(x, y, z);
+            }
+            else
+            {
+                Translate(x, y, z);
+            }
+        }
+
         // Turns about the object's own axes.
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
