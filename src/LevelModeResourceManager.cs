@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class LevelModeResourceManager: MonoBehaviour
 {
@@ -564,9 +565,9 @@ public class LevelModeResourceManager: MonoBehaviour
                 // present; otherwise the prefab's own transform is kept.
                 if (positionXmlNode != null && rotationXmlNode != null && scaleXmlNode != null)
                 {
-                    gameObject.transform.position = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value), float.Parse(positionXmlNode.Attributes["y"].Value), float.Parse(positionXmlNode.Attributes["z"].Value));
-                    gameObject.transform.rotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value), float.Parse(rotationXmlNode.Attributes["y"].Value), float.Parse(rotationXmlNode.Attributes["z"].Value)));
-                    gameObject.transform.localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value), float.Parse(scaleXmlNode.Attributes["y"].Value), float.Parse(scaleXmlNode.Attributes["z"].Value));
+                    gameObject.transform.position = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
+                    gameObject.transform.rotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture)));
+                    gameObject.transform.localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), float.Parse(scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
                 }
 
                 if (prefabName.Contains("DowningWall"))
@@ -579,7 +580,7 @@ public class LevelModeResourceManager: MonoBehaviour
                         // value1 is read as an integer mode and value2 as a float height; either
                         // missing throws.
                         gameObject.GetComponent<DowningWall>().finalHeightMode = Convert.ToInt32(scriptXmlNode.Attributes["value1"].Value);
-                        gameObject.GetComponent<DowningWall>().heightToGoDown = float.Parse(scriptXmlNode.Attributes["value2"].Value);
+                        gameObject.GetComponent<DowningWall>().heightToGoDown = float.Parse(scriptXmlNode.Attributes["value2"].Value, CultureInfo.InvariantCulture);
                     }
                 }
 
