@@ -62,6 +62,11 @@ public class NormalLoginUI : MonoBehaviour
     
     }
 
+    private void OnDestroy()
+    {
+        UserManager.SharedInstance.LoginFailEvent -= LoginFailWarning;
+    }
+
     private void LoginFailWarning()
     {
             this.WarningLabel.SetActive(true);
