@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Loads the opening scene: fetches the level XML, ground and tutorial bundles, then spawns the
@@ -102,22 +103,22 @@ public class OpenningSceneMapLoader : MonoBehaviour {
                 // The transform is applied only when position, rotation and scale are all present;
                 // otherwise the prefab keeps its own.
                 if (positionXmlNode != null && rotationXmlNode != null && scaleXmlNode != null) {
-                    // float.Parse follows the current culture, so layout numbers written with a
-                    // dot may misparse under a comma-decimal locale.
+                    // Layout numbers are written with a dot, so they are parsed with the
+                    // invariant culture regardless of the device locale.
                     gameObject.transform.position = new Vector3(
-                        float.Parse(positionXmlNode.Attributes["x"].Value),
-                        float.Parse(positionXmlNode.Attributes["y"].Value),
-                        float.Parse(positionXmlNode.Attributes["z"].Value));
+                        float.Parse(positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
 
                     gameObject.transform.rotation = Quaternion.Euler(new Vector3(
-                        float.Parse(rotationXmlNode.Attributes["x"].Value),
-                        float.Parse(rotationXmlNode.Attributes["y"].Value),
-                        float.Parse(rotationXmlNode.Attributes["z"].Value)));
+                        float.Parse(rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture)));
 
                     gameObject.transform.localScale = new Vector3(
-                        float.Parse(scaleXmlNode.Attributes["x"].Value),
-                        float.Parse(scaleXmlNode.Attributes["y"].Value),
-                        float.Parse(scaleXmlNode.Attributes["z"].Value));
+                        float.Parse(scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture),
+                        float.Parse(scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
                 }
 
                 if (prefabName.Contains("goldJ") || prefabName.Contains("goldS")) {
