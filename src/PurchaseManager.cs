@@ -149,6 +149,8 @@ public class PurchaseManager : MonoBehaviour {
 		// tier row.
 		if(User.Me.CurrentDiamond >= GoldPrice)
 		{
+			double boughtprice = GoldPrice;
+			double boughtnum = GoldNum;
 			User.Me.SpendDiamond(GoldPrice);
 			User.Me.AddGold(GoldNum);
 			GoldTimes ++;
@@ -161,10 +163,9 @@ public class PurchaseManager : MonoBehaviour {
 			// Save happens after the counter moves, so the new tier is persisted with the spent
 			// diamonds.
 			ServerDataManager.SharedInstance.SaveGameData();
-			// GoldNum here is already the next tier's amount because GoldTimes was incremented
-			// above.
-			DataAnalysisManager.SharedInstance.OnReward(GoldNum,"购买金币");
-			DataAnalysisManager.SharedInstance.OnUseDiamond(GoldPrice,"购买金币");
+			// The amounts logged here were captured before GoldTimes was incremented above.
+			DataAnalysisManager.SharedInstance.OnReward(boughtnum,"购买金币");
+			DataAnalysisManager.SharedInstance.OnUseDiamond(boughtprice,"购买金币");
 		}
 		else
 		{
