@@ -37,6 +37,7 @@ public class RankManager {
 
         bucket.Query(query, delegate(KiiQueryResult<KiiObject> result, Exception e) {
             if (e != null) {
+                finishAction();
                 return;
             }
 
@@ -65,6 +66,7 @@ public class RankManager {
 
         bucket.Query(query, delegate(KiiQueryResult<KiiObject> result, Exception e) {
             if (e != null) {
+                finishAction();
                 return;
             }
             ZodiacRankUserList.Clear();
@@ -188,6 +190,7 @@ public class RankManager {
             if (e != null) {
                 message = "Execution failed : " + e.ToString();
                 Debuger.Log(message);
+                finishCallBack();
                 return;
             }
             MyZodiacRankValue = count + 1;
