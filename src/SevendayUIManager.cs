@@ -40,6 +40,11 @@ public class SevendayUIManager : MonoBehaviour
         RefreshActivity();
     }
 
+    void OnDestroy()
+    {
+        ActivityManager.SharedInstance.GetRewardEvent -= RefreshActivity;
+    }
+
     public void RefreshActivity()
     {
         if (RewardbgList.Count == 0)
