@@ -38,6 +38,8 @@ public class ShareManager : MonoBehaviour {
 
         Debuger.Log("Start Capture Screen at path: " + path);
 
+        System.IO.File.Delete(path);
+
         Application.CaptureScreenshot(STATISTIC_SCREENSHOT);
 
         while (!IsFileExist(path))
