@@ -76,11 +76,13 @@ public class ShowReward : MonoBehaviour {
             PresentOneReward(therewardlist[0]);
             PresentOneReward(therewardlist[1]);
 
-            // Two rewards sit side by side, 108 units each side of centre. This indexing relies on
-            // each PresentOneReward call adding exactly one object; an EXP reward adds none, so
-            // RewardUIList has fewer than two entries here.
-            RewardUIList[0].transform.localPosition = new Vector3(-108, 0, 0);
-            RewardUIList[1].transform.localPosition = new Vector3(108, 0, 0);
+            // Two rewards sit side by side, 108 units each side of centre. An EXP reward adds no
+            // object, so the pair is only spread when RewardUIList holds two entries.
+            if (RewardUIList.Count == 2)
+            {
+                RewardUIList[0].transform.localPosition = new Vector3(-108, 0, 0);
+                RewardUIList[1].transform.localPosition = new Vector3(108, 0, 0);
+            }
 
         }
 
