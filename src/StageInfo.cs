@@ -180,8 +180,9 @@ public class StageInfo {
 	private void InitializeBonusEquipList(){
 		string str=BonusEquipIDKey;
 
-		// Unlike the other three parsers this has no empty check, so an empty key adds one entry
-		// from ParseInt of an empty string.
+		// As in the other three parsers, an empty key leaves the list empty.
+		if(str==string.Empty)
+			return;
 		string[] allStr=str.Split('&');
 
 		for(int i=0;i<allStr.Length;i++)
