@@ -78,8 +78,12 @@ public class StoreManager : MonoBehaviour {
 	public void UpdateLastRefreshHour()
 	{
 		int hour=ServerManager.SharedInstance.CurrentServerTime.Hour;
-		// Hours 0 to 7 fall into the 18 bucket, belonging to the previous evening.
-		if(hour>=8&&hour<12)
+		// Hours 0 to 7 fall into the 0 bucket, before the first free refresh of the day.
+		if(hour<8)
+		{
+			LastRefreshHour=0;
+		}
+		else if(hour>=8&&hour<12)
 		{
 			LastRefreshHour=8;
 		}
@@ -124,6 +128,13 @@ public class StoreManager : MonoBehaviour {
 		else  {                    //同一天，情况则多了
 			switch(LastRefreshHour)
 			{
+			case 0:
+				if(currenthour>=8)
+				{
+					RefreshAvailableItem();
+					UpdateLastRefreshHour();
+				}
+				break;
 			case 8:
 				if(currenthour>=12)
 				{
