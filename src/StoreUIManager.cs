@@ -78,6 +78,7 @@ public class StoreUIManager : MonoBehaviour {
         CurrentSelectItemID = 1;
         StoreManager.SharedInstance.DetectIsFreeRefreshAvailable();
         RefreshAllItem();
+        ResetToFirstItem();
         // After a new stock refresh, the selection is reset to the first item and the flag is
         // cleared so this runs only once.
         if (StoreManager.SharedInstance.IsNewRefresh)

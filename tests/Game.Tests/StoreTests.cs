@@ -41,6 +41,16 @@ namespace Game.Tests
                 Assert.Equal(1, User.Me.GetSoulStoneNumberByHeroID(stone.SoulStoneID));
                 Assert.Null(store.CurrentStoreStone[0]);
 
+                // A stone chosen, then the store closed and opened again: its first piece of equipment is shown, and bought.
+                Tap("StoreUIManager/Stone2");
+                Tap("StoreUIManager/CloseButton");
+                Tap("MainMenuUI/StoreButton");
+                equip = store.CurrentStoreEquip[0];
+                Assert.Equal(equip.EquipentName, Label("StoreUIManager/EquipDetail/equipName"));
+                User.Me.AddGold(equip.BasePrice);
+                Tap("StoreUIManager/EquipDetail/purchaseButton");
+                Assert.Contains(equip, User.Me.AllEquipmentList);
+
                 // The paid refresh: 25 diamonds, refused without them.
                 Tap("StoreUIManager/refreshButton");
                 Assert.Equal("25钻", Label("StoreUIManager/SpendDiamondConfirm/diamond"));
