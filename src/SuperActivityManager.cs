@@ -388,7 +388,7 @@ public class SuperActivityManager : MonoBehaviour
                 return;
             }
 
-            for (int i = 0; i < array.Length;i++)
+            for (int i = 0; i < TheSumUpList.Count;i++)
             {
                 TheSumUpList[i].ResolveSaveKey(array[i]);
             }
@@ -513,6 +513,11 @@ public class SuperActivityManager : MonoBehaviour
     {
         if (IsLifeInDate())
         {
+            if (key == string.Empty)
+            {
+                return;
+            }
+
             string[] str = key.Split(',');
             double num = FileHelper.ParseDouble(str[1]);
             UsedAppleNum = FileHelper.ParseDouble(str[0]);
