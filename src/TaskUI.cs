@@ -40,6 +40,7 @@ public class TaskUI : MonoBehaviour {
 
 	public GameObject theSoulStone;
 	public GameObject thediamond;
+	private GameObject rewardIcon2;
 
 	public int positionID{
 		get{
@@ -141,9 +142,10 @@ public class TaskUI : MonoBehaviour {
 	void GetSoulStone(RewardInfo thereward){
 
 		Rewardnum2.gameObject.SetActive (true);
-		// Each call adds another icon under Reward2 without removing earlier ones, so repeated
-		// refreshes stack copies.
+		// Each call replaces the icon previously added under Reward2.
+		if (rewardIcon2 != null) Destroy (rewardIcon2);
 		GameObject soul1 = Instantiate (theSoulStone);
+		rewardIcon2 = soul1;
 		// The prefab's scale tween is turned off so the half-size icon stays still inside the
 		// reward slot.
 		soul1.GetComponent<TweenScale> ().enabled = false;
@@ -163,7 +165,9 @@ public class TaskUI : MonoBehaviour {
 	void Getlife(RewardInfo thereward){
 	
 		Rewardnum2.gameObject.SetActive (true);
+		if (rewardIcon2 != null) Destroy (rewardIcon2);
 		GameObject red = Instantiate (thediamond);
+		rewardIcon2 = red;
 		red.transform.parent = Reward2.transform;
 		red.transform.localPosition = new Vector3 (0.0f, 0.0f, 0.0f);
 		red.transform.localScale = new Vector3 (0.5f, 0.5f, 0.5f);
