@@ -64,6 +64,7 @@ public class TreasureBoxManager:MonoBehaviour
     public DateTime GoldLastGetDate { get; private set; }
     private double silverPrice;
     private double goldPrice;
+    private bool goldFreeDraw;
     public double SilverOncePrice { get { return this.silverPrice; } }
     public double GoldOncePrice { get { return this.goldPrice; } }
     /// <summary>
@@ -151,7 +152,9 @@ public class TreasureBoxManager:MonoBehaviour
                     this.GoldLastGetDate = ServerManager.SharedInstance.CurrentServerTime;
                     this.GoldFreeTimes--;
                     this.GoldisFree = false;
+                    this.goldFreeDraw = true;
                     this.GetChestRewardList(this.ThisChestType_s);
+                    this.goldFreeDraw = false;
                     RewardManager.SharedInstance.PlayChestTween(this.ThisChestType_s);
                     return;
                 }
@@ -211,8 +214,8 @@ public class TreasureBoxManager:MonoBehaviour
         }
     }
     /// <summary>
-    /// Repeats the current chest type without touching the free counters or the cooldown. If the
-    /// chest is still flagged free, the opening is granted again at no cost.
+    /// Repeats the current chest type. If the chest is still flagged free, the opening consumes
+    /// the free state just as in GetChestType; otherwise the price is charged.
     /// </summary>
     public void GetRetryType(GameObject thisgame)
     {
@@ -222,6 +225,10 @@ public class TreasureBoxManager:MonoBehaviour
         {
             if(this.SilverisFree)
             {
+                this.SilverLastGetDate = ServerManager.SharedInstance.CurrentServerTime;
+                this.SilverFreeTimes--;
+                this.SilverisFree = false;
+                this.Silverleftfreetime = 600;
                 this.GetChestRewardList(this.ThisChestType_s);
                 RewardManager.SharedInstance.PlayChestTween(this.ThisChestType_s);
                 return;
@@ -253,7 +260,12 @@ public class TreasureBoxManager:MonoBehaviour
         {
             if(this.GoldisFree)//检查是不是免费
             {
+                this.GoldLastGetDate = ServerManager.SharedInstance.CurrentServerTime;
+                this.GoldFreeTimes--;
+                this.GoldisFree = false;
+                this.goldFreeDraw = true;
                 this.GetChestRewardList(this.ThisChestType_s);
+                this.goldFreeDraw = false;
                 RewardManager.SharedInstance.PlayChestTween(this.ThisChestType_s);
                 return;
             }
@@ -358,10 +370,9 @@ public class TreasureBoxManager:MonoBehaviour
                     else
                     {
                         
-                        // GoldisFree has already been cleared by GetChestType before this point,
-                        // so that path always draws from GoldOnceDic here. Only a retry while gold
-                        // is still free reaches GoldFreeOnceDic.
-                        if(this.GoldisFree)
+                        // A free gold opening sets goldFreeDraw for the duration of the draw, so it
+                        // uses GoldFreeOnceDic; paid openings use GoldOnceDic.
+                        if(this.goldFreeDraw)
                         {
                             this.TheChestRewardList.Add(this.GoldGetOnceFree());
                         }
