@@ -294,7 +294,7 @@ public class UIcontrol : MonoBehaviour {
 		// Shows the effects again that may have been hidden for hero ids 14 and 5.
 		SetFsx(true);
 		
-		Transform[] all = this.GetComponentsInChildren<Transform>();
+		Transform[] all = this.GetComponentsInChildren<Transform>(true);
 		foreach(Transform trans in all)
 		{
 			if (trans.gameObject.name == "H_4_3_j")
@@ -306,9 +306,9 @@ public class UIcontrol : MonoBehaviour {
 
 	private void SetFsx(bool isPresent)
 	{
-		// Searches this card's active hierarchy only, so "Fxs" objects that are already inactive
-		// are not found here.
-		Transform[] all = this.GetComponentsInChildren<Transform>();
+		// Searches this card's whole hierarchy, so "Fxs" objects that are already inactive
+		// are found here too.
+		Transform[] all = this.GetComponentsInChildren<Transform>(true);
 		
 		foreach(Transform trans in all)
 		{

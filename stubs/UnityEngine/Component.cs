@@ -77,6 +77,11 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>();
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
+
         public void SendMessage(string methodName)
         {
             owner.SendMessage(methodName);
