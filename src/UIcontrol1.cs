@@ -51,7 +51,7 @@ public class UIcontrol1 : MonoBehaviour {
 	public bool ispresent;
 	private float waittime;
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		InnerUI = transform.Find("innerUI");
 		ispresent = false;
 	}
