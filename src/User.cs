@@ -539,9 +539,9 @@ public class User : IComparable<User>
                 SuperActivityManager.SharedInstance.GetUsedLifeNum(value);
             }
 			
-			// If the stock is still at or above the cap after spending, no refill is running, so
+			// If the stock was at or above the cap before spending, no refill was running, so
 			// the recover clock restarts from now.
-			if (this.CurrentMedal >= this.MaxMedal)
+			if (this.CurrentMedal + value >= this.MaxMedal)
 			{
 				this.LastMedalRecoverTime = ServerManager.SharedInstance.CurrentServerTime;
 			}
