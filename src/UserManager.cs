@@ -220,6 +220,8 @@ public class UserManager {
 		bucket.Query (query, delegate(KiiQueryResult<KiiObject> result, Exception e) {
 			if (e!=null){
 				Debuger.Log("error:" + e.ToString());
+				ServerManager.SharedInstance.CancelWaitingForResponce ();
+				MessageBox.SharedInstance.ShowNormalMessage ("服务器或网络错误");
 				return;
 			}
 
