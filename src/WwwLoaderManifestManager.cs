@@ -103,6 +103,8 @@ public class WwwLoaderManifestManager : MonoBehaviour {
         else 
         {
             Debuger.Log(download.error);
+            InvokeError();
+            yield break;
         }
         Debuger.Log("Asset Manifest Load complete");
         InvokeComplete();
@@ -207,7 +209,7 @@ public class WwwLoaderManifestManager : MonoBehaviour {
         else if (Application.platform == RuntimePlatform.Android)
             return "jar:file://" + Application.dataPath + "!/assets/";
         else
-            return "file://" + Application.streamingAssetsPath;
+            return "file://" + Application.streamingAssetsPath + "/";
     }
 
     public string GetPersistentDataPath()
@@ -219,6 +221,6 @@ public class WwwLoaderManifestManager : MonoBehaviour {
         else if (Application.platform == RuntimePlatform.Android)
             return "file:///" + Application.persistentDataPath + "/";
         else
-            return "file://" + Application.streamingAssetsPath;
+            return "file://" + Application.streamingAssetsPath + "/";
     }
 }
