@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Xml;
+using System.Globalization;
 
 public class CoinGroup : MonoBehaviour {
 	
@@ -80,15 +81,15 @@ public class CoinGroup : MonoBehaviour {
 				// present; otherwise the child stays at default local values.
 				if(positionXmlNode!=null&&rotationXmlNode!=null&&scaleXmlNode!=null)
 				{
-					Vector3 localPostion = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value), 
-						                                        float.Parse(positionXmlNode.Attributes["y"].Value), float.Parse(positionXmlNode.Attributes["z"].Value));
-					Vector3 localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value),
-						                                        float.Parse(scaleXmlNode.Attributes["y"].Value),
-						                                        float.Parse(scaleXmlNode.Attributes["z"].Value));
+					Vector3 localPostion = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), 
+						                                        float.Parse(positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
+					Vector3 localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture),
+						                                        float.Parse(scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture),
+						                                        float.Parse(scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
 					
 					gameObject.transform.localPosition = localPostion;
-					gameObject.transform.localRotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value), 
-						                                        float.Parse(rotationXmlNode.Attributes["y"].Value), float.Parse(rotationXmlNode.Attributes["z"].Value)));
+					gameObject.transform.localRotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), 
+						                                        float.Parse(rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture)));
 					// The saved scale is multiplied by the group's own scale, because the group is
 					// detached further down.
 					gameObject.transform.localScale = new Vector3(localScale.x*transform.localScale.x, localScale.y*transform.localScale.y, localScale.z*transform.localScale.z); 

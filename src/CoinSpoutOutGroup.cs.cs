@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 
 public class CoinSpoutOutGroup : MonoBehaviour {
 	
@@ -50,13 +51,13 @@ public class CoinSpoutOutGroup : MonoBehaviour {
 				
 				if(positionXmlNode!=null&&rotationXmlNode!=null&&scaleXmlNode!=null)
 				{
-					Vector3 targetPostion = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value), 
-						                                        float.Parse(positionXmlNode.Attributes["y"].Value), float.Parse(positionXmlNode.Attributes["z"].Value));
-					Quaternion rotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value), 
-						                                        float.Parse(rotationXmlNode.Attributes["y"].Value), float.Parse(rotationXmlNode.Attributes["z"].Value)));
-					gameObject.transform.localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value),
-						                                        float.Parse(scaleXmlNode.Attributes["y"].Value),
-						                                        float.Parse(scaleXmlNode.Attributes["z"].Value));
+					Vector3 targetPostion = new Vector3(float.Parse(positionXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), 
+						                                        float.Parse(positionXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(positionXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
+					Quaternion rotation = Quaternion.Euler(new Vector3(float.Parse(rotationXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture), 
+						                                        float.Parse(rotationXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture), float.Parse(rotationXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture)));
+					gameObject.transform.localScale = new Vector3(float.Parse(scaleXmlNode.Attributes["x"].Value, CultureInfo.InvariantCulture),
+						                                        float.Parse(scaleXmlNode.Attributes["y"].Value, CultureInfo.InvariantCulture),
+						                                        float.Parse(scaleXmlNode.Attributes["z"].Value, CultureInfo.InvariantCulture));
 					iTween.MoveTo(gameObject, iTween.Hash("position", targetPostion, "time", 0.3f, "islocal", true));
 					gameObject.transform.rotation = rotation;
 					
