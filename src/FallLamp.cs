@@ -94,6 +94,7 @@ public class FallLamp : MonoBehaviour {
 
 
 	void Broke(){
+		isLampFall = true;
 		_ani.Play("broke");
 		// No extra margin here, unlike most obstacles, so Die runs exactly as broke ends.
 		Invoke("Die",_ani["broke"].length);

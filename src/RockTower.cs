@@ -125,6 +125,7 @@ public class RockTower : MonoBehaviour {
 	
 	void Broke()
 	{
+		towerfalledflag = true;
 		_ani.Play("broke");
 		// Removal waits for the broke clip plus a 0.1 second margin.
 		Invoke("Die", _ani["broke"].length + 0.1f);
