@@ -107,7 +107,7 @@ public class WoodBarrelObstructManager : MonoBehaviour
 		
 		if (isInitialized) {
 			if (princess.transform.position.x - transform.position.x > -12f) {
-				transform.Translate (-moveSpeed * Time.deltaTime, 0f, 0f);
+				transform.Translate (-moveSpeed * Time.deltaTime, 0f, 0f, Space.World);
 				transform.Rotate (0f, 0f, rollSpeed * Time.deltaTime);
 			}
 		}
