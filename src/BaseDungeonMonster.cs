@@ -288,7 +288,7 @@ public class BaseDungeonMonster : MonoBehaviour
 		if(attackTargetList.Count > 0)
 		{
 			// With more than one melee hero, followers in slots 1 to 4 are preferred over the
-			// lead; otherwise only the lead is attacked.
+			// lead, who is attacked when none of them is listed; otherwise only the lead is attacked.
 			if(GameHeroManager.meleeCount > 1)
 			{
 				for(int i = 1; i < 5; i++ )
@@ -298,6 +298,11 @@ public class BaseDungeonMonster : MonoBehaviour
 						attackTarget = attackTargetList[i];
 						return;
 					}
+				}
+				if(attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
+				{
+					attackTarget = attackTargetList[0];
+					return;
 				}
 			}
 			else
@@ -309,8 +314,7 @@ public class BaseDungeonMonster : MonoBehaviour
 				}
 			}
 
-			// No live target in the preferred slots clears the target and ends the attack, even if
-			// other heroes are listed.
+			// No live target clears the target and ends the attack.
 			attackTarget = null;
 			MeleeAttackEnd();
 		}
