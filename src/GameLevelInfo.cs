@@ -1,9 +1,5 @@
-using System.Collections.Generic;
-
 public class GameLevelInfo
 {
-    private static Dictionary<string, int> ir;
-
     public GameLevelInfo(int levelID, string xmlName, string sceneType)
     {
         LevelID = levelID;

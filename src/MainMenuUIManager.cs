@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Main menu controller: routes button clicks to their pages, refreshes notification dots every
@@ -72,11 +71,6 @@ public class MainMenuUIManager : MonoBehaviour
     private GameObject firstBuyPage;
     [SerializeField]
     private GameObject friendPage;
-    /// <summary>
-    /// nx and ny are not read or written anywhere in this class.
-    /// </summary>
-    private static Dictionary<string, int> nx;
-    private static Dictionary<string, int> ny;
     // Use this for initialization
     void Start()
     {

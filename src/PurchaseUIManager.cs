@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -27,8 +26,6 @@ public class PurchaseUIManager : MonoBehaviour {
 
     [SerializeField]
     private GameObject diamondPage;
-
-    private static Dictionary<string, int> od;
 
     #region Singleton
     /// <summary>

@@ -24,8 +24,6 @@ public class RandomNameManager : MonoBehaviour
 	
 	int lastGenerateMode;
 	
-	static Dictionary<string, int> jw;
-	
 	void Awake () 
 	{
 		WesternPart = new Dictionary<int, string>();

@@ -94,8 +94,6 @@ public class RewardManager : MonoBehaviour {
 	}
 
 
-	private static Dictionary<string,int> py;
-
 	void Update () {
 
 	}

@@ -84,9 +84,6 @@ public class TreasureBoxManager:MonoBehaviour
         private set;
     }
 
-    static Dictionary<string, int>pz;
-    static Dictionary<string, int>qa;
-
     public event OpenChestEventHandler OpenSilverChestEvent;
     public delegate void OpenChestEventHandler();
        /// <summary>
