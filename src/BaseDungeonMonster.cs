@@ -488,8 +488,8 @@ public class BaseDungeonMonster : MonoBehaviour
 			// Bullets spawn at z 0 whatever the muzzle depth, keeping them in the gameplay plane.
 			GameObject tmp = (GameObject)GameObject.Instantiate(bullet, new Vector3(bulletT.position.x , bulletT.position.y , 0), q);
 			tmp.SetActive(true);
-			tmp.SendMessage("StartMove" , (object)attackTarget);
-			tmp.SendMessage("SetDamage", (object)damage);
+			tmp.SendMessage("StartMove" , attackTarget);
+			tmp.SendMessage("SetDamage", damage);
 
 			yield return new WaitForSeconds((float)atkCD * (1 - aniHitPoint));
 			if(isDie)

@@ -115,7 +115,7 @@ public class DailyloginRewardInfo
                 break;
             case RewardType.Pet:
                 {
-                    PetInfo theinfo = PetManager.SharedInstance.AllPetInfo[(int)thereward.RewardID];
+                    PetInfo theinfo = PetManager.SharedInstance.AllPetInfo[thereward.RewardID];
                     theinfo.SetAvailableImmediately();
                     theinfo.UnlockPet();
                 }

@@ -99,7 +99,7 @@ public class EquipmentManager : MonoBehaviour
                     AllWeaponList.Add(weaponInfo);
                     // An id that appears twice in the file throws here, because ids are the
                     // dictionary keys.
-                    AllEquipmentInfo.Add(equipID, weaponInfo as EquipmentInfo);
+                    AllEquipmentInfo.Add(equipID, weaponInfo);
 
                     // A weapon type other than these four stays in AllWeaponList only and is in no
                     // per-type list.
@@ -124,12 +124,12 @@ public class EquipmentManager : MonoBehaviour
                 case EquipmentType.Armour:
                     ArmourInfo armourInfo = new ArmourInfo(equipID, equipGrade, equipType, equipName, baseValue, upgradeValue, basePrice);
 					AllArmourList.Add(armourInfo);
-                    AllEquipmentInfo.Add(equipID, armourInfo as EquipmentInfo);
+                    AllEquipmentInfo.Add(equipID, armourInfo);
                     break;
                 case EquipmentType.Ring:
                     RingInfo ringInfo = new RingInfo(equipID, equipGrade, equipType, equipName, baseValue, upgradeValue, basePrice);
 					AllRingList.Add(ringInfo);
-                    AllEquipmentInfo.Add(equipID, ringInfo as EquipmentInfo);
+                    AllEquipmentInfo.Add(equipID, ringInfo);
                     break;
             }
         }
@@ -167,7 +167,7 @@ public class EquipmentManager : MonoBehaviour
         {
             // The copy starts with the catalogue's state, and only the exp is set on it
             // afterwards.
-            EquipmentInfo newEquipMent = (EquipmentInfo)AllEquipmentInfo[equipID].Copy();
+            EquipmentInfo newEquipMent = AllEquipmentInfo[equipID].Copy();
             newEquipMent.SetExp(expCount);
 
             return newEquipMent;
@@ -187,13 +187,13 @@ public class EquipmentManager : MonoBehaviour
         {
             case EquipmentType.Armour:
                 int armourIndex = Random.Range(0, AllArmourList.Count);
-                return (EquipmentInfo)AllArmourList[armourIndex].Copy();
+                return AllArmourList[armourIndex].Copy();
             case EquipmentType.Ring:
                 int ringIndex = Random.Range(0, AllRingList.Count);
-                return (EquipmentInfo)AllRingList[ringIndex].Copy();
+                return AllRingList[ringIndex].Copy();
             case EquipmentType.Weapon:
                 int weaponIndex = Random.Range(0, AllWeaponList.Count);
-                return (EquipmentInfo)AllWeaponList[weaponIndex].Copy();
+                return AllWeaponList[weaponIndex].Copy();
         }
 
         return null;
@@ -204,7 +204,7 @@ public class EquipmentManager : MonoBehaviour
         // The integer Random.Range leaves out the upper bound, so this picks a position from 0 to
         // Count - 1 among the catalogue entries and returns a copy of that entry.
         int index = Random.Range(0, AllEquipmentInfo.Count);
-        return (EquipmentInfo)new List<EquipmentInfo>(AllEquipmentInfo.Values)[index].Copy();
+        return new List<EquipmentInfo>(AllEquipmentInfo.Values)[index].Copy();
     }
     /// <summary>
     /// These lists hold shared catalogue entries, not copies, so changes made by callers reach the

@@ -23,7 +23,7 @@ public class GetPetReward : MonoBehaviour
 
     public void GetPethead(RewardInfo thereward)
     {
-        PetInfo PI = PetManager.SharedInstance.AllPetInfo[(int)thereward.RewardID];
+        PetInfo PI = PetManager.SharedInstance.AllPetInfo[thereward.RewardID];
         PetHead.spriteName = "UI_txcw_" + thereward.RewardID.ToString();
         Frame.spriteName = "kuang_" + PI.PetGrade.ToString();
         Rewardnum.text = "x" + thereward.RewardNum.ToString();

@@ -68,7 +68,7 @@ public class HeroInfoHeroShow : MonoBehaviour
             //禁用
             heroNormal.SetActive(false);
             //启用动画
-            ((HeroShow)heroNormal.GetComponent<HeroShow>()).enabled = true;
+            heroNormal.GetComponent<HeroShow>().enabled = true;
 
             #endregion
             // Only heroes with an artifact get the second, super model, named with the Super_
@@ -91,7 +91,7 @@ public class HeroInfoHeroShow : MonoBehaviour
                 //禁用
                 superHero.SetActive(false);
                 //启用动画
-                ((HeroShow)superHero.GetComponent<HeroShow>()).enabled = true;
+                superHero.GetComponent<HeroShow>().enabled = true;
 
             }
 

@@ -30,7 +30,7 @@ public class RankManager {
     /// 刷新服务器上排行榜
     /// </summary>
     public void RefreshTotalRankList(Action finishAction) {
-        KiiBucket bucket = Kii.Bucket((string)KiiUser.CurrentUser.GetString("areaName") + "Rank");
+        KiiBucket bucket = Kii.Bucket(KiiUser.CurrentUser.GetString("areaName") + "Rank");
         KiiQuery query = new KiiQuery();
         query.SortByDesc("HighScore");
         query.Limit = 200;
@@ -59,7 +59,7 @@ public class RankManager {
 	/// 刷新服务器上生肖排行榜
 	/// </summary>
 	public void RefreshZodiacRankUserList(Action finishAction) {
-        KiiBucket bucket = Kii.Bucket((string)KiiUser.CurrentUser.GetString("areaName") + "Rank");
+        KiiBucket bucket = Kii.Bucket(KiiUser.CurrentUser.GetString("areaName") + "Rank");
         KiiQuery query = new KiiQuery(KiiClause.Equals("Zodiac", User.Me.ZodiacID));
         query.SortByDesc("HighScore");
         query.Limit = 200;
@@ -160,7 +160,7 @@ public class RankManager {
 	/// 获取玩家总排名
 	/// </summary>
 	public void GetMyTotalRankValue(Action finishCallBack) {
-        KiiBucket bucket = Kii.Bucket((string)KiiUser.CurrentUser.GetString("areaName") + "Rank");
+        KiiBucket bucket = Kii.Bucket(KiiUser.CurrentUser.GetString("areaName") + "Rank");
         KiiClause clause = KiiClause.GreaterThan("HighScore", User.Me.EndlessModeHighScore);
         KiiQuery query = new KiiQuery(clause);
         bucket.Count(query, delegate(KiiBucket b, KiiQuery q, int count, Exception e) {
@@ -180,7 +180,7 @@ public class RankManager {
 	/// 获取玩家生肖排名
 	/// </summary>
 	public void GetMyZodiacRankValue(Action finishCallBack) {
-        KiiBucket bucket = Kii.Bucket((string)KiiUser.CurrentUser.GetString("areaName") + "Rank");
+        KiiBucket bucket = Kii.Bucket(KiiUser.CurrentUser.GetString("areaName") + "Rank");
         KiiQuery query = new KiiQuery(
             KiiClause.And(KiiClause.GreaterThan("HighScore", User.Me.EndlessModeHighScore), KiiClause.Equals("Zodiac", User.Me.ZodiacID))
         );
@@ -199,15 +199,15 @@ public class RankManager {
     }
 
     private void AddRankUserToLocalList(KiiObject obj, int rankValue) {
-        string displayName = (string)obj.GetString("DisplayName");
-        int heroNumber = (int)obj.GetInt("HeroNumber");
-        double teamPower = (double)obj.GetDouble("TeamPower");
-        int highScore = (int)obj.GetInt("HighScore");
-        int zodiac = (int)obj.GetInt("Zodiac");
+        string displayName = obj.GetString("DisplayName");
+        int heroNumber = obj.GetInt("HeroNumber");
+        double teamPower = obj.GetDouble("TeamPower");
+        int highScore = obj.GetInt("HighScore");
+        int zodiac = obj.GetInt("Zodiac");
 
         int headIconID = 0;
         if (obj.Has("HeadIcon")) {
-            headIconID = (int)obj.GetInt("HeadIcon");
+            headIconID = obj.GetInt("HeadIcon");
         }
 
         RankUser rankUser = new RankUser();
@@ -216,15 +216,15 @@ public class RankManager {
     }
 
     private void AddZodiacRankUserToLocalList(KiiObject obj, int rankValue) {
-        string displayName = (string)obj.GetString("DisplayName");
-        int heroNumber = (int)obj.GetInt("HeroNumber");
-        double teamPower = (double)obj.GetDouble("TeamPower");
-        int highScore = (int)obj.GetInt("HighScore");
-        int zodiac = (int)obj.GetInt("Zodiac");
+        string displayName = obj.GetString("DisplayName");
+        int heroNumber = obj.GetInt("HeroNumber");
+        double teamPower = obj.GetDouble("TeamPower");
+        int highScore = obj.GetInt("HighScore");
+        int zodiac = obj.GetInt("Zodiac");
 
         int headIconID = 0;
         if (obj.Has("HeadIcon")) {
-            headIconID = (int)obj.GetInt("HeadIcon");
+            headIconID = obj.GetInt("HeadIcon");
         }
 
         RankUser rankUser = new RankUser();
