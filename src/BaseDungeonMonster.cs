@@ -288,7 +288,7 @@ public class BaseDungeonMonster : MonoBehaviour
 		if(attackTargetList.Count > 0)
 		{
 			// With more than one melee hero, followers in slots 1 to 4 are preferred over the
-			// lead, who is attacked when none of them is listed; otherwise only the lead is attacked.
+			// lead, who is attacked when none of them is listed.
 			if(GameHeroManager.meleeCount > 1)
 			{
 				for(int i = 1; i < 5; i++ )
@@ -299,19 +299,11 @@ public class BaseDungeonMonster : MonoBehaviour
 						return;
 					}
 				}
-				if(attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
-				{
-					attackTarget = attackTargetList[0];
-					return;
-				}
 			}
-			else
+			if(attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
 			{
-				if(attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
-				{
-					attackTarget = attackTargetList[0];
-					return;
-				}
+				attackTarget = attackTargetList[0];
+				return;
 			}
 
 			// No live target clears the target and ends the attack.

@@ -420,22 +420,12 @@ public class BaseMonster : MonoBehaviour
                         return;
                     }
                 }
-                if (attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
-                {
-                    attackTarget = attackTargetList[0];
-                    StartCoroutine("MeleeAttack");
-                    return;
-                }
             }
-            else
+            if (attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
             {
-                if (attackTargetList.ContainsKey(0) && IsTargetLive(attackTargetList[0]))
-                {
-                    attackTarget = attackTargetList[0];
-                    StartCoroutine("MeleeAttack");
-                    return;
-                }
-
+                attackTarget = attackTargetList[0];
+                StartCoroutine("MeleeAttack");
+                return;
             }
             // No live target found, so the fight effect is cleared.
             attackTarget = null;
