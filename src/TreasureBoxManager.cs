@@ -64,7 +64,6 @@ public class TreasureBoxManager:MonoBehaviour
     public DateTime GoldLastGetDate { get; private set; }
     private double silverPrice;
     private double goldPrice;
-    private bool goldFreeDraw;
     public double SilverOncePrice { get { return this.silverPrice; } }
     public double GoldOncePrice { get { return this.goldPrice; } }
     /// <summary>
@@ -148,10 +147,8 @@ public class TreasureBoxManager:MonoBehaviour
                 {
                     this.GoldLastGetDate = ServerManager.SharedInstance.CurrentServerTime;
                     this.GoldFreeTimes--;
-                    this.GoldisFree = false;
-                    this.goldFreeDraw = true;
                     this.GetChestRewardList(this.ThisChestType_s);
-                    this.goldFreeDraw = false;
+                    this.GoldisFree = false;
                     RewardManager.SharedInstance.PlayChestTween(this.ThisChestType_s);
                     return;
                 }
@@ -259,10 +256,8 @@ public class TreasureBoxManager:MonoBehaviour
             {
                 this.GoldLastGetDate = ServerManager.SharedInstance.CurrentServerTime;
                 this.GoldFreeTimes--;
-                this.GoldisFree = false;
-                this.goldFreeDraw = true;
                 this.GetChestRewardList(this.ThisChestType_s);
-                this.goldFreeDraw = false;
+                this.GoldisFree = false;
                 RewardManager.SharedInstance.PlayChestTween(this.ThisChestType_s);
                 return;
             }
@@ -367,9 +362,9 @@ public class TreasureBoxManager:MonoBehaviour
                     else
                     {
                         
-                        // A free gold opening sets goldFreeDraw for the duration of the draw, so it
-                        // uses GoldFreeOnceDic; paid openings use GoldOnceDic.
-                        if(this.goldFreeDraw)
+                        // A free gold opening clears GoldisFree only after its draw, so it uses
+                        // GoldFreeOnceDic; paid openings use GoldOnceDic.
+                        if(this.GoldisFree)
                         {
                             this.TheChestRewardList.Add(this.GoldGetOnceFree());
                         }
