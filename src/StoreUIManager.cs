@@ -79,13 +79,10 @@ public class StoreUIManager : MonoBehaviour {
         StoreManager.SharedInstance.DetectIsFreeRefreshAvailable();
         RefreshAllItem();
         ResetToFirstItem();
-        // After a new stock refresh, the selection is reset to the first item and the flag is
-        // cleared so this runs only once.
+        // A new stock refresh is now shown, so its flag is cleared.
         if (StoreManager.SharedInstance.IsNewRefresh)
         {
-            ResetToFirstItem();
             StoreManager.SharedInstance.IsNewRefresh = false;
-            CurrentSelectItemID = 1;
         }
     }
 
