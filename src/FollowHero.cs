@@ -97,21 +97,10 @@ public class FollowHero : BasicHero {
         Princess.PrincessFallenEvent += PrincessFallen;
     }
 
+    // Releases all that OnSpawned took, as OnDestroy does.
     private void OnDespawned(SpawnPool pool)
     {
-        GameHeroManager.ReorderHeroEvent -= ReOrder;
-        Princess.JumpEvent -= JumpEvent;
-        Princess.DoubleJumpEvent -= DoubleJumpEvent;
-        Princess.GoAttackEvent -= PreGoAttack;
-        Princess.BounceEvent -= BounceEvent;
-        Princess.SlideEvent -= SlideEvent;
-        Princess.StartDragUpEvent -= StartDragUp;
-        Princess.PutDownEvent -= PutDown;
-        Princess.AttackEndEvent -= AttackEndEvent;
-        Princess.VictoryEvent -= CelebrateVictory;
-        Princess.DieEvent -= PrincessDie;
-        Princess.PrincessRebornEvent -= PrincessReborn;
-        Princess.PrincessFallenEvent -= PrincessFallen;
+        OnDestroy();
     }
 
     private void OnDestroy()
