@@ -128,6 +128,9 @@ public class DailyTaskInfo
 		case RewardType.GOLD:
 			User.Me.AddGold((int)rewardnum);
 			break;
+		case RewardType.DIAMOND:
+			User.Me.AddDiamond((int)rewardnum);
+			break;
 		case RewardType.LIFE:
 			// LIFE rewards are granted as medals.
 			User.Me.AddMedal((int)rewardnum,true);

@@ -101,9 +101,14 @@ namespace Game.Tests
                 Assert.Equal(20d, User.Me.CurrentDiamond);
                 Assert.Equal("任务进度(1/2)", Label(main + "task9/GetLabel"));
 
-                // Daily tasks: five drawn; the third is played to its target (as the game reports each play),
-                // shows first, is claimed, and goes to the end of the list as finished.
-                DailyTaskInfo task = TaskManager.SharedInstance.thisDailyTaskInfo[2];
+                // Daily tasks: five drawn; the third (given a diamond first reward, which its row shows) is played to
+                // its target (as the game reports each play), shows first, is claimed, and goes to the end of the list
+                // as finished.
+                DailyTaskInfo drawn = TaskManager.SharedInstance.thisDailyTaskInfo[2];
+                DailyTaskInfo task = new DailyTaskInfo(drawn.TaskID, drawn.TargetValue, RewardType.DIAMOND, 30, RewardType.EXP, drawn.RewardNum, drawn.TaskName, drawn.TaskDescribe);
+                task.isstarted = true;
+                task.SetPositionID(2);
+                TaskManager.SharedInstance.thisDailyTaskInfo[2] = task;
                 for (int i = 0; i < task.TargetValue; i++)
                 {
                     TaskManager.SharedInstance.SetDailyTaskValue(task.TaskID);
@@ -112,7 +117,8 @@ namespace Game.Tests
                 const string daily = "UIRoot/TaskUI/bgdaily/List/";
                 double exp = User.Me.TotalExp;
                 Tap(daily + "task0/GetButton");
-                Assert.Equal(exp + task.RewardNum, User.Me.TotalExp);
+                Assert.Equal(50d, User.Me.CurrentDiamond);
+                Assert.Equal(exp + task.RewardNum2, User.Me.TotalExp);
                 Assert.True(GameHost.IsShown(daily + "task4/Finished"), "finished row last");
                 Assert.Equal("*" + task.TaskDescribe, Label(daily + "task4/taskDescribeLabel"));
                 Assert.Empty(HeadlessEngine.Errors);
