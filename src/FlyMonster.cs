@@ -127,6 +127,8 @@ public class FlyMonster : MonoBehaviour
             maxHP = (float)(monsterInfo.HPBase + GameStateManager.monsterLevel * monsterInfo.HPDelta);
             damage = (float)(monsterInfo.DamageBase + GameStateManager.monsterLevel * monsterInfo.DamageDelta);
             treasureRate = monsterInfo.TreasureRate;
+            exp = (float)monsterInfo.MonsterExp;
+            score = (float)monsterInfo.MonsterScore;
         }
         
         // Levels below 1 get 10% of the table HP and the rest 30%; e.g. table HP 500 gives 50 or

@@ -393,13 +393,16 @@ namespace Game.Tests
                 // The sea side's first stage: a bat and a stone-throwing goblin.
                 follower = Run(61);
                 GameObject princess = Princess.SharedInstance.gameObject;
-                // The bat dives into the princess: she loses blood; a blast kills it.
+                // The bat dives into the princess: she loses blood; a blast kills it, and it scores.
                 FlyMonster bat = GameHost.Get("Monster_3(Clone)").GetComponent<FlyMonster>();
                 hp = HP(princess);
                 bat.gameObject.SendMessage("OnTriggerEnter", PrincessBody());
                 Assert.True(HP(princess) < hp, "the bat's dive hurts");
+                float score = GameMenuManager.SharedInstance.score;
                 bat.gameObject.SendMessage("OnTriggerEnter", blastCollider);
                 Assert.True(bat.isDie);
+                GameHost.Step(1);
+                Assert.Equal(score + (float)MonsterManager.SharedInstance.GetMonsterInfoByID(3).MonsterScore * GameStateManager.scoreRate, GameMenuManager.SharedInstance.score, 1);
 
                 // The goblin throws once the whole party is in its reach (the follower takes its place in the party
                 // half a second after the princess joins); its stone hurts the hero it meets (the follower: with no
