@@ -173,18 +173,16 @@ public class ActivityManager : MonoBehaviour {
             topObject.DownloadBody(MS1,
                (KiiObject downloadedObj, Stream s, Exception e2) =>
                {
-                   // Runs before e2 is checked, so on a failed download s may be unusable, and the
-                   // downloaded flag is set anyway.
-                   TheByte = new byte[s.Length];
-                   TheByte = StreamToBytes(s);
-                  
-                   isActivityDownLoad = true;
-                   s.Close();
                    if (e2 != null)
                    {
                        Debuger.Log(e2.ToString());
                        return;
                    }
+                   TheByte = new byte[s.Length];
+                   TheByte = StreamToBytes(s);
+                  
+                   isActivityDownLoad = true;
+                   s.Close();
 
                },
                (KiiObject downloadingObj, float progress) =>
