@@ -24,11 +24,23 @@ public class HeroInfoUISimple : MonoBehaviour {
 		// Head sprite names follow "TX-" plus the hero ID.
 		headS.spriteName = "TX-"+heroData.HeroID;
 		Grade grade = heroData.HeroGrade;
-		// Only grade D sets a frame sprite; other grades keep whatever frame was shown before.
+		// Small frames are numbered from 1 in grade order, D to S.
 		switch (grade)
 		{
 		case Grade.D:
 			headFrameS.spriteName = "xiaokuang_"+1;
+			break;
+		case Grade.C:
+			headFrameS.spriteName = "xiaokuang_"+2;
+			break;
+		case Grade.B:
+			headFrameS.spriteName = "xiaokuang_"+3;
+			break;
+		case Grade.A:
+			headFrameS.spriteName = "xiaokuang_"+4;
+			break;
+		case Grade.S:
+			headFrameS.spriteName = "xiaokuang_"+5;
 			break;
 		}
 		levelL.text = "Lv"+heroData.HeroLevel;
