@@ -121,6 +121,7 @@ public class BaseBone : MonoBehaviour
 
     private void Die()
     {
+        this.CancelInvoke("Die");
         if (GameStateManager.SharedInstance.gameMode == GameMode.LevelMode)
         {
             UnityEngine.Object.Destroy(this.gameObject);

@@ -99,6 +99,7 @@ public class BaseBoneAudio : MonoBehaviour {
 	}
 	
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

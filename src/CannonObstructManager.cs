@@ -84,6 +84,7 @@ public class CannonObstructManager : MonoBehaviour {
 	
 	void Die()
 	{
+		CancelInvoke("Die");
 		// Infinity mode recycles through the pool; other modes destroy the object.
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			

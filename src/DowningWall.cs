@@ -174,6 +174,7 @@ public class DowningWall :MonoBehaviour {
 
 
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

@@ -122,6 +122,7 @@ public class FallFlagObstructManager : MonoBehaviour {
 	
 	void Die()
 	{
+		CancelInvoke("Die");
 		// Infinity mode recycles through the pool; other modes destroy the object.
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			

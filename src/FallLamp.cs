@@ -105,6 +105,7 @@ public class FallLamp : MonoBehaviour {
 	}
 
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

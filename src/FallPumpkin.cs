@@ -130,6 +130,7 @@ public class FallPumpkin : MonoBehaviour {
 	}
 	
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

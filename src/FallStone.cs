@@ -127,6 +127,7 @@ public class FallStone : MonoBehaviour {
 	
 	void Die()
 	{
+		CancelInvoke("Die");
 		// Infinity mode recycles through the pool; other modes destroy the object.
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			

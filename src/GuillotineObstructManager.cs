@@ -103,6 +103,7 @@ public class GuillotineObstructManager : MonoBehaviour {
 	
 	void Die()
 	{
+		CancelInvoke("Die");
 		// Infinity mode recycles through the pool; other modes destroy the object.
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			

@@ -98,6 +98,7 @@ public class Ironball : MonoBehaviour {
 	}
 	
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

@@ -115,6 +115,7 @@ public class JumpFire : MonoBehaviour {
 	}
 	
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

@@ -138,6 +138,7 @@ public class RockTower : MonoBehaviour {
 	
 	void Die()
 	{
+		CancelInvoke("Die");
 		// Infinity mode recycles through the pool; other modes destroy the object.
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			

@@ -103,6 +103,7 @@ public class Saw : MonoBehaviour {
 		
 	}
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

@@ -101,6 +101,7 @@ public class ShakeAxe : MonoBehaviour {
 	}
 	
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

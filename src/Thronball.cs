@@ -131,6 +131,7 @@ public class Thronball : MonoBehaviour {
 	}
 	void Die ()
 	{
+		CancelInvoke ("Die");
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			PathologicalGames.PoolManager.Pools [poolName].Despawn (transform);
 		} else {

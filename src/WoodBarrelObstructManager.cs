@@ -73,6 +73,7 @@ public class WoodBarrelObstructManager : MonoBehaviour
 	
 	void Die ()
 	{
+		CancelInvoke ("Die");
 		if (GameStateManager.SharedInstance.gameMode == GameMode.EndlessMode) {
 			PathologicalGames.PoolManager.Pools [poolName].Despawn (transform);
 		} else {

@@ -92,6 +92,7 @@ public class WoodStick : MonoBehaviour {
 		Invoke("Die",_ani["broke"].length + 0.1f);
 	}
 	void Die(){
+		CancelInvoke("Die");
 		if(GameStateManager.SharedInstance.gameMode == GameMode.LevelMode){
 			Destroy(this.gameObject);
 		}else{

@@ -17,6 +17,11 @@ namespace UnityEngine
             HeadlessEngine.CancelTimers(this, null);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            HeadlessEngine.CancelTimers(this, methodName);
+        }
+
         // Runs the routine at once up to its first yield, then resumes it each frame as its yields ask.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
